@@ -1,0 +1,20 @@
+public class NewGalaxy {
+	
+	
+	
+	
+	
+	
+	
+	
+	
+	
+	/// <summary>
+	/// Holds no state.
+	/// </summary>
+	public NewGalaxy() { /* constructor */ }
+	
+	
+	
+	
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Common base for property components.
+/// </summary>
+public class Properties : MonoBehaviour 
+{
+}
