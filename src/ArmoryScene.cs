@@ -271,7 +271,7 @@ public class ArmoryScene : WindowedScene
         if (centerTrans != null)
         {
             m_scaleAnim = centerTrans.gameObject.AddComponent<ScaleAnimation>();
-            m_scaleAnim.StartScaleUpAnimation();
+            m_scaleAnim.StartScaleUpAnimation(ScaleAnimation.ScaleAxis.X);
         }
 
         // The tab sprites and select label are set once so the first frame already matches

@@ -65,7 +65,7 @@ public class BuildingTappable : Tappable {
 	/// Initialize the tappable with the NewBuilding to represent.
 	/// </summary>
 	/// <param name="bldg">NewBuilding.</param>
-	public void Initialize(NewBuilding bldg)
+	public void Initialize(NewBuilding bldg = null)
 	{
 		m_bldg = bldg;
 	}

@@ -370,8 +370,8 @@ public class CameraManager : Manager
                     break;
                 }
 
-                // Either the master switch or the DIRECT flag alone allows the drag.
-                if (m_isInputMasterEnabled || m_isInputEnabled[(int)InputManager.InputType.DIRECT])
+                // Either the master switch or the PRESS flag alone allows the drag.
+                if (m_isInputMasterEnabled || m_isInputEnabled[(int)InputManager.InputType.PRESS])
                 {
                     if (InputManager.Instance.OnPress())
                     {

@@ -961,8 +961,8 @@ public class DatabaseManager : Manager {
 
 	/// <summary>
 	/// Builds one message series per EventsEnum value from the dialogues whose trigger matches,
-	/// ordered by messageOrder. A Manufacture series that arrives with triggerOnAdd is queued to
-	/// play at once. A Use series is stored as a tap dialogue, keyed by task id; the first one
+	/// ordered by messageOrder. An OnAdd series that arrives with triggerOnAdd is queued to
+	/// play at once. An OnTap series is stored as a tap dialogue, keyed by task id; the first one
 	/// stored wins and later ones are ignored. All other series are attached to the task, and the
 	/// isRepeatable flag of the first message applies to the whole series.
 	/// </summary>
@@ -993,14 +993,14 @@ public class DatabaseManager : Manager {
 			for(int x = 0 ; x < messages.Length ; ++x) {
 				Message message;
 				message.dialogID = 0;
-				message.msg = "";
-				message.character = null;
+				message.text = "";
+				message.speaker = null;
 				message.sector = 0;
 
 				Unit actor = null;
 
 				// UnitID >= 0 is a hero index. -3 is the E001 enemy. Any other negative value
-				// means the hero carrying out the task, but only while a Manufacture series is
+				// means the hero carrying out the task, but only while an OnAdd series is
 				// triggered on add. Otherwise the actor stays null.
 				if(dInSeries [x].IsHero) {
 					if(dInSeries [x].UnitID >= 0)
@@ -1008,7 +1008,7 @@ public class DatabaseManager : Manager {
 					else if(dInSeries [x].UnitID == -3)
 						actor = UnitBuilder.GetEnemy (EnemyID.E001);
 					else {
-						if(triggerOnAdd && seriesNum == (int)EventsEnum.Manufacture)
+						if(triggerOnAdd && seriesNum == (int)EventsEnum.OnAdd)
 							actor = heroInTask;
 					}
 
@@ -1033,11 +1033,11 @@ public class DatabaseManager : Manager {
 				messages [x] = message;
 			}
 
-			if(triggerOnAdd && seriesNum == (int)EventsEnum.Manufacture) {
+			if(triggerOnAdd && seriesNum == (int)EventsEnum.OnAdd) {
 				if(GameManager.Instance != null)
 					GameManager.Instance.AddEventToQueue(new EventTDialogue(messages));
 			}
-			else if(seriesNum == (int)EventsEnum.Use) { // special case for tap dialogues
+			else if(seriesNum == (int)EventsEnum.OnTap) { // special case for tap dialogues
 				if (m_tapDialogs == null)
 					m_tapDialogs = new Dictionary<int, Message[]>();
 				if (!m_tapDialogs.ContainsKey(addTo.TaskID))

@@ -237,7 +237,7 @@ public class EncyclopediaScene : Scene {
 				switch(content)
 				{
 				case ContentType.PLANETS:
-					for(int i = 0; i < (int)PlanetID.NUM_TYPES; ++i)
+					for(int i = 0; i < (int)PlanetID.Size; ++i)
 					{
 						string temp = ((PlanetID)i).ToString();
 						// For planets a double underscore becomes an apostrophe, while other
@@ -251,10 +251,10 @@ public class EncyclopediaScene : Scene {
 					break;
 
 				case ContentType.RESOURCE:
-					for(int i = 0; i < (int)ResourceID.NUM_RESOURCES; ++i)
+					for(int i = 0; i < (int)ResourceID.Size; ++i)
 					{
-						// These two resource IDs fall within the loop range but get no panel.
-						if(i == (int) ResourceID.Exotic || i == (int) ResourceID.DECAYED_FOOD)
+						// None falls within the loop range but gets no panel.
+						if(i == (int) ResourceID.None)
 						{
 							continue;
 						}
@@ -268,14 +268,8 @@ public class EncyclopediaScene : Scene {
 					break;
 					
 				case ContentType.TECH:
-					for(int i = 0; i < (int)TechID.NUM_TYPES; ++i)
+					for(int i = 0; i < (int)TechID.Size; ++i)
 					{
-						// This tech ID falls within the loop range but gets no panel.
-						if(i == (int) TechID.HUMANOID_CARE)
-						{
-							continue;
-						}
-
 						string temp = ((TechID)i).ToString();
 						temp = temp.Replace("__", " ");
 						temp = temp.Replace("_", " ");
@@ -285,7 +279,7 @@ public class EncyclopediaScene : Scene {
 					break;
 					
 				case ContentType.TOOLS:
-					for(int i = 0; i < (int)ToolID.NUM_TYPES; ++i)
+					for(int i = 0; i < (int)ToolID.Size; ++i)
 					{
 						string temp = ((ToolID)i).ToString();
 						temp = temp.Replace("__", " ");
@@ -295,7 +289,7 @@ public class EncyclopediaScene : Scene {
 
 					break;
 				case ContentType.ARMOR:
-					for(int i = 0; i < (int)ArmorID.NUM_TYPES; ++i)
+					for(int i = 0; i < (int)ArmorID.Size; ++i)
 					{
 						string temp = ((ArmorID)i).ToString();
 						temp = temp.Replace("__", " ");
@@ -306,7 +300,7 @@ public class EncyclopediaScene : Scene {
 					break;
 					
 				case ContentType.WEAPONS:
-					for(int i = 0; i < (int)WeaponID.NUM_TYPES; ++i)
+					for(int i = 0; i < (int)WeaponID.Size; ++i)
 					{
 						string temp = ((WeaponID)i).ToString();
 						temp = temp.Replace("__", " ");
@@ -317,11 +311,11 @@ public class EncyclopediaScene : Scene {
 					break;
 					
 				case ContentType.RACES:
-					for(int i = 0; i < (int)RaceID.NUM_RACES; ++i)
+					for(int i = 0; i < (int)RaceID.Size; ++i)
 					{
-						// These two race IDs get no entry. Races use their name plus a fixed
+						// None gets no entry. Races use their name plus a fixed
 						// suffix as the description instead of a DescriptionSource lookup.
-						if(i == (int)RaceID.RACE_UNLOCKABLE || i == (int)RaceID.STARTER)
+						if(i == (int)RaceID.None)
 						{
 							continue;
 						}
@@ -335,7 +329,7 @@ public class EncyclopediaScene : Scene {
 					break;
 					
 				case ContentType.SPECIALS:
-					for(int i = 0; i < (int)SpecialID.NUM_SPECIALS; ++i)
+					for(int i = 0; i < (int)SpecialID.Size; ++i)
 					{
 						string temp = ((SpecialID)i).ToString();
 						temp = temp.Replace("__", " ");

@@ -146,9 +146,9 @@ public class EventITaskSuccess : EventInstant
         
         Transform pivot = null;
 
-        // On the ship view the text anchors to the hero's icon; on a planet view, to the hero's
+        // On the galaxy view the text anchors to the hero's icon; on a planet view, to the hero's
         // idle area; otherwise at the origin.
-        if (GameManager.Instance.CurrentGameView == GameManager.GameView.Ship)
+        if (GameManager.Instance.CurrentGameView == GameManager.GameView.Galaxy)
         {
             pivot = GameUIManager.Instance.GrabIcon(m_heroTemp.ID).transform;
         }
@@ -210,9 +210,9 @@ public class EventITaskSuccess : EventInstant
                 m_newTask.AssignedHero.ModifyStats(rewards.stats);
                 if (HUDManager.Instance != null)
                 {
-                    // Stat text is queued only when the hero is visible: on the ship view, or on
+                    // Stat text is queued only when the hero is visible: on the galaxy view, or on
                     // the planet currently selected.
-                    if (GameManager.Instance.CurrentGameView == GameManager.GameView.Ship
+                    if (GameManager.Instance.CurrentGameView == GameManager.GameView.Galaxy
                         || (GameManager.Instance.CurrentGameView == GameManager.GameView.Planet
                         && m_newTask.AssignedHero.CurrentLocation == GameManager.Instance.SelectedPlanet.Planet))
                     {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Linq;
 using System.Collections.Generic;
-using CollectionUtility;
-using PerceptualColor;
 using System;
 
 /// <summary>

@@ -1147,7 +1147,7 @@ public class GameManager : Manager
 
         if (HUDManager.Instance != null)
         {
-			HUDManager.Instance.DisplayFloatyText("+1 Day", HUDManager.FloatyTextColor.BASIC, HUDManager.Instance.GetHUDRootProperties.DaysFloatyTransform.position);
+			HUDManager.Instance.DisplayFloatyText("+1 Day", HUDManager.FloatyTextColor.BASIC, HUDManager.Instance.GetHUDRootProperties.DaysFloatyTransform.position, true, false);
         }
 
 		// Repeat counters are decremented once per AdvanceTurn. For example, a combat stored with

@@ -1834,7 +1834,7 @@ public class HUDManager : Manager
 		// dereferenced without a null check.
 		if( !(SceneManager.Instance.CurrentScene is GameScene) )
 				return false;
-		if( !(GameManager.Instance.CurrentGameView == GameManager.GameView.Universe) )
+		if( !(GameManager.Instance.CurrentGameView == GameManager.GameView.Galaxy) )
 		{
 				return false;
 		}
@@ -1871,7 +1871,7 @@ public class HUDManager : Manager
 	{
 		if( !(SceneManager.Instance.CurrentScene is GameScene) )
 				return false;
-		if( !(GameManager.Instance.CurrentGameView == GameManager.GameView.Universe) )
+		if( !(GameManager.Instance.CurrentGameView == GameManager.GameView.Galaxy) )
 		{
 				return false;
 		}
@@ -1887,7 +1887,7 @@ public class HUDManager : Manager
 	{
 		if( !(SceneManager.Instance.CurrentScene is GameScene) )
 				return false;
-		if( !(GameManager.Instance.CurrentGameView == GameManager.GameView.Universe) )
+		if( !(GameManager.Instance.CurrentGameView == GameManager.GameView.Galaxy) )
 		{
 				return false;
 		}
@@ -1907,7 +1907,7 @@ public class HUDManager : Manager
 	{
 		if( !(SceneManager.Instance.CurrentScene is GameScene) )
 				return false;
-		if( !(GameManager.Instance.CurrentGameView == GameManager.GameView.Universe) )
+		if( !(GameManager.Instance.CurrentGameView == GameManager.GameView.Galaxy) )
 		{
 				return false;
 		}
@@ -2743,7 +2743,7 @@ public class HUDManager : Manager
 	/// </summary>
 	/// <param name="inputType">The input type</param>
 	/// <param name="isEnabled">True or false</param>
-	public void EnableHeroPanelInputs(HeroPanel.InputType inputType, bool isEnabled)
+	public void EnableHeroPanelInputs(HeroPanel.InputType inputType, bool isEnabled = true)
 	{
 		foreach (UIPanel p in m_unitPanelCont.GetPanels())
 		{
@@ -2977,7 +2977,7 @@ public class HUDManager : Manager
 			if (heroes != null)
 			{
 				// Populate panel container with unit panels
-				if (GameManager.Instance.CurrentGameView == GameManager.GameView.Universe)
+				if (GameManager.Instance.CurrentGameView == GameManager.GameView.Galaxy)
 				{
 					for (int i = 0; i < heroes.Length; i++)
 					{
@@ -3217,7 +3217,7 @@ public class HUDManager : Manager
 			{
                 // The ship's capacity comes from DatabaseManager.ShipSlots rather than the
                 // planet's own slot count.
-                if (planet.ID == NewPlanet.PlanetID.SHIP)
+                if (planet.ID == PlanetID.Ship)
                 {
                     // Change text to ship slot instead of hero slot
                     ResourceLib.ChangeText(pPanelProps.SlotLabelTransform, planet.OccupiedHeroSlots + " of " + DatabaseManager.Instance.ShipSlots + " Taken");

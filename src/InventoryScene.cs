@@ -102,7 +102,7 @@ public class InventoryScene : WindowedScene {
             Transform progress = m_inventoryRoot.transform.FindChild("Border Root/Right border/Progress Root/Progress_rate/Text");
             if (progress != null) {
                 m_progressText = progress.gameObject.GetComponent<TextMesh>();
-                progress.ChangeSortingLayer("3-GUI", 3);
+                ResourceLib.ChangeSortingLayer(progress, "3-GUI", 3);
 
                 if (m_progressText != null) {
                     m_progressText.text = "0%";
@@ -301,7 +301,7 @@ public class InventoryScene : WindowedScene {
 
             for (int i = 0; i < meshRenderers.Length; i++) {
                 meshRenderers[i].material.shader = Resources.Load("Test/MaskedText", typeof(Shader)) as Shader;
-                meshRenderers[i].transform.ChangeSortingLayer("3-GUI", 10);
+                ResourceLib.ChangeSortingLayer(meshRenderers[i].transform, "3-GUI", 10);
             }
         }
     }

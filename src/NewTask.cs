@@ -413,7 +413,7 @@ public class NewTask
 					if ( DataManager.Instance != null &&
 						 DataManager.Instance.IsTutorialEnabled )
 					{
-						if ( AssignedHero.Race == RaceID.Neko )
+						if ( AssignedHero.Race == RaceID.Tofu )
 						{
 							dialogue[idx].speaker = UnitBuilder.GetHero( HeroID.H001 );
 						}
@@ -483,7 +483,7 @@ public class NewTask
 						if ( DataManager.Instance != null &&
 							 DataManager.Instance.IsTutorialEnabled )
 						{
-							if ( AssignedHero.Race == RaceID.Neko )
+							if ( AssignedHero.Race == RaceID.Tofu )
 							{
 								dialogue[idx].speaker = UnitBuilder.GetHero( HeroID.H001 );
 							}
@@ -616,7 +616,7 @@ public class NewTask
 						// Fuel gets its own error code, set before the generic resources code;
 						// because codes only go up, the order of the enum decides which one is
 						// kept.
-						if ( res.ID == ResourceID.FUEL && status.errCode < StatusErrorCode.INSUFFICIENT_FUEL )
+						if ( res.ID == ResourceID.Fuel && status.errCode < StatusErrorCode.INSUFFICIENT_FUEL )
 						{
 							status.errCode = StatusErrorCode.INSUFFICIENT_FUEL;
 						}

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using EvsaRo;
-using EvsaRo.Core;
 
 public class PlanetInfoManager
 {

@@ -122,7 +122,7 @@ public class PlanetTappable : Tappable {
 	
 		// Outside planet view a tap only shows info. In planet view the first tap selects the
 		// planet and a second tap on the selected planet enters it.
-		if(GameManager.Instance.CurrentGameView != GameView.PLANET) {
+		if(GameManager.Instance.CurrentGameView != GameManager.GameView.Planet) {
 			if(HUDManager.Instance != null) {
 				HUDManager.Instance.ShowPlanetInfoUI(this);		
 			}
@@ -155,7 +155,7 @@ public class PlanetTappable : Tappable {
 			return;
 		}
 		
-		if(GameManager.Instance.CurrentGameView != GameView.PLANET) {
+		if(GameManager.Instance.CurrentGameView != GameManager.GameView.Planet) {
 			return;
 		}
 

@@ -74,7 +74,7 @@ public class SaveslotScene : Scene
                 Transform text1Trans  = ss1Trans.FindChild( "Text" );
                 // The text and delete button change only when slot 1 holds data. An empty slot
                 // keeps the prefab's default label and leaves its delete button hidden.
-                if( text1Trans != null && DataManager.Instance != null && DataManager.Instance.HasSaveDataInSlot( 1u ) )
+                if( text1Trans != null && DataManager.Instance != null && DataManager.Instance.HasSaveDataInSlot( 1 ) )
                 {
                     // Kept so the label can be reset to "New game" after the data is deleted.
                     m_save1Text = text1Trans;
@@ -113,7 +113,7 @@ public class SaveslotScene : Scene
                 //if has saave data, change text to 'LOAD'
                 Transform text2Trans  = ss2Trans.FindChild( "Text" );
                 // Same setup as slot 1, using slot id 2.
-                if( text2Trans != null && DataManager.Instance != null && DataManager.Instance.HasSaveDataInSlot( 2u ) )
+                if( text2Trans != null && DataManager.Instance != null && DataManager.Instance.HasSaveDataInSlot( 2 ) )
                 {
                     m_save2Text = text2Trans;
                     ResourceLib.ChangeText( text2Trans, "Load" );
@@ -145,12 +145,12 @@ public class SaveslotScene : Scene
                 ssaBtn.SetEndDelegate( _OnSaveSlotAutoButtonEnd );
 
                 //if has save data, change text to 'LOAD'
-                if( DataManager.Instance != null && DataManager.Instance.HasSaveDataInSlot( 0u ) )
+                if( DataManager.Instance != null && DataManager.Instance.HasSaveDataInSlot( 0 ) )
                 {
                     ssaTrans.gameObject.SetActive( true );
                     // Loading the autosave here fills SaveSlotFrom, so the label can name the slot
                     // it came from, e.g. "Load autosave - Slot 2".
-                    DataManager.Instance.Load( 0u );
+                    DataManager.Instance.Load( 0 );
                     Transform textsaTrans  = ssaTrans.FindChild( "Text" );
                     if( textsaTrans != null )
                         ResourceLib.ChangeText( textsaTrans, "Load autosave - Slot " + DataManager.Instance.SaveSlotFrom );
@@ -161,10 +161,10 @@ public class SaveslotScene : Scene
             Transform disableSSATrans = m_saveSlotRoot.transform.FindChild( "SaveSlotAutoDisabled Button" );
             // The greyed-out autosave button is hidden only when an autosave exists. Otherwise the
             // current slot falls back to 1, so a later save never targets slot 0.
-            if( ssaTrans != null && DataManager.Instance != null && DataManager.Instance.HasSaveDataInSlot( 0u ) )
+            if( ssaTrans != null && DataManager.Instance != null && DataManager.Instance.HasSaveDataInSlot( 0 ) )
                 disableSSATrans.gameObject.SetActive( false );
             else
-                GameManager.Instance.CurrentSaveSlot    = 1u;
+                GameManager.Instance.CurrentSaveSlot    = 1;
 
             // The scale animation drives both the opening scale-up and every scale-down before
             // leaving. Its absence makes taps switch scenes immediately.
@@ -249,7 +249,7 @@ public class SaveslotScene : Scene
         {
             if( GameManager.Instance != null )
             {
-                GameManager.Instance.CurrentSaveSlot    = 1u;
+                GameManager.Instance.CurrentSaveSlot    = 1;
                 DataManager.Instance.SaveSlotFrom       = 1u;
             }
 
@@ -278,7 +278,7 @@ public class SaveslotScene : Scene
         {
             if( GameManager.Instance != null )
             {
-                GameManager.Instance.CurrentSaveSlot = 2u;
+                GameManager.Instance.CurrentSaveSlot = 2;
                 if( DataManager.Instance != null )
                     DataManager.Instance.SaveSlotFrom = 2u;
             }
@@ -317,7 +317,7 @@ public class SaveslotScene : Scene
             return false;
 
         // Data is deleted before the UI is updated, so the buttons reflect the new empty state.
-        DataManager.Instance.DeleteData( 1u );
+        DataManager.Instance.DeleteData( 1 );
 
         //Update button
         if( m_saveSlotRoot != null )
@@ -379,7 +379,7 @@ public class SaveslotScene : Scene
             return false;
 
         // Slot 2 data is removed first, and the button state is then updated to match.
-        DataManager.Instance.DeleteData( 2u );
+        DataManager.Instance.DeleteData( 2 );
 
         if( m_saveSlotRoot != null )
         {
@@ -418,10 +418,10 @@ public class SaveslotScene : Scene
         {
             if( GameManager.Instance != null )
             {
-                GameManager.Instance.CurrentSaveSlot = 0u;
+                GameManager.Instance.CurrentSaveSlot = 0;
                 // With no autosave in slot 0, the tap does nothing and no transition starts.
                 // CurrentSaveSlot has already been set to 0 at this point.
-                if( DataManager.Instance != null && DataManager.Instance.HasSaveDataInSlot( 0u ) == false )
+                if( DataManager.Instance != null && DataManager.Instance.HasSaveDataInSlot( 0 ) == false )
                     return false;
             }
 

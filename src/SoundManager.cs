@@ -135,7 +135,7 @@ public class SoundManager : Manager
     // The SoundType of the entry decides whether this method may play it; BGM entries are refused
     // here.
     SoundFile sc = SoundNameToSoundID(soundName);
-    if (sc.SoundType != SoundBase.SoundType.BGM)
+    if (sc.SoundType != (int)SoundBase.SoundType.BGM)
     {
       // Looping effects go through the environment-sound path. The enum value is passed as the id,
       // which ties SoundBase ids to the array order.
@@ -154,7 +154,7 @@ public class SoundManager : Manager
   public InGameSoundObject PlaySoundOnce(GameSoundName soundName, float timeToStart)
   {
     SoundFile sc = SoundNameToSoundID(soundName);
-    if (sc.SoundType != SoundBase.SoundType.BGM)
+    if (sc.SoundType != (int)SoundBase.SoundType.BGM)
     {
       // One-shot effects go through the plain sound path. The result is null when the entry is
       // BGM.
@@ -190,7 +190,7 @@ public class SoundManager : Manager
     SoundFile sc = SoundNameToSoundID(soundName);
     GameObject bgObj = null;
     // Only BGM-typed entries may play here. Anything else logs a warning and returns null.
-    if (sc.SoundType == SoundBase.SoundType.BGM)
+    if (sc.SoundType == (int)SoundBase.SoundType.BGM)
     {
       bgObj = SoundBase.Instance.CreateBgmObject((int)soundName, SoundBase.SoundPlayMode.BGM, timeToStart, isLooping);
     }

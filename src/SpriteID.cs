@@ -312,6 +312,7 @@ public enum SpriteID
         /// their own runs.
         /// </summary>
         Dog_Skull,
+        specialIcon = Dog_Skull,
         Hyperdrive_Blueprint_alpha,
         Hyperdrive_Blueprint_beta,
         Hyperdrive_Blueprint_gamma,
@@ -335,6 +336,7 @@ public enum SpriteID
         Iced_Candy_Crystal,
         Empty_Pot,
         Fuel,
+        resourceIcon = Fuel,
         Stardust,
         Azurite,
         SquishyMatter,
@@ -368,6 +370,7 @@ public enum SpriteID
         /// starts elsewhere.
         /// </summary>
         Torch,
+        toolIcon = Torch,
         StardustBomb,
         Rope,
         BubbleGlass,
@@ -385,6 +388,7 @@ public enum SpriteID
         /// Weapons follow the order of WeaponID.
         /// </summary>
         BreadKnife,
+        weaponIcon = BreadKnife,
         SticksForChopping,
         BronzeSpork,
         FryingPan,
@@ -395,6 +399,7 @@ public enum SpriteID
         Scepter,
 
         PlainClothes,
+        armorIcon = PlainClothes,
         PoofyMail,
         PirateOutfit,
         RotProofBoard,
@@ -407,6 +412,7 @@ public enum SpriteID
         // Tech Research
         GenericTech,
         BeginnersBombs,
+        techIcon = BeginnersBombs,
         BasicHyperDrive,
         RopeMaking,
         ExplorerLog1,
@@ -443,6 +449,7 @@ public enum SpriteID
 
         // Map
         ShipSprite,
+        planetIcon_Blank = ShipSprite,
         /// <summary>
         /// Planet sprites are numbered 000 to 049 in the name, so that digit run is also the
         /// planet's offset from PLNT000ErthSprite.

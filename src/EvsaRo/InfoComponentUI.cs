@@ -134,12 +134,12 @@ namespace EvsaRo {
 		/// <summary>
 		/// The base hooks do nothing; only subclasses that override them can resize a part.
 		/// </summary>
-		public virtual void SetBufferWidth (float targetWidth, bool keepRatio) {
+		public virtual void SetBufferWidth (float targetWidth, bool keepRatio = false) {
 			_SetBufferWidth (targetWidth, keepRatio);
 		}
 		protected virtual void _SetBufferWidth (float targetWidth, bool keepRatio){ } // Implemented in childs
 		
-		public virtual void SetBodyWidth (float targetWidth, bool keepRatio) {
+		public virtual void SetBodyWidth (float targetWidth, bool keepRatio = false) {
 			_SetBodyWidth (targetWidth, keepRatio);
 		}
 		protected virtual void _SetBodyWidth (float targetWidth, bool keepRatio) { } // Implemented in childs

@@ -1,5 +1,4 @@
 using UnityEngine;
-using EvsaRo.Core;
 
 namespace EvsaRo
 {

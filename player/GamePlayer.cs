@@ -1,0 +1,258 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// The game's start: what the Unity scene file and player would do. It makes the scene's objects
+/// that the code looks up, runs the engine stand-in's frame loop and reads the player's commands:
+/// wait N, tap X Y, tap PATH, drag PATH X Y, escape, screen, quit.
+/// </summary>
+public static class GamePlayer
+{
+    private const int DRAG_FRAMES = 12;
+
+    public static void Main(string[] args)
+    {
+        SetUpScene(args.Length > 0 ? args[0] : null);
+        Run(Console.In, Console.Out);
+    }
+
+    /// <summary>
+    /// Makes the scene's objects: the orthographic main camera, the cameras tagged UICamera,
+    /// SpaceCamera and BgCamera, the GameObject holding Main, and the UIManager. A
+    /// persistentDataPath may be given; the database comes from the package folder beside the
+    /// player.
+    /// </summary>
+    public static void SetUpScene(string persistentDataPath)
+    {
+        EngineLoop.Reset();
+        if (persistentDataPath != null)
+        {
+            Application.persistentDataPath = persistentDataPath;
+        }
+        EngineLoop.PrefabComponent = PrefabComponents.Contains;
+
+        _MakeCamera("Main Camera", "MainCamera", new Vector3(0f, 0f, -10f), Screen.height * 0.5f);
+        GameObject uiCamera = _MakeCamera("UI Camera", "UICamera", new Vector3(0f, 0f, -10f), Screen.height * 0.5f);
+        uiCamera.AddComponent<UICamera>();
+        _MakeCamera("Space Camera", "SpaceCamera", new Vector3(0f, 0f, -10f), 1f);
+        _MakeCamera("Bg Camera", "BgCamera", new Vector3(0f, 0f, -10f), 1f);
+
+        new GameObject("UIManager").AddComponent<UIManager>();
+        new GameObject("Main").AddComponent<global::Main>();
+    }
+
+    /// <summary>The game's components that its prefabs carry, made up blank on a placeholder when the code asks for them.</summary>
+    public static readonly HashSet<Type> PrefabComponents = new HashSet<Type>();
+
+    private static GameObject _MakeCamera(string name, string tag, Vector3 position, float size)
+    {
+        GameObject go = new GameObject(name);
+        go.tag = tag;
+        go.transform.position = position;
+        Camera camera = go.AddComponent<Camera>();
+        camera.orthographic = true;
+        camera.orthographicSize = size;
+        return go;
+    }
+
+    /// <summary>Reads commands until quit, the end of the input, or the game's own quit.</summary>
+    public static void Run(TextReader input, TextWriter output)
+    {
+        string line;
+        while (!EngineLoop.QuitRequested && (line = input.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0)
+            {
+                continue;
+            }
+            if (line == "quit")
+            {
+                break;
+            }
+            Do(line, output);
+        }
+    }
+
+    /// <summary>One command of the player. An unknown command or path is said and the game goes on.</summary>
+    public static void Do(string line, TextWriter output)
+    {
+        string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        string rest = line.Substring(words[0].Length).Trim();
+        float x, y;
+        switch (words[0])
+        {
+            case "wait":
+                int frames;
+                if (words.Length == 2 && int.TryParse(words[1], out frames))
+                {
+                    Wait(frames);
+                    return;
+                }
+                break;
+            case "tap":
+                if (words.Length == 3 && _Number(words[1], out x) && _Number(words[2], out y))
+                {
+                    Tap(new Vector2(x, y));
+                    return;
+                }
+                GameObject target = FindObject(rest);
+                if (target == null)
+                {
+                    output.WriteLine("no such object: " + rest);
+                    return;
+                }
+                Tap(ScreenPoint(target));
+                return;
+            case "drag":
+                if (words.Length >= 4 && _Number(words[words.Length - 2], out x) && _Number(words[words.Length - 1], out y))
+                {
+                    string path = string.Join(" ", words, 1, words.Length - 3);
+                    GameObject dragged = FindObject(path);
+                    if (dragged == null)
+                    {
+                        output.WriteLine("no such object: " + path);
+                        return;
+                    }
+                    Drag(ScreenPoint(dragged), new Vector2(x, y));
+                    return;
+                }
+                break;
+            case "escape":
+                Input.QueueKey(KeyCode.Escape);
+                Wait(1);
+                return;
+            case "screen":
+                output.Write(DescribeScreen());
+                return;
+        }
+        output.WriteLine("unknown command: " + line);
+    }
+
+    private static bool _Number(string word, out float value)
+    {
+        return float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
+    }
+
+    public static void Wait(int frames)
+    {
+        for (int i = 0; i < frames && !EngineLoop.QuitRequested; ++i)
+        {
+            EngineLoop.Frame();
+        }
+    }
+
+    /// <summary>A finger down at the point, then up, over the next frames.</summary>
+    public static void Tap(Vector2 point)
+    {
+        Input.QueueTouches(_Touch(point, Vector2.zero, TouchPhase.Began));
+        Input.QueueTouches(_Touch(point, Vector2.zero, TouchPhase.Ended));
+        Wait(2);
+    }
+
+    /// <summary>A finger down at from, moved to to over several frames, then up.</summary>
+    public static void Drag(Vector2 from, Vector2 to)
+    {
+        Input.QueueTouches(_Touch(from, Vector2.zero, TouchPhase.Began));
+        Vector2 step = (to - from) * (1f / DRAG_FRAMES);
+        for (int i = 1; i <= DRAG_FRAMES; ++i)
+        {
+            Input.QueueTouches(_Touch(from + step * i, step, TouchPhase.Moved));
+        }
+        Input.QueueTouches(_Touch(to, Vector2.zero, TouchPhase.Stationary));
+        Input.QueueTouches(_Touch(to, Vector2.zero, TouchPhase.Ended));
+        Wait(DRAG_FRAMES + 3);
+    }
+
+    private static Touch _Touch(Vector2 position, Vector2 delta, TouchPhase phase)
+    {
+        Touch touch = new Touch();
+        touch.position = position;
+        touch.deltaPosition = delta;
+        touch.deltaTime = Time.deltaTime;
+        touch.phase = phase;
+        touch.tapCount = 1;
+        return touch;
+    }
+
+    /// <summary>The active object at that path from a root, or whose path ends with it (its name alone, say).</summary>
+    public static GameObject FindObject(string path)
+    {
+        foreach (GameObject go in EngineLoop.Objects)
+        {
+            if (!go.activeInHierarchy)
+            {
+                continue;
+            }
+            string full = PathOf(go);
+            if (full == path || full.EndsWith("/" + path))
+            {
+                return go;
+            }
+        }
+        return null;
+    }
+
+    public static string PathOf(GameObject go)
+    {
+        string path = go.name;
+        for (Transform parent = go.transform.parent; parent != null; parent = parent.parent)
+        {
+            path = parent.name + "/" + path;
+        }
+        return path;
+    }
+
+    /// <summary>Where the object shows on the screen: through the UI camera when it lies in that
+    /// camera's view, else through the space camera.</summary>
+    public static Vector2 ScreenPoint(GameObject go)
+    {
+        Camera camera = null;
+        foreach (string tag in new[] { "UICamera", "SpaceCamera", "MainCamera" })
+        {
+            GameObject cameraObj = GameObject.FindGameObjectWithTag(tag);
+            if (cameraObj == null)
+            {
+                continue;
+            }
+            Camera candidate = cameraObj.GetComponent<Camera>();
+            Vector3 point = candidate.WorldToScreenPoint(go.transform.position);
+            if (camera == null)
+            {
+                camera = candidate;
+            }
+            if (point.x >= 0 && point.x <= Screen.width && point.y >= 0 && point.y <= Screen.height)
+            {
+                camera = candidate;
+                break;
+            }
+        }
+        Vector3 screen = camera.WorldToScreenPoint(go.transform.position);
+        return new Vector2(screen.x, screen.y);
+    }
+
+    /// <summary>The active objects, one line each: path, screen position and any text shown.</summary>
+    public static string DescribeScreen()
+    {
+        StringWriter text = new StringWriter();
+        foreach (GameObject go in EngineLoop.Objects)
+        {
+            if (!go.activeInHierarchy)
+            {
+                continue;
+            }
+            Vector2 point = ScreenPoint(go);
+            text.Write(PathOf(go) + " (" + point.x.ToString("F0", CultureInfo.InvariantCulture) + ", " + point.y.ToString("F0", CultureInfo.InvariantCulture) + ")");
+            TextMesh mesh = go.GetComponent<TextMesh>();
+            if (mesh != null && !string.IsNullOrEmpty(mesh.text))
+            {
+                text.Write(" \"" + mesh.text.Replace("\n", "\\n") + "\"");
+            }
+            text.WriteLine();
+        }
+        return text.ToString();
+    }
+}

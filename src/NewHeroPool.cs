@@ -1,0 +1,7 @@
+/// <summary>
+/// The hero slots of a structure.
+/// </summary>
+public class NewHeroPool : SlotPool<NewHero>
+{
+	public NewHeroPool(int capacity) : base(capacity) { }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Database task ids the code refers to by name.
+/// </summary>
+public enum TASKID
+{
+	RECRUIT_CAPTURE_TIDUS = -1,	// set to the database's id (the recruit task that captures Tidus)
+}
