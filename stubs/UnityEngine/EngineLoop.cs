@@ -277,6 +277,14 @@ namespace UnityEngine
         /// <summary>Empty [SerializeField] object fields of a made-up component get blank children named after the field.</summary>
         internal static void FillSerializedFields(Component component)
         {
+            if (component is AudioSource)
+            {
+                ((AudioSource)component).clip = new AudioClip();
+            }
+            if (component is SpriteRenderer)
+            {
+                ((SpriteRenderer)component).sprite = new Sprite();
+            }
             for (Type type = component.GetType(); type != null && type.Assembly != typeof(Object).Assembly; type = type.BaseType)
             {
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))

@@ -43,10 +43,15 @@ namespace UnityEngine
             return asset;
         }
 
-        /// <summary>A sprite sheet: one blank sprite named after the path.</summary>
+        /// <summary>A sprite sheet, sliced as a 4x4 grid: sixteen blank sprites named after the path.</summary>
         public static T[] LoadAll<T>(string path) where T : Object
         {
-            return new T[] { Load<T>(path) };
+            T[] sheet = new T[16];
+            for (int i = 0; i < sheet.Length; ++i)
+            {
+                sheet[i] = (T)Load(path + "_" + i, typeof(T));
+            }
+            return sheet;
         }
 
         internal static void Clear()

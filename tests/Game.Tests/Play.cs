@@ -5,7 +5,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Starts the game as the player does, in a fresh save folder of its own.</summary>
+/// <summary>Starts the game as the player does, in a fresh save folder of its own, and types its commands.</summary>
 public static class Play
 {
     public static string Start()
@@ -15,8 +15,24 @@ public static class Play
         return folder;
     }
 
+    /// <summary>Started and booted to the title screen.</summary>
+    public static string Title()
+    {
+        string folder = Start();
+        Frames(200);
+        return folder;
+    }
+
     public static void Frames(int count)
     {
         GamePlayer.Wait(count);
+    }
+
+    /// <summary>A command as the player types it; what it prints is returned.</summary>
+    public static string Do(string command)
+    {
+        StringWriter output = new StringWriter();
+        GamePlayer.Do(command, output);
+        return output.ToString();
     }
 }

@@ -8,10 +8,34 @@ public class StartTests
     [Fact]
     public void BootEndsOnTheTitleScreen()
     {
-        Play.Start();
-        Play.Frames(300);
+        Play.Title();
 
         Assert.IsType<TitleScene>(SceneManager.Instance.CurrentScene);
-        Assert.NotNull(GamePlayer.FindObject("Start Button"));
+        foreach (string button in new[] { "Start Button", "Options Button", "Achievements Button", "Encyclopedia Button" })
+        {
+            Assert.NotNull(GamePlayer.FindObject(button));
+        }
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "test.db")));
+    }
+
+    [Fact]
+    public void EscapeOnTheTitleQuits()
+    {
+        Play.Title();
+
+        Play.Do("escape");
+
+        Assert.True(EngineLoop.QuitRequested);
+    }
+
+    [Fact]
+    public void ATouchOnAButtonReachesItsDelegate()
+    {
+        Play.Title();
+
+        Play.Do("tap Start Button");
+        Play.Frames(30);
+
+        Assert.IsType<SaveslotScene>(SceneManager.Instance.CurrentScene);
     }
 }
