@@ -3,5 +3,5 @@
 /// </summary>
 public enum TASKID
 {
-	RECRUIT_CAPTURE_TIDUS = -1,	// set to the database's id (the recruit task that captures Tidus)
+	RECRUIT_CAPTURE_TIDUS = 5,
 }

@@ -75,6 +75,8 @@ namespace UnityEngine
             Resources.Clear();
             Input.Clear();
             Time.Reset();
+            Random.Reset();
+            Debug.Errors.Clear();
             QuitRequested = false;
         }
 
@@ -274,7 +276,8 @@ namespace UnityEngine
             return child.transform;
         }
 
-        /// <summary>Empty [SerializeField] object fields of a made-up component get blank children named after the field.</summary>
+        /// <summary>A made-up component gets blank parts: a clip, a sprite, and for each empty
+        /// [SerializeField] object or component field a blank child named after the field.</summary>
         internal static void FillSerializedFields(Component component)
         {
             if (component is AudioSource)
@@ -289,21 +292,48 @@ namespace UnityEngine
             {
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
                 {
-                    if (!field.IsDefined(typeof(SerializeField), false) || field.GetValue(component) != null)
+                    if (!field.IsDefined(typeof(SerializeField), false))
                     {
                         continue;
                     }
                     string childName = field.Name.StartsWith("m_") ? field.Name.Substring(2) : field.Name;
-                    if (field.FieldType == typeof(GameObject))
+                    childName = childName.EndsWith("Structs") ? childName.Substring(0, childName.Length - 7)
+                        : childName.EndsWith("Struct") ? childName.Substring(0, childName.Length - 6) : childName;
+                    Array array = field.GetValue(component) as Array;
+                    if (array != null)
                     {
-                        field.SetValue(component, component.transform.Find(childName).gameObject);
+                        for (int i = 0; i < array.Length; ++i)
+                        {
+                            if (array.GetValue(i) == null)
+                            {
+                                array.SetValue(_BlankPart(component, childName + (i == 0 ? "" : (i + 1).ToString()), array.GetType().GetElementType()), i);
+                            }
+                        }
                     }
-                    else if (field.FieldType == typeof(Transform))
+                    else if (field.GetValue(component) == null)
                     {
-                        field.SetValue(component, component.transform.Find(childName));
+                        object part = _BlankPart(component, childName, field.FieldType);
+                        if (part != null)
+                        {
+                            field.SetValue(component, part);
+                        }
                     }
                 }
             }
+        }
+
+        /// <summary>The blank child of that name, or its blank component of that type.</summary>
+        private static object _BlankPart(Component owner, string childName, Type type)
+        {
+            if (type == typeof(GameObject))
+            {
+                return owner.transform.Find(childName).gameObject;
+            }
+            if (typeof(Component).IsAssignableFrom(type) && MayMakeUp(type))
+            {
+                return owner.transform.Find(childName).GetComponent(type);
+            }
+            return null;
         }
 
         internal static GameObject Clone(GameObject source)

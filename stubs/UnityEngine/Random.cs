@@ -3,7 +3,12 @@ namespace UnityEngine
 {
     public static class Random
     {
-        private static readonly System.Random s_random = new System.Random(0);
+        private static System.Random s_random = new System.Random(0);
+
+        internal static void Reset()
+        {
+            s_random = new System.Random(0);
+        }
 
         // From 0 to 1, both ends included.
         public static float value { get { return s_random.Next(0, (1 << 24) + 1) / (float)(1 << 24); } }
