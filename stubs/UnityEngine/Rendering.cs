@@ -33,10 +33,25 @@ namespace UnityEngine
             get { return new Material[] { material }; }
         }
 
-        /// <summary>The world box of a blank, one unit square scaled by the transform.</summary>
+        /// <summary>The world box: a blank is a one unit square scaled by the transform; a text
+        /// mesh's box follows its text (see TextMesh.LocalSize).</summary>
         public Bounds bounds
         {
-            get { return new Bounds(transform.position, transform.lossyScale); }
+            get
+            {
+                TextMesh text = gameObject.GetComponent<TextMesh>();
+                if (text == null)
+                {
+                    return new Bounds(transform.position, transform.lossyScale);
+                }
+                Vector3 scale = transform.lossyScale;
+                Vector2 size = text.LocalSize;
+                Vector3 worldSize = new Vector3(Mathf.Abs(size.x * scale.x), Mathf.Abs(size.y * scale.y), 0f);
+                int column = (int)text.anchor % 3;
+                int row = (int)text.anchor / 3;
+                Vector3 center = transform.position + new Vector3((1 - column) * 0.5f * worldSize.x, (row - 1) * 0.5f * worldSize.y, 0f);
+                return new Bounds(center, worldSize);
+            }
         }
     }
 
@@ -107,6 +122,24 @@ namespace UnityEngine
         public float characterSize = 1f;
         public TextAnchor anchor;
         public TextAlignment alignment;
+
+        /// <summary>The text's size before scaling, by plain font metrics: a line is
+        /// characterSize x fontSize / 10 high (a font size of 0 is the font's own, 16), a
+        /// character half as wide.</summary>
+        internal Vector2 LocalSize
+        {
+            get
+            {
+                string[] lines = (text ?? "").Split('\n');
+                int longest = 0;
+                foreach (string line in lines)
+                {
+                    longest = Mathf.Max(longest, line.Length);
+                }
+                float lineHeight = characterSize * (fontSize == 0 ? 16 : fontSize) * 0.1f;
+                return new Vector2(longest * lineHeight * 0.5f, lines.Length * lineHeight);
+            }
+        }
     }
 
     public class Material : Object
