@@ -121,9 +121,7 @@ public class EventITaskComplete : EventInstant
         EventBase dialogue = m_newTask.TriggerDialogueN(EventsEnum.Complete);
         if (dialogue != null)
         {
-            // TriggerDialogueN is called a second time here, so the inserted event is a new
-            // instance rather than the one tested above.
-            Insert(m_newTask.TriggerDialogueN(EventsEnum.Complete));
+            Insert(dialogue);
         }
 
         // Success is queued on the game manager rather than inserted, so it runs after this
@@ -146,7 +144,7 @@ public class EventITaskComplete : EventInstant
         EventBase dialogue = m_newTask.TriggerDialogueN(EventsEnum.Complete);
         if (dialogue != null)
         {
-            Insert(m_newTask.TriggerDialogueN(EventsEnum.Complete));
+            Insert(dialogue);
         }
 
         _MarkSuccessful(task);
@@ -201,7 +199,7 @@ public class EventITaskComplete : EventInstant
         EventBase dialogue = m_newTask.TriggerDialogueN(EventsEnum.Complete);
         if (dialogue != null)
         {
-            Insert(m_newTask.TriggerDialogueN(EventsEnum.Complete));
+            Insert(dialogue);
         }
 
         _MarkSuccessful(task);
