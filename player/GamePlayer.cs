@@ -45,7 +45,7 @@ public static class GamePlayer
     }
 
     /// <summary>The game's components that its prefabs carry, made up blank on a placeholder when the code asks for them.</summary>
-    public static readonly HashSet<Type> PrefabComponents = new HashSet<Type> { typeof(CreditsCreator) };
+    public static readonly HashSet<Type> PrefabComponents = new HashSet<Type> { typeof(CreditsCreator), typeof(HUDRootProperties), typeof(PlanetProperties), typeof(ShipProperties), typeof(SidePanelProperties), typeof(HeroPanelProperties), typeof(PlanetPanelProperties), typeof(TaskIcon) };
 
     private static GameObject _MakeCamera(string name, string tag, Vector3 position, float size)
     {

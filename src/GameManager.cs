@@ -862,7 +862,7 @@ public class GameManager : Manager
 	{
 		if (sp == null) { return; }
 
-		for (int i = 0; i < sp.IdlePositions.Length; ++i)
+		for (int i = 0; i < sp.IdlePositions.Length && i < sp.IdleBgs.Length; ++i)
 		{
 			if (i < num)
 			{
@@ -877,7 +877,7 @@ public class GameManager : Manager
 		if (sp == null) { return; }
 		if (p == null) { return; }
 
-		for (int i = 0; i < sp.IdlePositions.Length; ++i)
+		for (int i = 0; i < sp.IdlePositions.Length && i < sp.IdleBgs.Length; ++i)
 		{
 			SpriteRenderer idleBg = sp.IdleBgs[i].GetComponent<SpriteRenderer>(); 
 
@@ -901,7 +901,7 @@ public class GameManager : Manager
 
 		m_idleAreaDict.Clear();
 
-		for (int i = 0; i < sp.IdlePositions.Length; ++i)
+		for (int i = 0; i < sp.IdlePositions.Length && i < sp.IdleBgs.Length; ++i)
 		{
 			SpriteRenderer idleBg = sp.IdleBgs[i].GetComponent<SpriteRenderer>(); 
 

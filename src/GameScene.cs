@@ -2,13 +2,17 @@ using UnityEngine;
 
 /// <summary>
 /// The main game scene: the star chart (galaxy view) and the view of one planet. Its object,
-/// named "GameScene", holds the game's world objects under "World"; it keeps its own animation
-/// manager for the idle heroes and icons, and picks the music of the current view.
+/// named "GameScene", holds the scene's prefab, the HUD, the game's UI and camera managers and the
+/// world objects of the planets under "World"; it keeps its own animation manager for the idle
+/// heroes and icons, and picks the music of the current view.
 /// </summary>
 public class GameScene : Scene
 {
-	private const string MANAGER_NAME_ANIM	= "Animation Manager";
-	private const string WORLD_NAME			= "World";
+	private const string MANAGER_NAME_ANIM		= "Animation Manager";
+	private const string MANAGER_NAME_HUD		= "HUD Manager";
+	private const string MANAGER_NAME_GAME_UI	= "Game UI Manager";
+	private const string MANAGER_NAME_CAMERA	= "Camera Manager";
+	private const string WORLD_NAME				= "World";
 
 	/// <summary>
 	/// Set in Awake, so a new GameScene is the instance as soon as it is made; disposing clears it
@@ -17,6 +21,10 @@ public class GameScene : Scene
 	private static GameScene	s_instance;
 
 	private bool				m_hasInitialized = false;
+	private GameObject			m_gameRoot;
+	private GameObject			m_hudManagerObj;
+	private GameObject			m_gameUIManagerObj;
+	private GameObject			m_cameraManagerObj;
 	private Transform			m_world;
 
 	public static GameScene Instance { get { return s_instance; } }
@@ -34,12 +42,23 @@ public class GameScene : Scene
 	/// </summary>
 	public override void Initialize(params object[] param)
 	{
-		_Initialize();
+		bool isSectorOneStart = param != null && param.Length > 0 && param[0] is bool && (bool)param[0];
+		_Initialize(isSectorOneStart);
 	}
 
 	public override void UpdateManager(float dt)
 	{
 		_UpdateManager(dt);
+	}
+
+	public override void PauseManager()
+	{
+		_PauseManager();
+	}
+
+	public override void UnpauseManager()
+	{
+		_UnpauseManager();
 	}
 
 	public override void DisposeManager()
@@ -62,10 +81,6 @@ public class GameScene : Scene
 		{
 			if (m_world == null)
 			{
-				m_world = transform.Find(WORLD_NAME);
-			}
-			if (m_world == null)
-			{
 				m_world = new GameObject(WORLD_NAME).transform;
 				m_world.parent = transform;
 			}
@@ -76,7 +91,8 @@ public class GameScene : Scene
 	/// <summary>
 	/// Plays the music of the current view: the tutorial's during the tutorial, the ship's or a
 	/// planet's in the view of one, space music on the star chart. A track already playing goes
-	/// on undisturbed.
+	/// on undisturbed. These tracks are looping environment sounds, which StopBGM stops with the
+	/// title's music.
 	/// </summary>
 	public void SetBGM()
 	{
@@ -86,18 +102,65 @@ public class GameScene : Scene
 		}
 
 		SoundManager.GameSoundName bgm = _GetViewBGM();
-		if (SoundManager.Instance.CurBGM != bgm)
+		if (SoundManager.Instance.CurBGM == bgm)
 		{
-			SoundManager.Instance.PlayBGM(bgm, 0.0f, true);
+			return;
 		}
+
+		SoundManager.Instance.StopBGM();
+		SoundManager.Instance.PlayLoopSound(bgm, 0.0f);
+		SoundManager.Instance.PrevBGM = SoundManager.Instance.CurBGM;
+		SoundManager.Instance.CurBGM = bgm;
 	}
 
 	//===========================================
 	// 				Private Methods
 	//===========================================
-	private void _Initialize()
+	/// <summary>
+	/// Order matters. The animation manager comes first, as GameManager's view changes use it. The
+	/// camera and the HUD come before the session, which places the camera and shows the turn. The
+	/// planets the player can travel to are made from the slot's data, before the session unlocks
+	/// the rest. The game's UI links the planets and draws the routes, so it comes after them, and
+	/// the routes asked for before it existed are replayed once it does; the heroes' icons and the
+	/// saved zoom need it too.
+	/// </summary>
+	private void _Initialize(bool isSectorOneStart)
 	{
 		_CreateAnimationManager();
+
+		m_gameRoot = ResourceLoader.GetResource(PrefabID.GameScene);
+		if (m_gameRoot != null)
+		{
+			m_gameRoot.transform.parent = transform;
+		}
+
+		_CreateCameraManager();
+		_CreateHUDManager();
+
+		GameManager.Instance.LoadSave();
+		bool isNewGame = DataManager.Instance.CheckIfNewGame();
+		_CreatePlanets();
+
+		GameManager.Instance.LoadSession();
+		// The session names the galaxy after the HUD has shown the name it had before.
+		HUDManager.Instance.ChangeGalaxyText(GameManager.Instance.GalaxyName);
+
+		if (isNewGame)
+		{
+			DatabaseManager.Instance.InitalizeTutorial();
+		}
+		else if (isSectorOneStart)
+		{
+			DatabaseManager.Instance.InitializeSectorOne();
+		}
+
+		_CreateGameUIManager();
+		DatabaseManager.Instance.UnlockRoutes();
+		GameManager.Instance.LoadHeroes();
+		GameManager.Instance.LoadZoom();
+
+		_StartTutorial(isNewGame);
+
 		m_hasInitialized = true;
 		SetBGM();
 	}
@@ -111,12 +174,62 @@ public class GameScene : Scene
 
 		for (int i = 0; i < m_listManagers.Count; ++i)
 		{
-			m_listManagers[i].UpdateManager(dt);
+			if (m_listManagers[i] != null && !(m_listManagers[i] is Scene))
+			{
+				m_listManagers[i].UpdateManager(dt);
+			}
+		}
+	}
+
+	/// <summary>
+	/// A scene opened over this one pauses its managers (the HUD hides); the scenes stacked on
+	/// this one are units of it too, and are left to the SceneManager.
+	/// </summary>
+	private void _PauseManager()
+	{
+		if (m_listManagers == null)
+		{
+			return;
+		}
+
+		for (int i = 0; i < m_listManagers.Count; ++i)
+		{
+			if (m_listManagers[i] != null && !(m_listManagers[i] is Scene))
+			{
+				m_listManagers[i].PauseManager();
+			}
+		}
+	}
+
+	private void _UnpauseManager()
+	{
+		if (m_listManagers == null)
+		{
+			return;
+		}
+
+		for (int i = 0; i < m_listManagers.Count; ++i)
+		{
+			if (m_listManagers[i] != null && !(m_listManagers[i] is Scene))
+			{
+				m_listManagers[i].UnpauseManager();
+			}
 		}
 	}
 
 	private void _DisposeManager()
 	{
+		if (m_listManagers != null)
+		{
+			for (int i = 0; i < m_listManagers.Count; ++i)
+			{
+				if (m_listManagers[i] != null && !(m_listManagers[i] is Scene))
+				{
+					m_listManagers[i].DisposeManager();
+				}
+			}
+		}
+
 		if (s_instance == this)
 		{
 			s_instance = null;
@@ -128,6 +241,62 @@ public class GameScene : Scene
 		m_animManager = ResourceLib.CreateManager<AnimationManager>(ref m_aniManagerObj, MANAGER_NAME_ANIM);
 		AddUnit(m_animManager);
 		m_animManager.Initialize();
+	}
+
+	private void _CreateCameraManager()
+	{
+		Manager cameraManager = ResourceLib.CreateManager<CameraManager>(ref m_cameraManagerObj, MANAGER_NAME_CAMERA);
+		AddUnit(cameraManager);
+		cameraManager.Initialize();
+	}
+
+	private void _CreateHUDManager()
+	{
+		Manager hudManager = ResourceLib.CreateManager<HUDManager>(ref m_hudManagerObj, MANAGER_NAME_HUD);
+		AddUnit(hudManager);
+		hudManager.Initialize();
+	}
+
+	private void _CreateGameUIManager()
+	{
+		Manager gameUIManager = ResourceLib.CreateManager<GameUIManager>(ref m_gameUIManagerObj, MANAGER_NAME_GAME_UI);
+		AddUnit(gameUIManager);
+		gameUIManager.Initialize();
+	}
+
+	/// <summary>
+	/// The world objects of the planets the player can travel to; the planets found later get
+	/// theirs as they are revealed.
+	/// </summary>
+	private void _CreatePlanets()
+	{
+		NewPlanet[] planets = PlanetBuilder.GetTravellablePlanets();
+		for (int i = 0; i < planets.Length; ++i)
+		{
+			NewMapBuilder.CreatePlanet(planets[i].ID);
+		}
+	}
+
+	/// <summary>
+	/// A new game starts the tutorial from its first step, whatever the tutorial was left at; a
+	/// game past the tutorial (a loaded one, or sector one just begun) goes on without it.
+	/// </summary>
+	private void _StartTutorial(bool isNewGame)
+	{
+		if (TutorialManager.Instance == null)
+		{
+			return;
+		}
+
+		if (isNewGame)
+		{
+			TutorialManager.Instance.ResetTut();
+			TutorialManager.Instance.SetCurrentTutSeq(TutorialManager.TutorialSequence.START);
+		}
+		else if (!DataManager.Instance.IsTutorialEnabled)
+		{
+			TutorialManager.Instance.SetCurrentTutSeq(TutorialManager.TutorialSequence.NONE);
+		}
 	}
 
 	private SoundManager.GameSoundName _GetViewBGM()

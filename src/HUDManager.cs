@@ -3344,7 +3344,7 @@ public class HUDManager : Manager
 				m_HUDroot.SetActive(false);
 			}
 
-			PlanetInfoManager.Hide();
+			HidePlanetInfoUI();
 		}
 	}
 

@@ -6,6 +6,11 @@ using UnityEngine;
 public static class NewMapBuilder
 {
 	/// <summary>
+	/// The ship's world object is looked up by this name under the game scene's "World".
+	/// </summary>
+	private const string SHIP_NAME = "Ship in SPAAAACE";
+
+	/// <summary>
 	/// Makes the planet's object from its prefab, at its place on the chart, in galaxy-view state,
 	/// and registers it with GameManager under its NewPlanet. A planet that already has an object,
 	/// or that PlanetBuilder does not know, is left alone.
@@ -24,6 +29,9 @@ public static class NewMapBuilder
 		// The planets live in the game scene's world, whatever scene is on top when one is made.
 		if (GameScene.Instance != null) {
 			planetObj.transform.parent = GameScene.Instance.World;
+		}
+		if (isShip) {
+			planetObj.name = SHIP_NAME;
 		}
 
 		if (DatabaseManager.Instance != null) {

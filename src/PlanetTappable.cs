@@ -120,9 +120,9 @@ public class PlanetTappable : Tappable {
 			}
 		}
 	
-		// Outside planet view a tap only shows info. In planet view the first tap selects the
-		// planet and a second tap on the selected planet enters it.
-		if(GameManager.Instance.CurrentGameView != GameManager.GameView.Planet) {
+		// Outside the galaxy view a tap only shows info. In the galaxy view the first tap selects
+		// the planet and a second tap on the selected planet enters it.
+		if(GameManager.Instance.CurrentGameView != GameManager.GameView.Galaxy) {
 			if(HUDManager.Instance != null) {
 				HUDManager.Instance.ShowPlanetInfoUI(this);		
 			}
@@ -155,7 +155,7 @@ public class PlanetTappable : Tappable {
 			return;
 		}
 		
-		if(GameManager.Instance.CurrentGameView != GameManager.GameView.Planet) {
+		if(GameManager.Instance.CurrentGameView != GameManager.GameView.Galaxy) {
 			return;
 		}
 
@@ -242,8 +242,8 @@ public class PlanetTappable : Tappable {
 					continue;
 				}
 	
-				// iconIndex grows by at most one per building, so more buildings than icon slots
-				// would index past the array.
+				// iconIndex grows by at most one per building; buildings past the icon slots get
+				// no icon.
 				_SetTaskIcon(_GetTaskIcon(task), iconIndex++);
 				break;
 			}
@@ -288,7 +288,7 @@ public class PlanetTappable : Tappable {
 	}
 
 	private void _SetTaskIcon(Sprite sprite, int iconIndex) {
-		if(m_taskIcons == null) {
+		if(m_taskIcons == null || iconIndex >= m_taskIcons.Length) {
 			return;
 		}
 			

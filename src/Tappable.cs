@@ -5,8 +5,9 @@ using UnityEngine;
 /// that InputManager tracks and calls the hooks: _OnTapDown when a touch goes down on this object,
 /// _OnTap every frame that touch is held, _OnTapUp when it is lifted, and _OnDoubleTap when that
 /// lift completes a double tap. Only the touch that went down on the object reaches _OnTap and
-/// _OnTapUp, wherever the finger is by then.
+/// _OnTapUp, wherever the finger is by then. A touch finds the object through its collider.
 /// </summary>
+[RequireComponent(typeof(Collider2D))]
 public class Tappable : MonoBehaviour
 {
 	/// <summary>

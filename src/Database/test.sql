@@ -240,7 +240,11 @@ INSERT INTO combatenemies (enemy_id, task_id, name, stamina, knowledge, ability,
 	(2, 0, 'Narrator', 1, 1, 1, '1', '1', '1', 48, '11111111111111111111'),
 	(3, 19, 'Pirate Scout', 10, 10, 18, '2', '1', '3', 12, '00111122211100111000'),
 	(4, 0, 'Mungo the Trader', 1, 1, 1, '1', '1', '1', 13, '11111111111111111111'),
-	(5, 194, 'Pirate Captain', 30, 15, 30, '2', '2', '3', 11, '00011002200110000000');
+	(5, 194, 'Pirate Captain', 30, 15, 30, '2', '2', '3', 11, '00011002200110000000'),
+	(6, 32, 'Dock Crab', 8, 5, 10, '1', '1', '3', 12, '11111122211111111111'),
+	(7, 33, 'Archive Rat', 8, 8, 8, '1', '1', '3', 12, '11111122211111111111'),
+	(8, 34, 'Scrap Drone', 10, 5, 12, '1', '1', '3', 12, '11111122211111111111'),
+	(9, 35, 'Archive Guardian', 15, 10, 15, '1', '1', '3', 12, '01111122211111111110');
 
 -- Tasks. is_unlocked = 1 only for the travel records of the Ship and Erth; everything else is
 -- unlocked by finishing tasks (unlockonetomany), so a new game after a return to the title starts
@@ -279,6 +283,12 @@ INSERT INTO tasks (task_id, location_id, tasktype_id, is_unlocked, effort, race_
 	(25, 7, 7, 0, 150, 48, 0, 0, 0, 0, 0, 0, 2, 0, 'Open the blinking beacon.', 0.0, 0.0, 1.0),
 	(26, 8, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Minato.', 0.0, 0.0, 0.0),
 	(27, 8, 7, 0, 150, 48, 0, 0, 0, 0, 0, 0, 2, 0, 'Search the sunken archive.', 0.0, 0.0, 1.0),
+	-- Minato's four fights: the fourth structure ("combat4") has no screen of its own, so a tap
+	-- on it shows its tap dialogue and its info (BuildingTappable).
+	(32, 8, 3, 0, 150, 48, 0, 0, 0, 0, 0, 0, 0, 1, 'Chase the crabs off the pier.', 0.5, 0.0, 0.5),
+	(33, 8, 3, 0, 150, 48, 0, 0, 0, 0, 0, 0, 0, 1, 'Chase the rats out of the archive.', 0.5, 0.0, 0.5),
+	(34, 8, 3, 0, 150, 48, 0, 0, 0, 0, 0, 0, 0, 1, 'Ground the scrap drones.', 0.5, 0.0, 0.5),
+	(35, 8, 3, 0, 200, 48, 0, 0, 0, 0, 0, 0, 0, 2, 'Face the archive''s old guardian.', 0.5, 0.0, 0.5),
 	-- sector two (unlocked by key 275)
 	(28, 9, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Ire Rock.', 0.0, 0.0, 0.0),
 	(29, 9, 2, 0, 200, 48, 0, 0, 0, 0, 0, 2, 0, 0, 'Salvage scrap on Ire Rock.', 1.0, 0.0, 0.0),
@@ -382,6 +392,10 @@ INSERT INTO unlockonetomany (requirement_id, reward_id) VALUES
 	(17, 86),
 	(19, 26),
 	(19, 27),
+	(27, 32),
+	(27, 33),
+	(27, 34),
+	(27, 35),
 	(275, 28),
 	(275, 29),
 	(276, 30),
@@ -437,6 +451,7 @@ INSERT INTO dialogues (dialogue_id, unlocked_task, task_id_toadd, event_id, hero
 	(288, 25, 25, 2, 0, 0, 1, 'Inside the beacon: a data chip with hyperdrive plans, part Gamma!', 0),
 	(44, 27, 27, 5, 0, 0, 1, 'The scout''s map points to an archive on Minato.', 0),
 	(203, 27, 27, 2, 0, 0, 1, 'Deep in the archive lies the last page: hyperdrive plans Omega!', 0),
+	(48, 35, 35, 6, 0, 9, 1, 'Who wakes the archive? Leave, or be filed away forever!', 0),
 	(47, 222, 222, 2, 0, 0, 1, 'A new bunk is ready. There is room for one more crew member.', 0),
 	-- sector two
 	(171, 29, 29, 5, 0, 0, 1, 'Ire Rock is covered in old scrap. Let''s salvage some.', 0),

@@ -23,6 +23,17 @@ public static class Play
         return folder;
     }
 
+    /// <summary>Booted to the title, then a new game begun in the empty slot 1: "Start Button", "SaveSlot1 Button".</summary>
+    public static string NewGame()
+    {
+        string folder = Title();
+        Do("tap Start Button");
+        Frames(60);
+        Do("tap SaveSlot1 Button");
+        Frames(120);
+        return folder;
+    }
+
     public static void Frames(int count)
     {
         GamePlayer.Wait(count);

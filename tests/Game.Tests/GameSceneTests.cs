@@ -1,0 +1,166 @@
+using System.Globalization;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Job 2 (new game), job 6 (moving about the map) and job 16 (tapping a building), from the player's own set-up.</summary>
+public class GameSceneTests
+{
+    /// <summary>
+    /// A game past the tutorial: slot 1 saved with the tutorial off and the given tasks done (14,
+    /// the hyperdrive, ends the tutorial), Tone's save data as given, then loaded from the title
+    /// as the player does.
+    /// </summary>
+    private static void _LoadGamePastTheTutorial(string toneData, params int[] tasksDone)
+    {
+        Play.Title();
+        DataManager data = DataManager.Instance;
+        data.Load(1);
+        data.IsTutorialEnabled = false;
+        for (int i = 0; i < data.TasksDone.Length; ++i)
+        {
+            data.TasksDone[i] = i < tasksDone.Length ? tasksDone[i] : -1;
+        }
+        data.HeroData[0] = toneData;
+        data.CameraWorldPos = new Vector3(4500f, 700f, -40f);
+        data.Save(1);
+
+        Play.Do("tap Start Button");
+        Play.Frames(60);
+        Play.Do("tap SaveSlot1 Button");
+        Play.Frames(120);
+    }
+
+    private static void _LoadGamePastTheTutorial()
+    {
+        _LoadGamePastTheTutorial(null, 14);
+    }
+
+    /// <summary>Tapped once to select it, and again to enter its view.</summary>
+    private static void _EnterPlanet(PlanetID id)
+    {
+        _Tap(GamePlayer.ScreenPoint(_Planet(id)));
+        Play.Frames(30);
+        _Tap(GamePlayer.ScreenPoint(_Planet(id)));
+        Play.Frames(120);
+    }
+
+    private static void _Tap(Vector2 point)
+    {
+        Play.Do("tap " + point.x.ToString(CultureInfo.InvariantCulture) + " " + point.y.ToString(CultureInfo.InvariantCulture));
+    }
+
+    private static GameObject _Planet(PlanetID id)
+    {
+        return GameManager.Instance.GetPlanetObj(PlanetBuilder.GetPlanet(id));
+    }
+
+    [Fact]
+    public void ANewGameOpensTheGalaxyWithTheHudAndTheTutorialsFirstStep()
+    {
+        Play.NewGame();
+
+        Assert.IsType<GameScene>(SceneManager.Instance.CurrentScene);
+        Assert.Equal(GameManager.GameView.Galaxy, GameManager.Instance.CurrentGameView);
+        // The ship and Erth, at their places in the database: (140, 105) and (134, 100).
+        Assert.Equal("GameScene/World/Ship in SPAAAACE", GamePlayer.PathOf(_Planet(PlanetID.Ship)));
+        Assert.Equal(new Vector3(4000f, 500f, 0f), _Planet(PlanetID.Ship).transform.position);
+        Assert.Equal(new Vector3(3400f, 0f, 0f), _Planet(PlanetID.Erth).transform.position);
+        Assert.Equal("GameScene/HUD Manager/HUD Root(Clone)", GamePlayer.PathOf(HUDManager.Instance.RootGameObject));
+        Assert.Equal("Hey!", GamePlayer.FindObject("TutorialBigTest(Clone)/Textbox/Text").GetComponent<TextMesh>().text);
+    }
+
+    [Fact]
+    public void ANewGameOpensTheTutorialsRouteFromTheShipToErth()
+    {
+        Play.NewGame();
+
+        Assert.Equal(2, PlanetBuilder.GetPlanet(PlanetID.Ship).CheckRouteTo(PlanetBuilder.GetPlanet(PlanetID.Erth)));
+    }
+
+    [Fact]
+    public void AGamePastTheTutorialGoesOnWithoutItInSpace()
+    {
+        _LoadGamePastTheTutorial();
+
+        Assert.IsType<GameScene>(SceneManager.Instance.CurrentScene);
+        Assert.False(TutorialManager.Instance.IsTutSeqActive);
+        Assert.Null(_Planet(PlanetID.Erth));
+        Assert.NotNull(_Planet(PlanetID.Prairie));
+        Assert.Equal(SoundManager.GameSoundName.BGSpaceView, SoundManager.Instance.CurBGM);
+        Assert.Equal("Andromedur Galaxy", GamePlayer.FindObject("Toggle Button/Galaxy Text").GetComponent<TextMesh>().text);
+    }
+
+    [Fact]
+    public void ADragPansATapShowsAPlanetASecondTapEntersItAndADoubleTapInSpaceLeavesIt()
+    {
+        _LoadGamePastTheTutorial();
+        Camera space = CameraManager.Instance.GameCamera;
+
+        Play.Do("drag Space Camera 540 400");
+        Play.Frames(30);
+        Assert.True(space.transform.position.x > 4500f);
+
+        GameObject prairie = _Planet(PlanetID.Prairie);
+        _Tap(GamePlayer.ScreenPoint(prairie));
+        Play.Frames(10);
+        Assert.Equal(PlanetID.Prairie, GameManager.Instance.SelectedPlanet.Planet.ID);
+        Assert.True(PlanetInfoManager.IsActive());
+        Assert.Equal(GameManager.GameView.Galaxy, GameManager.Instance.CurrentGameView);
+
+        _Tap(GamePlayer.ScreenPoint(prairie));
+        Play.Frames(120);
+        Assert.Equal(GameManager.GameView.Planet, GameManager.Instance.CurrentGameView);
+        Assert.InRange(space.orthographicSize, 999f, 1001f);
+        Assert.True(GamePlayer.FindObject("000_Earth(Clone)/gather").activeInHierarchy);
+        Assert.NotNull(GamePlayer.FindObject("000_Earth(Clone)/gather").GetComponent<BuildingTappable>());
+
+        _Tap(new Vector2(100f, 600f));
+        _Tap(new Vector2(100f, 600f));
+        Play.Frames(120);
+        Assert.Equal(GameManager.GameView.Galaxy, GameManager.Instance.CurrentGameView);
+        Assert.Null(GameManager.Instance.SelectedPlanet);
+        Assert.InRange(space.orthographicSize, 3999f, 4001f);
+    }
+
+    [Fact]
+    public void TheShipsViewHasItsLabFactoryAndArmory()
+    {
+        _LoadGamePastTheTutorial();
+
+        _EnterPlanet(PlanetID.Ship);
+
+        Assert.Equal(GameManager.GameView.Planet, GameManager.Instance.CurrentGameView);
+        Assert.InRange(CameraManager.Instance.GameCamera.orthographicSize, 849f, 851f);
+        foreach (string building in new[] { "research", "manufacture", "armory" })
+        {
+            Assert.NotNull(GamePlayer.FindObject("Ship in SPAAAACE/" + building).GetComponent<BuildingTappable>());
+        }
+    }
+
+    [Fact]
+    public void ATapOnABuildingWithNoScreenOfItsOwnShowsItsDialogueThenItsInfo()
+    {
+        // Tone waits on Minato, whose four fights came with the archive (task 27).
+        _LoadGamePastTheTutorial("7,-1,0,-1,-1,-1,-1,40,30,30,1,", 14, 19, 27);
+        _EnterPlanet(PlanetID.Minato);
+        Assert.Equal(PlanetID.Minato, GameManager.Instance.SelectedPlanet.Planet.ID);
+
+        Play.Do("tap combat4");
+        Play.Frames(60);
+        Assert.IsType<EventScene>(SceneManager.Instance.CurrentScene);
+        Assert.IsType<EventTDialogue>(GameManager.Instance.CurrentEvent);
+        Assert.Equal("Archive Guardian", GamePlayer.FindObject("EventScene/Dialog(Clone)/Name").GetComponent<TextMesh>().text);
+
+        Play.Do("tap 640 400");
+        Play.Frames(30);
+        Play.Do("tap 640 400");
+        Play.Frames(60);
+        Assert.IsType<GameScene>(SceneManager.Instance.CurrentScene);
+
+        Play.Do("tap combat4");
+        Play.Frames(60);
+        Assert.Null(GameManager.Instance.CurrentEvent);
+        Assert.True(PlanetInfoManager.IsActive());
+        Assert.Equal("COMBAT", GamePlayer.FindObject("Planet Info/Task/Text").GetComponent<TextMesh>().text);
+    }
+}
