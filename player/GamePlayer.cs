@@ -206,31 +206,21 @@ public static class GamePlayer
         return path;
     }
 
-    /// <summary>Where the object shows on the screen: through the UI camera when it lies in that
-    /// camera's view, else through the space camera.</summary>
+    /// <summary>Where the object shows on the screen: the game's world (the planets, their
+    /// buildings and the heroes on them, under "World") through the space camera, the rest (the
+    /// scenes' UI and the HUD) through the UI camera.</summary>
     public static Vector2 ScreenPoint(GameObject go)
     {
-        Camera camera = null;
-        foreach (string tag in new[] { "UICamera", "SpaceCamera", "MainCamera" })
+        string tag = "UICamera";
+        for (Transform t = go.transform; t != null; t = t.parent)
         {
-            GameObject cameraObj = GameObject.FindGameObjectWithTag(tag);
-            if (cameraObj == null)
+            if (t.name == "World")
             {
-                continue;
-            }
-            Camera candidate = cameraObj.GetComponent<Camera>();
-            Vector3 point = candidate.WorldToScreenPoint(go.transform.position);
-            if (camera == null)
-            {
-                camera = candidate;
-            }
-            if (point.x >= 0 && point.x <= Screen.width && point.y >= 0 && point.y <= Screen.height)
-            {
-                camera = candidate;
-                break;
+                tag = "SpaceCamera";
             }
         }
-        Vector3 screen = camera.WorldToScreenPoint(go.transform.position);
+        GameObject cameraObj = GameObject.FindGameObjectWithTag(tag);
+        Vector3 screen = cameraObj.GetComponent<Camera>().WorldToScreenPoint(go.transform.position);
         return new Vector2(screen.x, screen.y);
     }
 

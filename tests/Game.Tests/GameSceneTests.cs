@@ -5,36 +5,6 @@ using Xunit;
 /// <summary>Job 2 (new game), job 6 (moving about the map) and job 16 (tapping a building), from the player's own set-up.</summary>
 public class GameSceneTests
 {
-    /// <summary>
-    /// A game past the tutorial: slot 1 saved with the tutorial off and the given tasks done (14,
-    /// the hyperdrive, ends the tutorial), Tone's save data as given, then loaded from the title
-    /// as the player does.
-    /// </summary>
-    private static void _LoadGamePastTheTutorial(string toneData, params int[] tasksDone)
-    {
-        Play.Title();
-        DataManager data = DataManager.Instance;
-        data.Load(1);
-        data.IsTutorialEnabled = false;
-        for (int i = 0; i < data.TasksDone.Length; ++i)
-        {
-            data.TasksDone[i] = i < tasksDone.Length ? tasksDone[i] : -1;
-        }
-        data.HeroData[0] = toneData;
-        data.CameraWorldPos = new Vector3(4500f, 700f, -40f);
-        data.Save(1);
-
-        Play.Do("tap Start Button");
-        Play.Frames(60);
-        Play.Do("tap SaveSlot1 Button");
-        Play.Frames(120);
-    }
-
-    private static void _LoadGamePastTheTutorial()
-    {
-        _LoadGamePastTheTutorial(null, 14);
-    }
-
     /// <summary>Tapped once to select it, and again to enter its view.</summary>
     private static void _EnterPlanet(PlanetID id)
     {
@@ -80,7 +50,7 @@ public class GameSceneTests
     [Fact]
     public void AGamePastTheTutorialGoesOnWithoutItInSpace()
     {
-        _LoadGamePastTheTutorial();
+        Play.PastTutorial();
 
         Assert.IsType<GameScene>(SceneManager.Instance.CurrentScene);
         Assert.False(TutorialManager.Instance.IsTutSeqActive);
@@ -93,7 +63,7 @@ public class GameSceneTests
     [Fact]
     public void ADragPansATapShowsAPlanetASecondTapEntersItAndADoubleTapInSpaceLeavesIt()
     {
-        _LoadGamePastTheTutorial();
+        Play.PastTutorial();
         Camera space = CameraManager.Instance.GameCamera;
 
         Play.Do("drag Space Camera 540 400");
@@ -125,7 +95,7 @@ public class GameSceneTests
     [Fact]
     public void TheShipsViewHasItsLabFactoryAndArmory()
     {
-        _LoadGamePastTheTutorial();
+        Play.PastTutorial();
 
         _EnterPlanet(PlanetID.Ship);
 
@@ -141,7 +111,7 @@ public class GameSceneTests
     public void ATapOnABuildingWithNoScreenOfItsOwnShowsItsDialogueThenItsInfo()
     {
         // Tone waits on Minato, whose four fights came with the archive (task 27).
-        _LoadGamePastTheTutorial("7,-1,0,-1,-1,-1,-1,40,30,30,1,", 14, 19, 27);
+        Play.PastTutorial("7,-1,0,-1,-1,-1,-1,40,30,30,1,", 14, 19, 27);
         _EnterPlanet(PlanetID.Minato);
         Assert.Equal(PlanetID.Minato, GameManager.Instance.SelectedPlanet.Planet.ID);
 

@@ -1,5 +1,9 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.CompilerServices;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -8,8 +12,49 @@ using Xunit;
 /// <summary>Starts the game as the player does, in a fresh save folder of its own, and types its commands.</summary>
 public static class Play
 {
+    private static readonly Dictionary<FieldInfo, object> s_firstValues = new Dictionary<FieldInfo, object>();
+
+    /// <summary>The game's static fields as a new start of the program has them, read before any test runs.</summary>
+    [ModuleInitializer]
+    internal static void ReadFirstValues()
+    {
+        foreach (Type type in typeof(global::Main).Assembly.GetTypes())
+        {
+            if (type.IsGenericTypeDefinition)
+            {
+                continue;
+            }
+            RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (!field.IsLiteral && !field.IsInitOnly)
+                {
+                    s_firstValues[field] = _Copy(field.GetValue(null));
+                }
+            }
+        }
+    }
+
+    private static object _Copy(object value)
+    {
+        if (value is Array)
+        {
+            return ((Array)value).Clone();
+        }
+        if (value is ICollection && value.GetType().IsGenericType)
+        {
+            return Activator.CreateInstance(value.GetType(), value);
+        }
+        return value;
+    }
+
+    /// <summary>As a new start of the program: the game's static fields back to their first values, then the player's set-up.</summary>
     public static string Start()
     {
+        foreach (KeyValuePair<FieldInfo, object> first in s_firstValues)
+        {
+            first.Key.SetValue(null, _Copy(first.Value));
+        }
         string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         GamePlayer.SetUpScene(folder);
         return folder;
@@ -32,6 +77,35 @@ public static class Play
         Do("tap SaveSlot1 Button");
         Frames(120);
         return folder;
+    }
+
+    /// <summary>
+    /// A game past the tutorial: slot 1 saved with the tutorial off and the given tasks done (14,
+    /// the hyperdrive, ends the tutorial; none given means 14 alone), Tone's save data as given,
+    /// then loaded from the title as the player does.
+    /// </summary>
+    public static void PastTutorial(string toneData = null, params int[] tasksDone)
+    {
+        if (tasksDone.Length == 0)
+        {
+            tasksDone = new[] { 14 };
+        }
+        Title();
+        DataManager data = DataManager.Instance;
+        data.Load(1);
+        data.IsTutorialEnabled = false;
+        for (int i = 0; i < data.TasksDone.Length; ++i)
+        {
+            data.TasksDone[i] = i < tasksDone.Length ? tasksDone[i] : -1;
+        }
+        data.HeroData[0] = toneData;
+        data.CameraWorldPos = new Vector3(4500f, 700f, -40f);
+        data.Save(1);
+
+        Do("tap Start Button");
+        Frames(60);
+        Do("tap SaveSlot1 Button");
+        Frames(120);
     }
 
     public static void Frames(int count)
