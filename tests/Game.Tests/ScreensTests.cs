@@ -106,6 +106,20 @@ public class ScreensTests
     }
 
     [Fact]
+    public void TheHudsEncyclopediaLeavesBackToTheGame()
+    {
+        Play.PastTutorial();
+
+        Play.Do("tap Encyclopedia_button");
+        Play.Frames(60);
+        Assert.IsType<EncyclopediaScene>(SceneManager.Instance.CurrentScene);
+
+        Play.Do("escape");
+        Play.Frames(60);
+        Assert.IsType<GameScene>(SceneManager.Instance.CurrentScene);
+    }
+
+    [Fact]
     public void AchievementsTabsListTheirPanels()
     {
         Play.Title();
