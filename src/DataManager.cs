@@ -82,9 +82,7 @@ public class DataManager : Manager
             planetZoomed = -1; 
 
 
-            // Entries of heroData start null. A null string cannot be passed to
-            // BinaryWriter.Write(string), so these need values before saving unless SaveTool
-            // handles null.
+            // Entries of heroData start null; SaveTool writes them as empty strings.
             heroData = new string[8];
             shrouds = new uint[51];
             combatID = new int[44];

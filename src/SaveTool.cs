@@ -277,7 +277,7 @@ public class SaveTool
 
         for (int index = 0; index < toWrite.Length; ++index)
         {
-            writer.Write(toWrite[index]);
+            writer.Write(toWrite[index] ?? string.Empty);
         }
 
         return true;
