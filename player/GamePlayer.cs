@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -33,6 +34,9 @@ public static class GamePlayer
             Application.persistentDataPath = persistentDataPath;
         }
         EngineLoop.PrefabComponent = PrefabComponents.Contains;
+        _ShapePrefabs();
+        _ShapeTaskLists();
+        _ShapeMiniGames();
 
         _MakeCamera("Main Camera", "MainCamera", new Vector3(0f, 0f, -10f), Screen.height * 0.5f);
         GameObject uiCamera = _MakeCamera("UI Camera", "UICamera", new Vector3(0f, 0f, -10f), Screen.height * 0.5f);
@@ -45,7 +49,81 @@ public static class GamePlayer
     }
 
     /// <summary>The game's components that its prefabs carry, made up blank on a placeholder when the code asks for them.</summary>
-    public static readonly HashSet<Type> PrefabComponents = new HashSet<Type> { typeof(CreditsCreator), typeof(HUDRootProperties), typeof(PlanetProperties), typeof(ShipProperties), typeof(SidePanelProperties), typeof(HeroPanelProperties), typeof(PlanetPanelProperties), typeof(TaskIcon) };
+    public static readonly HashSet<Type> PrefabComponents = new HashSet<Type> { typeof(CreditsCreator), typeof(HUDRootProperties), typeof(PlanetProperties), typeof(ShipProperties), typeof(SidePanelProperties), typeof(HeroPanelProperties), typeof(PlanetPanelProperties), typeof(TaskIcon), typeof(FloatyText), typeof(ArmoryPanelProperties), typeof(TradePanelProperties), typeof(ResearchPanelProperties), typeof(ManufacturePanelProperties), typeof(TravelPanelProperties), typeof(GatherPanelProperties), typeof(CombatPanelProperties), typeof(RecruitPanelProperties) };
+
+    /// <summary>
+    /// What the game's code tells of its prefabs' shape beyond their parts' names, which a
+    /// placeholder's blank parts lack (each sits right under the root at a spot of its own, with a
+    /// box of one unit). The side list's panel area, which lays out the hero panels and hides those
+    /// outside its box, sits in the panel that slides in from the left edge (HUDManager.HideList
+    /// moves that panel alone, 403 to the left), as wide as that slide and as tall as the screen.
+    /// A window's scroll-down button (and its second list's, the Alt one) sits in the group that its
+    /// scene hides with the slider when nothing scrolls (the scenes' _SliderSetActive), not right
+    /// under the window's root.
+    /// </summary>
+    private static void _ShapePrefabs()
+    {
+        SidePanelProperties list = Resources.Load<GameObject>("QuickInfo/Prefabs/unit_list").GetComponent<SidePanelProperties>();
+        list.PanelTransform.SetParent(list.LeftTransform, false);
+        list.PanelTransform.localPosition = new Vector3(201.5f, 0f, 0f);
+        list.PanelTransform.GetComponent<BoxCollider2D>().size = new Vector2(403f, Screen.height);
+
+        foreach (KeyValuePair<string, Type> window in ScrollWindows)
+        {
+            Transform root = Resources.Load<GameObject>(window.Key).transform;
+            Transform down = (Transform)window.Value.GetProperty("ScrollDownButtonTransform").GetValue(root.GetComponent(window.Value));
+            down.SetParent(root.Find("Scroll Buttons"), false);
+            PropertyInfo alt = window.Value.GetProperty("AltScrollDownButtonTransform");
+            if (alt != null)
+            {
+                ((Transform)alt.GetValue(root.GetComponent(window.Value))).SetParent(root.Find("Alt Scroll Buttons"), false);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The task windows' lists show only the entries inside their area's box, which a blank part
+    /// has of one unit, holding none: each area is given half the screen's height, room for a few
+    /// entries with their parts on the screen.
+    /// </summary>
+    private static void _ShapeTaskLists()
+    {
+        foreach (string path in new[] { "Panels/Equip/Prefabs/Armory Root", "Panels/Equip/Prefabs/Equip Root" })
+        {
+            _ShapeList(Resources.Load<GameObject>(path).GetComponent<ArmoryPanelProperties>().PanelTransform);
+        }
+        _ShapeList(Resources.Load<GameObject>("Panels/Special/Prefabs/Special Root").GetComponent<GatherPanelProperties>().ReqPanelTransform);
+        _ShapeList(Resources.Load<GameObject>("Panels/Trade/Prefabs/Trade Root").GetComponent<TradePanelProperties>().PanelTransform);
+        _ShapeList(Resources.Load<GameObject>("Panels/Research/Prefabs/Research Root").GetComponent<ResearchPanelProperties>().PanelTransform);
+        _ShapeList(Resources.Load<GameObject>("Panels/Manufacture/Prefabs/Manufacture Root").GetComponent<ManufacturePanelProperties>().PanelTransform);
+    }
+
+    private static void _ShapeList(Transform area)
+    {
+        area.GetComponent<BoxCollider2D>().size = new Vector2(1f, Screen.height * 0.5f);
+    }
+
+    /// <summary>The window prefabs with grouped scroll buttons, and the properties that name their parts.</summary>
+    public static readonly Dictionary<string, Type> ScrollWindows = new Dictionary<string, Type> { { "Panels/Gather/Prefabs/Gather Root", typeof(GatherPanelProperties) }, { "Panels/Combat/Prefabs/Combat Root", typeof(CombatPanelProperties) }, { "Panels/Equip/Prefabs/Armory Root", typeof(ArmoryPanelProperties) }, { "Panels/Equip/Prefabs/Equip Root", typeof(ArmoryPanelProperties) }, { "Panels/Special/Prefabs/Special Root", typeof(GatherPanelProperties) }, { "Panels/Trade/Prefabs/Trade Root", typeof(TradePanelProperties) }, { "Panels/Research/Prefabs/Research Root", typeof(ResearchPanelProperties) }, { "Panels/Manufacture/Prefabs/Manufacture Root", typeof(ManufacturePanelProperties) } };
+
+    /// <summary>
+    /// The parts that the minigames walk through as children rather than look up by name: the
+    /// tap-tile game's tiles under "Tiles/Tappable", fifteen (the tutorial points at the eleventh
+    /// and the fifteenth, TutorialManager._TutGatherMinigame4), and its pouch's "RewardTile"
+    /// children under "Rewards", four (the most resources a gather task holds, NewGather.MAX_NODES).
+    /// </summary>
+    private static void _ShapeMiniGames()
+    {
+        Transform tapTile = Resources.Load<GameObject>("MiniGames/TapTile/Prefabs/Root").transform;
+        for (int i = 1; i <= 15; ++i)
+        {
+            tapTile.Find("Tiles/Tappable/Tile" + i);
+        }
+        for (int i = 1; i <= 4; ++i)
+        {
+            tapTile.Find("Rewards/Pouch" + i).name = "RewardTile";
+        }
+    }
 
     private static GameObject _MakeCamera(string name, string tag, Vector3 position, float size)
     {
@@ -235,7 +313,7 @@ public static class GamePlayer
                 continue;
             }
             Vector2 point = ScreenPoint(go);
-            text.Write(PathOf(go) + " (" + point.x.ToString("F0", CultureInfo.InvariantCulture) + ", " + point.y.ToString("F0", CultureInfo.InvariantCulture) + ")");
+            text.Write(PathOf(go) + " (" + point.x.ToString("F1", CultureInfo.InvariantCulture) + ", " + point.y.ToString("F1", CultureInfo.InvariantCulture) + ")");
             TextMesh mesh = go.GetComponent<TextMesh>();
             if (mesh != null && !string.IsNullOrEmpty(mesh.text))
             {

@@ -882,6 +882,12 @@ public class DatabaseManager : Manager {
 			}
 		}
 		else {
+			// The building is placed first, so the notice below can name the task's planet.
+			NewBuilding building = new NewBuilding (newTask.Name, 1, 1);
+
+			planetToAddTo.AddBuilding (building);
+			building.AddTask (newTask);
+
 			if(HUDManager.Instance != null
 				&& newTask.Building != null && newTask.Building.Location != null) {
 				if(newTask is NewGather)
@@ -897,11 +903,6 @@ public class DatabaseManager : Manager {
 				else if(newTask is NewSpecial)
 					HUDManager.Instance.AddNotification (newTask.Name+" has been unlocked on Planet "+newTask.Building.Location.Name);
 			}
-
-			NewBuilding building = new NewBuilding (newTask.Name, 1, 1);
-
-			planetToAddTo.AddBuilding (building);
-			building.AddTask (newTask);
 		}
 	}
 

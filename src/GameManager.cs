@@ -266,7 +266,11 @@ public class GameManager : Manager
 		if (!m_isSwitchViewAllowed) { return; }
 		// Set the game view to galaxy mode
 		m_gameView = GameView.Galaxy;
-		GameScene.Instance.SetBGM();
+		// After an ending the game scene is already gone when the title resets the view.
+		if (GameScene.Instance != null)
+		{
+			GameScene.Instance.SetBGM();
+		}
 
 		// Update the HUD to galaxy mode.
 		if (HUDManager.Instance != null)
@@ -1497,6 +1501,9 @@ public class GameManager : Manager
 	// Load using data obtained from either autosave or savefiles
 	private void _LoadFromData()
 	{
+		// The saved day comes first, so the notices that loading makes carry it.
+		m_currentTurn = DataManager.Instance.CurrentTurn;
+
         // These two planets are created before the database is loaded.
         NewMapBuilder.CreatePlanet(PlanetID.Prairie);
 		NewMapBuilder.CreatePlanet(PlanetID.Vale);
@@ -1507,8 +1514,6 @@ public class GameManager : Manager
 		{
 			CameraManager.Instance.GameCamera.transform.position = DataManager.Instance.CameraWorldPos;
 		}
-
-		m_currentTurn = DataManager.Instance.CurrentTurn;
 
 		_OnChangeTurn();
 	}

@@ -25,7 +25,8 @@
 --  Tasks named by the code: 5 = TASKID.RECRUIT_CAPTURE_TIDUS (tutorial recruit that always
 --    fails), 12 and 14 tutorial research (Stardust Bomb, Hyperdrive; 14 ends the tutorial),
 --    84/86 gather with its golden-thread marker, 194 pirate flagship, 222/229 ship bunks
---    (TechID = task - 218), 275/276 keys of sectors two and three (no task rows).
+--    (TechID = task - 218), 225 notes on life (every hero's stamina +5%), 275/276 keys of
+--    sectors two and three (no task rows).
 --  Routes named by the code: 1 (tutorial), 34, 39, 69 (sector one start).
 
 BEGIN TRANSACTION;
@@ -268,17 +269,18 @@ INSERT INTO tasks (task_id, location_id, tasktype_id, is_unlocked, effort, race_
 	-- sector one
 	(15, 5, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Prairie.', 0.0, 0.0, 0.0),
 	(16, 6, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Vale.', 0.0, 0.0, 0.0),
-	(84, 5, 2, 0, 200, 48, 0, 0, 0, 0, 0, 2, 0, 0, 'Pick space cotton and wood on the prairie.', 1.0, 0.0, 0.0),
+	(84, 5, 2, 0, 200, 48, 0, 0, 20, 0, 0, 2, 0, 0, 'Pick space cotton and wood on the prairie.', 1.0, 0.0, 0.0),
 	(86, 5, 7, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Rumour of golden thread in the prairie cotton.', 0.0, 0.0, 0.0),
 	(17, 5, 7, 0, 150, 48, 0, 0, 0, 0, 0, 0, 2, 0, 'Explore the old observatory.', 0.0, 0.0, 1.0),
 	(18, 5, 4, 0, 150, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Invite the soda navigator aboard.', 0.0, 0.5, 0.0),
-	(19, 6, 3, 0, 150, 48, 0, 2, 0, 0, 0, 0, 0, 2, 'Drive off the pirate scout.', 0.5, 0.0, 0.5),
+	(19, 6, 3, 0, 150, 48, 0, 2, 0, 0, 25, 0, 0, 2, 'Drive off the pirate scout.', 0.5, 0.0, 0.5),
 	(20, 6, 8, 0, 100, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Trade copper coins for fuel.', 0.0, 0.0, 0.0),
 	(21, 6, 8, 0, 100, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Trade weird wood for a weapon.', 0.0, 0.0, 0.0),
 	(22, 1, 9, 0, 100, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Forge a Bronze Spork.', 0.0, 0.0, 1.0),
 	(23, 1, 10, 0, 100, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Nail together a Rotproof Board.', 0.0, 0.0, 1.0),
 	(222, 1, 5, 0, 200, 48, 0, 0, 0, 0, 0, 0, 1, 0, 'Build more bunks on the ship.', 0.0, 1.0, 0.0),
 	(229, 1, 5, 0, 300, 48, 0, 0, 0, 0, 0, 0, 1, 0, 'Build a second bunk room.', 0.0, 1.0, 0.0),
+	(225, 1, 5, 0, 100, 48, 0, 0, 0, 0, 0, 0, 1, 0, 'Write down what life aboard teaches the crew.', 0.0, 1.0, 0.0),
 	(24, 7, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Feldgrau.', 0.0, 0.0, 0.0),
 	(25, 7, 7, 0, 150, 48, 0, 0, 0, 0, 0, 0, 2, 0, 'Open the blinking beacon.', 0.0, 0.0, 1.0),
 	(26, 8, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Minato.', 0.0, 0.0, 0.0),
@@ -311,6 +313,7 @@ INSERT INTO taskitemrequirements (task_id, item_id, amount) VALUES
 	(222, 6, 3),
 	(229, 5, 6),
 	(229, 7, 4),
+	(225, 7, 2),
 	(25, 5, 2),
 	(27, 5, 2),
 	(31, 12, 1);
@@ -337,6 +340,7 @@ INSERT INTO taskitemrewards (task_id, item_id, amount) VALUES
 	(21, 84, 1),
 	(22, 42, 1),
 	(23, 49, 1),
+	(225, 66, 1),
 	(25, 3, 3),
 	(27, 12, 1),
 	(29, 8, 4),
@@ -387,6 +391,7 @@ INSERT INTO unlockonetomany (requirement_id, reward_id) VALUES
 	(14, 222),
 	(222, 229),
 	(222, 23),
+	(222, 225),
 	(17, 24),
 	(17, 25),
 	(17, 86),
@@ -422,6 +427,7 @@ INSERT INTO dialogues (dialogue_id, unlocked_task, task_id_toadd, event_id, hero
 	(1, 3, 3, 5, 1, 0, 1, 'Erth at last! These rocks are full of fuel crystals.', 0),
 	(2, 3, 3, 5, 1, 0, 2, 'Let''s dig some up before we fly on.', 0),
 	(3, 3, 3, 6, 1, 0, 1, 'Plenty of fuel crystals here. We can dig again any time.', 0),
+	(17, 3, 3, 1, 1, 0, 1, 'Here goes! Tap me once the rocks are loose and I''ll dig.', 0),
 	(4, 5, 5, 5, 1, 0, 1, 'Someone is camping by that crater. Maybe he needs a ride?', 0),
 	(5, 5, 5, 5, 2, 0, 2, 'Hey! Who goes there? This crater is mine!', 0),
 	(6, 5, 5, 4, 2, 0, 1, 'Join your crew? Ha! Not until you beat me in a fair fight!', 0),

@@ -121,7 +121,12 @@ namespace UnityEngine
         public T GetComponentInChildren<T>()
         {
             T[] found = GetComponentsInChildren<T>(false);
-            return found.Length > 0 ? found[0] : default(T);
+            if (found.Length > 0)
+            {
+                return found[0];
+            }
+            // A placeholder holds the missing part itself, made up blank as GetComponent does.
+            return m_isPlaceholder ? GetComponent<T>() : default(T);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Reflection;
@@ -119,5 +120,22 @@ public static class Play
         StringWriter output = new StringWriter();
         GamePlayer.Do(command, output);
         return output.ToString();
+    }
+
+    /// <summary>
+    /// A hero dragged out of the HUD's unit list onto a planet (galaxy view: travel) or a building
+    /// (planet view: a task): the list opened by its unit tab if it is not showing the heroes, then
+    /// a drag from the hero's panel to the target's screen point.
+    /// </summary>
+    public static void DragHero(HeroID hero, GameObject target)
+    {
+        if (!HUDManager.Instance.IsUnitListOpen())
+        {
+            Do("tap unitButtonTransform");
+            Frames(20);
+        }
+        Vector2 to = GamePlayer.ScreenPoint(target);
+        Do("drag Panel Mover/" + hero + " " + to.x.ToString("R", CultureInfo.InvariantCulture) + " " + to.y.ToString("R", CultureInfo.InvariantCulture));
+        Frames(30);
     }
 }

@@ -1,0 +1,238 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 17 (cancel a task), 18 (end the turn), 19 (notification log), 20 (inventory) and 21 (SOS refuel), from the player's own set-up.</summary>
+public class TurnTests
+{
+    /// <summary>Tone on Prairie, exploring the old observatory (task 17, two days), not yet begun.</summary>
+    private const string TONE_EXPLORING = "4,17,0,-1,-1,-1,-1,40,30,30,1,";
+
+    private static string _Text(string path)
+    {
+        return Regex.Replace(GamePlayer.FindObject(path).GetComponent<TextMesh>().text, @"\s+", " ").Trim();
+    }
+
+    /// <summary>
+    /// The events shown until the game is back, as the player goes through them: OK on a result
+    /// pane, a tap anywhere on a dialogue. A dialogue is named by its first line.
+    /// </summary>
+    private static List<string> _Events()
+    {
+        List<string> shown = new List<string>();
+        EventBase last = null;
+        for (int round = 0; round < 40; ++round)
+        {
+            for (int frame = 0; frame < 20; ++frame)
+            {
+                Play.Frames(1);
+                EventBase current = GameManager.Instance.CurrentEvent;
+                if (current != null && current != last)
+                {
+                    EventTDialogue dialogue = current as EventTDialogue;
+                    shown.Add(dialogue == null ? current.GetType().Name : dialogue.IsResult() ? "result pane" : dialogue.GetMessages[0].text);
+                }
+                last = current;
+            }
+            if (last == null)
+            {
+                break;
+            }
+            Assert.IsType<EventScene>(SceneManager.Instance.CurrentScene);
+            Play.Do(GamePlayer.FindObject("OK_button") != null ? "tap OK_button" : "tap 640 400");
+        }
+        return shown;
+    }
+
+    private static List<string[]> _Entries()
+    {
+        List<string[]> entries = new List<string[]>();
+        Transform mover = GamePlayer.FindObject("Slider Root/Panel/Panel Mover").transform;
+        for (int i = 0; i < mover.childCount; ++i)
+        {
+            List<string> texts = new List<string>();
+            foreach (TextMesh mesh in mover.GetChild(i).GetComponentsInChildren<TextMesh>(true))
+            {
+                texts.Add(Regex.Replace(mesh.text, @"\s+", " ").Trim());
+            }
+            entries.Add(texts.ToArray());
+        }
+        return entries;
+    }
+
+    [Fact]
+    public void TheNextButtonSavesEndsTheDayAndShowsTheEventsDueInOrder()
+    {
+        Play.PastTutorial(TONE_EXPLORING, 14);
+        NewHero tone = UnitBuilder.GetHero(HeroID.H000);
+        NewTask observatory = tone.CurrentTask;
+        Assert.Equal(2, observatory.DaysRemaining);
+
+        Play.Do("tap NEXT-button");
+        Assert.Equal(new[] { "EventITaskBegin", "EventITaskNextTurn" }, _Events());
+        Assert.Equal("1", _Text("Next Button/Day Text"));
+        Assert.Equal(1, observatory.DaysRemaining);
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "SavedData", "0SaveData.bin")));
+
+        Play.Do("tap NEXT-button");
+        Assert.Equal(new[] { "EventITaskNextTurn", "EventITaskComplete", "result pane",
+            "Tucked among the star charts: a page of hyperdrive plans, marked Alpha!", "EventITaskSuccess",
+            "A beacon is blinking on Feldgrau. Worth a look." }, _Events());
+        Assert.IsType<GameScene>(SceneManager.Instance.CurrentScene);
+        Assert.Equal("2", _Text("Next Button/Day Text"));
+        Assert.Null(tone.CurrentTask);
+        Assert.Equal(5, GameManager.Instance.Inventory.Amount(ResourceID.Copper_Coins));
+
+        // The autosave holds the day that was ended, as it stood when Next was tapped.
+        DataManager.Instance.Load(0);
+        Assert.Equal(1u, DataManager.Instance.CurrentTurn);
+        Assert.StartsWith("4,17,1,", DataManager.Instance.HeroData[0]);
+    }
+
+    [Fact]
+    public void AnIdleCrewEndsTheDayOnlyWithASecondTapWithinThreeSeconds()
+    {
+        Play.PastTutorial();
+
+        Play.Do("tap NEXT-pending");
+        Play.Frames(190);
+        Play.Do("tap NEXT-pending");
+        Play.Frames(10);
+        Assert.Equal(0u, GameManager.Instance.CurrentTurn);
+
+        Play.Do("tap NEXT-pending");
+        Play.Frames(10);
+        Assert.Equal(1u, GameManager.Instance.CurrentTurn);
+    }
+
+    [Fact]
+    public void AGatheringThatWaitsForItsTapHoldsTheDay()
+    {
+        // Tone's two days of picking cotton on Prairie (task 84) are done; the tap-tile game waits.
+        Play.PastTutorial("4,84,2,-1,4,-1,-1,40,30,30,1,", 14);
+
+        Play.Do("tap NEXT-error");
+        Play.Frames(30);
+
+        Assert.Equal(0u, GameManager.Instance.CurrentTurn);
+        Assert.Null(GameManager.Instance.CurrentEvent);
+        Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "SavedData", "0SaveData.bin")));
+    }
+
+    [Fact]
+    public void TheNotificationLogListsTheNoticesNewestFirstWithTheirDays()
+    {
+        Play.PastTutorial(TONE_EXPLORING, 14);
+        Play.Do("tap NEXT-button");
+        _Events();
+        Play.Do("tap NEXT-button");
+        _Events();
+
+        Play.Do("tap Notifications_button");
+        Play.Frames(60);
+
+        Assert.IsType<NotificationScene>(SceneManager.Instance.CurrentScene);
+        List<string[]> entries = _Entries();
+        Assert.Equal(new[] { "Day: 2", "A route between Prairie and Feldgrau has been unlocked!" }, entries[0]);
+        Assert.Contains(entries, entry => entry[0] == "Day: 2" && entry[1] == "Planet Feldgrau has been found!");
+        Assert.Equal(new[] { "Day: 0", "Planet Prairie has been found!" }, entries[entries.Count - 1]);
+
+        Play.Do("tap Close_button");
+        Play.Frames(60);
+        Assert.IsType<GameScene>(SceneManager.Instance.CurrentScene);
+    }
+
+    [Fact]
+    public void TheInventoryListsEachTabsItemsAndSortsThem()
+    {
+        Play.PastTutorial();
+        Inventory inventory = GameManager.Instance.Inventory;
+        inventory.AddItem(ItemBuilder.CreateInstance(ResourceID.Weird_Wood, 12));
+        inventory.AddItem(ItemBuilder.CreateInstance(ResourceID.Fuel, 30));
+        inventory.AddItem(ItemBuilder.CreateInstance(ResourceID.Copper_Coins, 5));
+        inventory.AddItem(ItemBuilder.CreateInstance(ResourceID.Stardust, 7));
+        inventory.AddItem(ItemBuilder.CreateInstance(ResourceID.Azurite, 1));
+        inventory.AddItem(ItemBuilder.CreateInstance(WeaponID.Sticks_For__Chopping, 1));
+        inventory.AddItem(ItemBuilder.CreateInstance(ArmorID.Poofy_Mail, 2));
+        inventory.AddItem(ItemBuilder.CreateInstance(ToolID.Torch, 2));
+        inventory.AddItem(ItemBuilder.CreateInstance(SpecialID.Dog_Skull, 1));
+
+        Play.Do("tap Inventory_button");
+        Play.Frames(60);
+        Assert.IsType<InventoryScene>(SceneManager.Instance.CurrentScene);
+        // Four items a row, by name.
+        Assert.Equal(new[] { "Azurite", "1 pcs.", "Copper Coins", "5 pcs.", "Fuel", "30 pcs.", "Stardust", "7 pcs." }, _Entries()[0]);
+        Assert.Equal(new[] { "Weird Wood", "12 pcs." }, _Entries()[1]);
+
+        string[] tabs = { "Equipment_button", "Tools_button", "Special_button" };
+        string[][] rows = { new[] { "Poofy Mail", "2 pcs.", "Sticks For Chopping", "1 pcs." }, new[] { "Torch", "2 pcs." }, new[] { "Dog Skull" } };
+        for (int i = 0; i < tabs.Length; ++i)
+        {
+            Play.Do("tap " + tabs[i]);
+            Play.Frames(20);
+            Assert.Equal(rows[i], _Entries()[0]);
+        }
+
+        Play.Do("tap Resource_button");
+        Play.Do("tap Sort_button");
+        Play.Frames(20);
+        Play.Do("tap Quantity");
+        Play.Frames(20);
+        Assert.Equal("Qty.", _Text("Sort_button/Text"));
+        Assert.Equal(new[] { "Azurite", "1 pcs.", "Copper Coins", "5 pcs.", "Stardust", "7 pcs.", "Weird Wood", "12 pcs." }, _Entries()[0]);
+        Assert.Equal(new[] { "Fuel", "30 pcs." }, _Entries()[1]);
+
+        Play.Do("tap Back Button");
+        Play.Frames(60);
+        Assert.IsType<GameScene>(SceneManager.Instance.CurrentScene);
+    }
+
+    [Fact]
+    public void SosRationsForSomeDaysAndGivesThirtyFuelADay()
+    {
+        Play.PastTutorial();
+        Assert.Equal("0", _Text("Fuel/Fuel Text"));
+
+        Play.Do("tap SOS-Button");
+        Play.Frames(60);
+
+        Match message = Regex.Match(_Text("Dialog(Clone)/Textbox/Text"), @"^After (\d) days of rationing, you have acquired (\d+) units of Fuel!$");
+        Assert.True(message.Success);
+        int days = int.Parse(message.Groups[1].Value);
+        Assert.Equal(days * 30, int.Parse(message.Groups[2].Value));
+        _Events();
+        Assert.Equal(days.ToString(), _Text("Next Button/Day Text"));
+        Assert.Equal((days * 30).ToString(), _Text("Fuel/Fuel Text"));
+        Assert.Equal(days * 30, GameManager.Instance.Inventory.Amount(ResourceID.Fuel));
+    }
+
+    [Fact]
+    public void AHeroDroppedOnTheIdleAreaLeavesTheTaskAndItsRequirementsComeBack()
+    {
+        // Tone idle on Prairie, with the space cotton that Fizz asks for (task 18).
+        Play.PastTutorial("4,-1,0,-1,-1,0,0,40,30,30,1,");
+        Inventory inventory = GameManager.Instance.Inventory;
+        inventory.AddItem(ItemBuilder.CreateInstance(ResourceID.Space__Cotton, 2));
+        GameObject prairie = GameManager.Instance.GetPlanetObj(PlanetBuilder.GetPlanet(PlanetID.Prairie));
+        GamePlayer.Tap(GamePlayer.ScreenPoint(prairie));
+        Play.Frames(30);
+        GamePlayer.Tap(GamePlayer.ScreenPoint(prairie));
+        Play.Frames(120);
+        Play.DragHero(HeroID.H000, prairie.transform.Find("recruit").gameObject);
+        Play.Do("tap recruitButtonTransform");
+        Play.Frames(60);
+        NewHero tone = UnitBuilder.GetHero(HeroID.H000);
+        NewTask recruit = tone.CurrentTask;
+        Assert.IsType<NewRecruit>(recruit);
+        Assert.Equal(0, inventory.Amount(ResourceID.Space__Cotton));
+
+        Play.DragHero(HeroID.H000, prairie.transform.Find("idle").gameObject);
+
+        Assert.Null(tone.CurrentTask);
+        Assert.Null(recruit.AssignedHero);
+        Assert.Equal(PlanetID.Prairie, tone.CurrentLocation.ID);
+        Assert.Equal(2, inventory.Amount(ResourceID.Space__Cotton));
+    }
+}
