@@ -428,6 +428,7 @@ INSERT INTO dialogues (dialogue_id, unlocked_task, task_id_toadd, event_id, hero
 	(2, 3, 3, 5, 1, 0, 2, 'Let''s dig some up before we fly on.', 0),
 	(3, 3, 3, 6, 1, 0, 1, 'Plenty of fuel crystals here. We can dig again any time.', 0),
 	(17, 3, 3, 1, 1, 0, 1, 'Here goes! Tap me once the rocks are loose and I''ll dig.', 0),
+	(18, 3, 3, 3, 1, 0, 1, 'Fuel crystals! That will get us to the next planet.', 0),
 	(4, 5, 5, 5, 1, 0, 1, 'Someone is camping by that crater. Maybe he needs a ride?', 0),
 	(5, 5, 5, 5, 2, 0, 2, 'Hey! Who goes there? This crater is mine!', 0),
 	(6, 5, 5, 4, 2, 0, 1, 'Join your crew? Ha! Not until you beat me in a fair fight!', 0),

@@ -45,7 +45,7 @@ public class TaskTests
 
     private static Sprite _Error()
     {
-        return HUDManager.Instance.GetErrorMsg == null ? null : HUDManager.Instance.GetErrorMsg.sprite;
+        return HUDManager.Instance.GetErrorMsg.sprite;
     }
 
     private static string _Text(string path)
@@ -159,7 +159,7 @@ public class TaskTests
 
         _Tap("000_Earth(Clone)/Unit New(Clone)");
         Assert.IsType<EventTTapTile>(GameManager.Instance.CurrentEvent);
-        // Four taps: four, and one more for every 64 stamina.
+        // Four taps, and one more for every 64 stamina; a fifth tap is refused.
         Assert.Equal("TAPS LEFT :4", _Text("counter/text"));
         for (int i = 1; i <= 5; ++i)
         {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -9,6 +10,11 @@ public class TurnTests
 {
     /// <summary>Tone on Prairie, exploring the old observatory (task 17, two days), not yet begun.</summary>
     private const string TONE_EXPLORING = "4,17,0,-1,-1,-1,-1,40,30,30,1,";
+
+    private static string _Autosave
+    {
+        get { return Path.Combine(Application.persistentDataPath, "SavedData", "0SaveData.bin"); }
+    }
 
     private static string _Text(string path)
     {
@@ -74,7 +80,7 @@ public class TurnTests
         Assert.Equal(new[] { "EventITaskBegin", "EventITaskNextTurn" }, _Events());
         Assert.Equal("1", _Text("Next Button/Day Text"));
         Assert.Equal(1, observatory.DaysRemaining);
-        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "SavedData", "0SaveData.bin")));
+        Assert.True(File.Exists(_Autosave));
 
         Play.Do("tap NEXT-button");
         Assert.Equal(new[] { "EventITaskNextTurn", "EventITaskComplete", "result pane",
@@ -118,7 +124,34 @@ public class TurnTests
 
         Assert.Equal(0u, GameManager.Instance.CurrentTurn);
         Assert.Null(GameManager.Instance.CurrentEvent);
-        Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "SavedData", "0SaveData.bin")));
+        Assert.False(File.Exists(_Autosave));
+    }
+
+    [Fact]
+    public void TheTutorialsFirstDayEndsWithNoAutosave()
+    {
+        Play.NewGame();
+        List<string> steps = new List<string>();
+        steps.AddRange(Enumerable.Repeat("tap 640 400", 12));
+        steps.AddRange(new[] { "tap unitButtonTransform", "tap 640 400", "tap 640 400", "drag Tone to Erth" });
+        steps.AddRange(Enumerable.Repeat("tap 640 400", 3));
+        steps.AddRange(new[] { "tap travelButtonTransform", "tap NEXT-button" });
+        foreach (string step in steps)
+        {
+            if (step == "drag Tone to Erth")
+            {
+                Play.DragHero(HeroID.H000, GameManager.Instance.GetPlanetObj(PlanetBuilder.GetPlanet(PlanetID.Erth)));
+            }
+            else
+            {
+                Assert.Equal("", Play.Do(step));
+            }
+            Play.Frames(90);
+        }
+
+        Assert.True(DataManager.Instance.IsTutorialEnabled);
+        Assert.Equal(1u, GameManager.Instance.CurrentTurn);
+        Assert.False(File.Exists(_Autosave));
     }
 
     [Fact]
