@@ -2243,6 +2243,8 @@ public class GameManager : Manager
         // tutorial.
         m_playerInventory.AddItem(ItemBuilder.CreateInstance(ResourceID.Fuel, 120));
 		SaveSession();
+		// The reloaded scene's session fills a new inventory from this save.
+		m_playerInventory = null;
 		
 		if(GameUIManager.Instance != null)
 		{

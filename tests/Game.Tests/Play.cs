@@ -125,7 +125,8 @@ public static class Play
     /// <summary>
     /// A hero dragged out of the HUD's unit list onto a planet (galaxy view: travel) or a building
     /// (planet view: a task): the list opened by its unit tab if it is not showing the heroes, then
-    /// a drag from the hero's panel to the target's screen point.
+    /// a drag from the hero's panel to the target's screen point. As on the device, the hero leaves
+    /// the list only past its right edge (403 from the left), so the target must show right of it.
     /// </summary>
     public static void DragHero(HeroID hero, GameObject target)
     {
