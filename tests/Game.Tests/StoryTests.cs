@@ -2,19 +2,84 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 29 (the story: unlocks and endings), from the player's own set-up.</summary>
+/// <summary>Job 5 (the tutorial to its end) and job 29 (the story: unlocks and endings), from the player's own set-up.</summary>
 public class StoryTests
 {
-    /// <summary>"END TURN", then every dialogue and result pane of the turn tapped through, back to the galaxy.</summary>
+    /// <summary>"END TURN" (twice while a hero idles), then every dialogue and result pane of the turn tapped through.</summary>
     private static void _EndTurn()
     {
-        Play.Do("tap NEXT-button");
+        if (GamePlayer.FindObject("NEXT-pending") != null)
+        {
+            Play.Do("tap NEXT-pending");
+            Play.Frames(10);
+        }
+        Play.Do(GamePlayer.FindObject("NEXT-pending") != null ? "tap NEXT-pending" : "tap NEXT-button");
         Play.Frames(60);
+        _Events();
+    }
+
+    /// <summary>Every dialogue and result pane shown tapped through.</summary>
+    private static void _Events()
+    {
         for (int i = 0; i < 20 && SceneManager.Instance.CurrentScene is EventScene; ++i)
         {
             Play.Do(GamePlayer.FindObject("Results(Clone)/OK_button") != null ? "tap Results(Clone)/OK_button" : "tap 640 400");
             Play.Frames(40);
         }
+    }
+
+    /// <summary>Taps on the screen, as on the tutorial's panes that a tap moves on.</summary>
+    private static void _Tap(int taps)
+    {
+        for (int i = 0; i < taps; ++i)
+        {
+            Play.Do("tap 640 400");
+            Play.Frames(90);
+        }
+    }
+
+    /// <summary>Each command, then a second and a half.</summary>
+    private static void _Do(params string[] commands)
+    {
+        foreach (string command in commands)
+        {
+            Assert.Equal("", Play.Do(command));
+            Play.Frames(90);
+        }
+    }
+
+    private static GameObject _Planet(PlanetID id)
+    {
+        return GameManager.Instance.GetPlanetObj(PlanetBuilder.GetPlanet(id));
+    }
+
+    /// <summary>The planet tapped twice, into its view, from the galaxy (a double tap in space first, from a planet's view).</summary>
+    private static void _Enter(PlanetID id, bool fromPlanet = true)
+    {
+        if (fromPlanet)
+        {
+            _Galaxy();
+        }
+        for (int i = 0; i < 2; ++i)
+        {
+            Play.Frames(60);
+            GamePlayer.Tap(GamePlayer.ScreenPoint(_Planet(id)));
+        }
+        Play.Frames(120);
+    }
+
+    private static void _Galaxy()
+    {
+        Play.Do("tap 1000 650");
+        Play.Do("tap 1000 650");
+        Play.Frames(90);
+    }
+
+    /// <summary>The hero dragged out of the unit list onto the planet, or onto its building of that name.</summary>
+    private static void _Drag(HeroID hero, PlanetID id, string building = null)
+    {
+        Play.DragHero(hero, building == null ? _Planet(id) : _Planet(id).transform.Find(building).gameObject);
+        Play.Frames(60);
     }
 
     /// <summary>The notices of the HUD's log ("Notifications_button"), those scrolled out of sight too.</summary>
@@ -28,6 +93,103 @@ public class StoryTests
             notices.Add(mesh.text.Replace("\n", " "));
         }
         return notices;
+    }
+
+    [Fact]
+    public void TheTutorialPlayedAsItsPointersAskEndsInSectorOneSavedAndReloadedWithItsLocksGone()
+    {
+        Play.NewGame();
+        // Tone's welcome, the fuel, the side panel; the unit list opened by its tab.
+        _Tap(12);
+        _Do("tap unitButtonTransform");
+        _Tap(2);
+        // Travel to Erth, its confirmation explained; the day ends and Tone lands.
+        _Drag(HeroID.H000, PlanetID.Erth);
+        _Tap(3);
+        _Do("tap travelButtonTransform");
+        _EndTurn();
+        _Tap(1);
+        // Erth's view, its gather (task 3) explained and confirmed; a day, then Tone's icon opens the tap-tile game.
+        _Enter(PlanetID.Erth, false);
+        _Drag(HeroID.H000, PlanetID.Erth, "gather");
+        _Tap(4);
+        _Do("tap gatherButtonTransform");
+        _EndTurn();
+        _Do("tap 000_Earth(Clone)/Unit New(Clone)");
+        _Tap(4);
+        _Do("tap Tile1", "tap Tile2", "tap Tile3", "tap Tile4");
+        _Events();
+        _Tap(1);
+        // Off to Smores: its recruit (task 5) refuses, the fight (6) is won, the second recruit (7) brings Relish.
+        _Galaxy();
+        _Drag(HeroID.H000, PlanetID.Smores);
+        _Do("tap travelButtonTransform");
+        _EndTurn();
+        _Enter(PlanetID.Smores, false);
+        _Drag(HeroID.H000, PlanetID.Smores, "recruit");
+        _Do("tap recruitButtonTransform");
+        _EndTurn();
+        _Drag(HeroID.H000, PlanetID.Smores, "combat");
+        _Do("tap combatButtonTransform");
+        _EndTurn();
+        _Do("tap " + GamePlayer.PathOf(_Planet(PlanetID.Smores)) + "/Unit New(Clone)");
+        _Tap(4);
+        for (int i = 0; i < 10 && GamePlayer.FindObject("Results(Clone)/OK_button") == null; ++i)
+        {
+            _Tap(1);
+        }
+        _Events();
+        _Drag(HeroID.H000, PlanetID.Smores, "recruit");
+        _Do("tap recruitButtonTransform");
+        _EndTurn();
+        _Tap(1);
+        // Nepturn's wreck (task 10) gives the bomb's notes: Relish researches them (12) and makes the bomb (13) on the ship.
+        _Galaxy();
+        _Drag(HeroID.H000, PlanetID.Nepturn);
+        _Do("tap travelButtonTransform");
+        _EndTurn();
+        _Enter(PlanetID.Nepturn, false);
+        _Drag(HeroID.H000, PlanetID.Nepturn, "special");
+        _Do("tap gatherButtonTransform");
+        _EndTurn();
+        _Enter(PlanetID.Ship);
+        _Drag(HeroID.H001, PlanetID.Ship, "research");
+        _Tap(4);
+        _Do("tap researchButtonTransform");
+        _EndTurn();
+        _Tap(1);
+        _Drag(HeroID.H001, PlanetID.Ship, "manufacture");
+        _Tap(3);
+        _Do("tap createButtonTransform");
+        _Tap(1);
+        Assert.False(TutorialManager.Instance.IsTutSeqActive);
+        _Tap(1);
+        _EndTurn();
+        // The last steps, as the tutorial's last pointer asks: the hatch blown open (11), the hyperdrive researched (14).
+        _Enter(PlanetID.Nepturn);
+        _Drag(HeroID.H000, PlanetID.Nepturn, "special");
+        _Do("tap gatherButtonTransform");
+        _EndTurn();
+        _Enter(PlanetID.Ship);
+        _Drag(HeroID.H001, PlanetID.Ship, "research");
+        _Do("tap researchButtonTransform");
+        Assert.True(DataManager.Instance.IsTutorialEnabled);
+        _EndTurn();
+
+        Assert.IsType<GameScene>(SceneManager.Instance.CurrentScene);
+        Assert.Equal(1, DatabaseManager.Instance.SectorNumber);
+        Assert.Equal(1u, GameManager.Instance.CurrentTurn);
+        Assert.Equal(120, GameManager.Instance.Inventory.Amount(ResourceID.Fuel));
+        Assert.Equal(SoundManager.GameSoundName.BGSpaceView, SoundManager.Instance.CurBGM);
+        DataManager.Instance.Load(1);
+        Assert.False(DataManager.Instance.IsTutorialEnabled);
+        Assert.Contains(14, DataManager.Instance.TasksDone);
+        // No pane nor pointer left, and the player goes on freely: to Prairie, which sector one opened.
+        Assert.Null(GamePlayer.FindObject("TutorialBigTest(Clone)"));
+        Assert.Null(GamePlayer.FindObject("TutorialPointer(Clone)"));
+        _Drag(HeroID.H000, PlanetID.Prairie);
+        Assert.IsType<TravelScene>(SceneManager.Instance.CurrentScene);
+        Assert.Empty(Debug.Errors);
     }
 
     [Fact]
