@@ -167,42 +167,38 @@ public class GameScene : Scene
 
 	private void _UpdateManager(float dt)
 	{
-		if (m_listManagers == null)
-		{
-			return;
-		}
-
-		for (int i = 0; i < m_listManagers.Count; ++i)
-		{
-			if (m_listManagers[i] != null && !(m_listManagers[i] is Scene))
-			{
-				m_listManagers[i].UpdateManager(dt);
-			}
-		}
+		_ForEachOwnManager(manager => manager.UpdateManager(dt));
 	}
 
 	/// <summary>
-	/// A scene opened over this one pauses its managers (the HUD hides); the scenes stacked on
-	/// this one are units of it too, and are left to the SceneManager.
+	/// A scene opened over this one pauses its managers (the HUD hides).
 	/// </summary>
 	private void _PauseManager()
 	{
-		if (m_listManagers == null)
-		{
-			return;
-		}
-
-		for (int i = 0; i < m_listManagers.Count; ++i)
-		{
-			if (m_listManagers[i] != null && !(m_listManagers[i] is Scene))
-			{
-				m_listManagers[i].PauseManager();
-			}
-		}
+		_ForEachOwnManager(manager => manager.PauseManager());
 	}
 
 	private void _UnpauseManager()
 	{
+		_ForEachOwnManager(manager => manager.UnpauseManager());
+	}
+
+	private void _DisposeManager()
+	{
+		_ForEachOwnManager(manager => manager.DisposeManager());
+
+		if (s_instance == this)
+		{
+			s_instance = null;
+		}
+	}
+
+	/// <summary>
+	/// The scene's own managers; the scenes stacked on this one are units of it too, and are left
+	/// to the SceneManager.
+	/// </summary>
+	private void _ForEachOwnManager(System.Action<Manager> action)
+	{
 		if (m_listManagers == null)
 		{
 			return;
@@ -212,27 +208,8 @@ public class GameScene : Scene
 		{
 			if (m_listManagers[i] != null && !(m_listManagers[i] is Scene))
 			{
-				m_listManagers[i].UnpauseManager();
+				action(m_listManagers[i]);
 			}
-		}
-	}
-
-	private void _DisposeManager()
-	{
-		if (m_listManagers != null)
-		{
-			for (int i = 0; i < m_listManagers.Count; ++i)
-			{
-				if (m_listManagers[i] != null && !(m_listManagers[i] is Scene))
-				{
-					m_listManagers[i].DisposeManager();
-				}
-			}
-		}
-
-		if (s_instance == this)
-		{
-			s_instance = null;
 		}
 	}
 
