@@ -82,12 +82,18 @@ public static class GamePlayer
     }
 
     /// <summary>
-    /// The task windows' lists show only the entries inside their area's box, which a blank part
-    /// has of one unit, holding none: each area is given half the screen's height, room for a few
-    /// entries with their parts on the screen.
+    /// The windows' lists (the task windows', the encyclopedia's, the achievements', the
+    /// inventory's and the notification log's) show only the entries inside their area's box,
+    /// which a blank part has of one unit, holding none: each area is given half the screen's
+    /// height, room for a few entries with their parts on the screen.
     /// </summary>
     private static void _ShapeTaskLists()
     {
+        foreach (string path in new[] { "Achievements/Prefabs/Root", "Encyclopedia/Prefabs/Root", "Inventory/Prefabs/Root" })
+        {
+            _ShapeList(Resources.Load<GameObject>(path).transform.Find("Center/Slider Root/Panel"));
+        }
+        _ShapeList(Resources.Load<GameObject>("Notifications/Prefabs/Big").transform.Find("Slider Root/Panel"));
         foreach (string path in new[] { "Panels/Equip/Prefabs/Armory Root", "Panels/Equip/Prefabs/Equip Root" })
         {
             _ShapeList(Resources.Load<GameObject>(path).GetComponent<ArmoryPanelProperties>().PanelTransform);

@@ -95,6 +95,8 @@ public class ScreensTests
         Assert.Equal("A different kind of dog.", Entries()[0][1]);
         Assert.Equal("special_0000-dog-skull", GamePlayer.FindObject("Panel Mover").transform.GetChild(0).FindChild("Sprite").GetComponent<SpriteRenderer>().sprite.name);
 
+        Play.Do("tap Planets_button");
+        Play.Frames(20);
         Transform mover = GamePlayer.FindObject("Panel Mover").transform;
         float y = mover.position.y;
         Play.Do("drag Scroll_area/Down 640 0");
