@@ -59,10 +59,23 @@ public static class GamePlayer
     /// moves that panel alone, 403 to the left), as wide as that slide and as tall as the screen.
     /// A window's scroll-down button (and its second list's, the Alt one) sits in the group that its
     /// scene hides with the slider when nothing scrolls (the scenes' _SliderSetActive), not right
-    /// under the window's root.
+    /// under the window's root. Each of the ship's idle spots has its bed's back and front, "bg"
+    /// and "fg" (ShipProperties.IdleBgs and IdleFgs, which GameManager reads beside IdlePositions).
     /// </summary>
     private static void _ShapePrefabs()
     {
+        ShipProperties ship = Resources.Load<GameObject>("Ship/Prefabs/Ship").GetComponent<ShipProperties>();
+        foreach (string part in new[] { "bg", "fg" })
+        {
+            SpriteRenderer[] parts = new SpriteRenderer[ship.IdlePositions.Length];
+            for (int i = 0; i < parts.Length; ++i)
+            {
+                parts[i] = ship.IdlePositions[i].Find(part).GetComponent<SpriteRenderer>();
+            }
+            typeof(ShipProperties).GetField("m_idle" + char.ToUpper(part[0]) + part.Substring(1) + "s", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ship, parts);
+        }
+
+
         SidePanelProperties list = Resources.Load<GameObject>("QuickInfo/Prefabs/unit_list").GetComponent<SidePanelProperties>();
         list.PanelTransform.SetParent(list.LeftTransform, false);
         list.PanelTransform.localPosition = new Vector3(201.5f, 0f, 0f);

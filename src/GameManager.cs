@@ -866,7 +866,7 @@ public class GameManager : Manager
 	{
 		if (sp == null) { return; }
 
-		for (int i = 0; i < sp.IdlePositions.Length && i < sp.IdleBgs.Length; ++i)
+		for (int i = 0; i < sp.IdlePositions.Length; ++i)
 		{
 			if (i < num)
 			{
@@ -881,7 +881,7 @@ public class GameManager : Manager
 		if (sp == null) { return; }
 		if (p == null) { return; }
 
-		for (int i = 0; i < sp.IdlePositions.Length && i < sp.IdleBgs.Length; ++i)
+		for (int i = 0; i < sp.IdlePositions.Length; ++i)
 		{
 			SpriteRenderer idleBg = sp.IdleBgs[i].GetComponent<SpriteRenderer>(); 
 
@@ -905,7 +905,7 @@ public class GameManager : Manager
 
 		m_idleAreaDict.Clear();
 
-		for (int i = 0; i < sp.IdlePositions.Length && i < sp.IdleBgs.Length; ++i)
+		for (int i = 0; i < sp.IdlePositions.Length; ++i)
 		{
 			SpriteRenderer idleBg = sp.IdleBgs[i].GetComponent<SpriteRenderer>(); 
 
