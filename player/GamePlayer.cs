@@ -61,9 +61,16 @@ public static class GamePlayer
     /// scene hides with the slider when nothing scrolls (the scenes' _SliderSetActive), not right
     /// under the window's root. Each of the ship's idle spots has its bed's back and front, "bg"
     /// and "fg" (ShipProperties.IdleBgs and IdleFgs, which GameManager reads beside IdlePositions).
+    /// A planet's label has an icon for each of its six building slots (PlanetTappable's task icons).
     /// </summary>
     private static void _ShapePrefabs()
     {
+        Transform taskIcons = Resources.Load<GameObject>("Map/Prefabs/PlanetLabel").transform.Find("Label/IconRoot");
+        for (int i = 1; i <= 6; ++i)
+        {
+            taskIcons.Find("Icon" + i).GetComponent<SpriteRenderer>();
+        }
+
         ShipProperties ship = Resources.Load<GameObject>("Ship/Prefabs/Ship").GetComponent<ShipProperties>();
         foreach (string part in new[] { "bg", "fg" })
         {

@@ -242,8 +242,8 @@ public class PlanetTappable : Tappable {
 					continue;
 				}
 	
-				// iconIndex grows by at most one per building; buildings past the icon slots get
-				// no icon.
+				// iconIndex grows by at most one per building, so more buildings than icon slots
+				// would index past the array.
 				_SetTaskIcon(_GetTaskIcon(task), iconIndex++);
 				break;
 			}
@@ -288,7 +288,7 @@ public class PlanetTappable : Tappable {
 	}
 
 	private void _SetTaskIcon(Sprite sprite, int iconIndex) {
-		if(m_taskIcons == null || iconIndex >= m_taskIcons.Length) {
+		if(m_taskIcons == null) {
 			return;
 		}
 			
