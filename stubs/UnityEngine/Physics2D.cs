@@ -30,12 +30,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
-
-        public Transform transform
-        {
-            get { return collider != null ? collider.transform : null; }
-        }
     }
 
     public static class Physics2D
@@ -55,7 +49,7 @@ namespace UnityEngine
                     Collider2D collider = component as Collider2D;
                     if (collider != null && collider.enabled && collider.Contains(origin))
                     {
-                        hits.Add(new RaycastHit2D { collider = collider, point = origin });
+                        hits.Add(new RaycastHit2D { collider = collider });
                     }
                 }
             }

@@ -247,7 +247,7 @@ namespace UnityEngine
             Console.Error.WriteLine("Error: " + message);
         }
 
-        public static void LogException(Exception exception)
+        internal static void LogException(Exception exception)
         {
             LogError(exception.ToString());
         }

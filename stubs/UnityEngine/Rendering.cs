@@ -68,11 +68,11 @@ namespace UnityEngine
     /// <summary>A line between two points; it keeps them, their width and colours.</summary>
     public class LineRenderer : Renderer
     {
-        public readonly Vector3[] positions = new Vector3[2];
-        public float startWidth;
-        public float endWidth;
-        public Color startColor;
-        public Color endColor;
+        internal readonly Vector3[] positions = new Vector3[2];
+        internal float startWidth;
+        internal float endWidth;
+        internal Color startColor;
+        internal Color endColor;
 
         public void SetPosition(int index, Vector3 position)
         {
@@ -147,14 +147,6 @@ namespace UnityEngine
         public Shader shader;
         public Color color = Color.white;
         public int renderQueue;
-
-        public void SetColor(string propertyName, Color value)
-        {
-            if (propertyName == "_Color")
-            {
-                color = value;
-            }
-        }
     }
 
     public class Shader : Object
@@ -167,10 +159,6 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Bounds bounds
-        {
-            get { return new Bounds(Vector3.zero, Vector3.one); }
-        }
     }
 
     public class Font : Object
