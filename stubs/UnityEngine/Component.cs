@@ -43,16 +43,6 @@ namespace UnityEngine
             get { return m_gameObject.collider2D; }
         }
 
-        public Collider2D collider
-        {
-            get { return m_gameObject.collider2D; }
-        }
-
-        public AudioSource audio
-        {
-            get { return m_gameObject.audio; }
-        }
-
         public Camera camera
         {
             get { return m_gameObject.camera; }
