@@ -35,7 +35,7 @@ public static class GamePlayer
         }
         EngineLoop.PrefabComponent = PrefabComponents.Contains;
         _ShapePrefabs();
-        _ShapeTaskLists();
+        _ShapeLists();
         _ShapeMiniGames();
 
         _MakeCamera("Main Camera", "MainCamera", new Vector3(0f, 0f, -10f), Screen.height * 0.5f);
@@ -82,7 +82,6 @@ public static class GamePlayer
             typeof(ShipProperties).GetField("m_idle" + char.ToUpper(part[0]) + part.Substring(1) + "s", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ship, parts);
         }
 
-
         SidePanelProperties list = Resources.Load<GameObject>("QuickInfo/Prefabs/unit_list").GetComponent<SidePanelProperties>();
         list.PanelTransform.SetParent(list.LeftTransform, false);
         list.PanelTransform.localPosition = new Vector3(201.5f, 0f, 0f);
@@ -107,7 +106,7 @@ public static class GamePlayer
     /// which a blank part has of one unit, holding none: each area is given half the screen's
     /// height, room for a few entries with their parts on the screen.
     /// </summary>
-    private static void _ShapeTaskLists()
+    private static void _ShapeLists()
     {
         foreach (string path in new[] { "Achievements/Prefabs/Root", "Encyclopedia/Prefabs/Root", "Inventory/Prefabs/Root" })
         {
