@@ -183,6 +183,9 @@ CREATE TABLE armors (
 
 -- Planets, in PlanetID order. Erth, Smores and Nepturn are the tutorial's; Prairie and Vale start
 -- sector one; Feldgrau and Minato are found in sector one; Ire Rock is sector two, Cedar three.
+-- Bramble to Marrow are found when Minato's archive is searched (task 27): with them the Ship,
+-- Prairie, Vale, Feldgrau and Minato make the 17 travellable planets that start sector two once
+-- all are revealed (GameManager._CheckChangeSector; the tutorial's three are not counted).
 -- World position is (x - 100, y - 100) * 100.
 INSERT INTO planets (planet_id, name, x_coordinate, y_coordinate) VALUES
 	(1, 'Ship', 140, 105),
@@ -194,7 +197,19 @@ INSERT INTO planets (planet_id, name, x_coordinate, y_coordinate) VALUES
 	(7, 'Feldgrau', 153, 112),
 	(8, 'Minato', 154, 97),
 	(9, 'Ire Rock', 160, 114),
-	(10, 'Cedar', 161, 95);
+	(10, 'Cedar', 161, 95),
+	(11, 'Bramble', 159, 104),
+	(12, 'Kettle', 166, 106),
+	(13, 'Lumen', 158, 90),
+	(14, 'Quill', 165, 88),
+	(15, 'Sorrel', 171, 97),
+	(16, 'Tallow', 172, 112),
+	(17, 'Umber', 167, 120),
+	(18, 'Wicker', 158, 122),
+	(19, 'Yarrow', 150, 120),
+	(20, 'Zephyr', 142, 118),
+	(21, 'Gossamer', 148, 90),
+	(22, 'Marrow', 141, 93);
 
 -- Routes: dotnumber is the distance (10 fuel and 10 effort per dot).
 INSERT INTO routes (route_id, planet1_id, planet2_id, dotnumber) VALUES
@@ -207,7 +222,19 @@ INSERT INTO routes (route_id, planet1_id, planet2_id, dotnumber) VALUES
 	(35, 5, 7, 2),
 	(40, 6, 8, 2),
 	(100, 7, 9, 3),
-	(200, 8, 10, 3);
+	(200, 8, 10, 3),
+	(41, 8, 11, 3),
+	(42, 11, 12, 2),
+	(43, 8, 13, 2),
+	(44, 13, 14, 2),
+	(45, 14, 15, 3),
+	(46, 12, 16, 3),
+	(47, 16, 17, 3),
+	(48, 7, 18, 3),
+	(49, 18, 19, 2),
+	(50, 5, 20, 3),
+	(51, 6, 21, 3),
+	(52, 1, 22, 3);
 
 -- Heroes, in HeroID order. Tone starts with the player; Relish joins in the tutorial; Fizz can
 -- join in sector one once the ship has a third bunk (task 222).
@@ -291,6 +318,19 @@ INSERT INTO tasks (task_id, location_id, tasktype_id, is_unlocked, effort, race_
 	(33, 8, 3, 0, 150, 48, 0, 0, 0, 0, 0, 0, 0, 1, 'Chase the rats out of the archive.', 0.5, 0.0, 0.5),
 	(34, 8, 3, 0, 150, 48, 0, 0, 0, 0, 0, 0, 0, 1, 'Ground the scrap drones.', 0.5, 0.0, 0.5),
 	(35, 8, 3, 0, 200, 48, 0, 0, 0, 0, 0, 0, 0, 2, 'Face the archive''s old guardian.', 0.5, 0.0, 0.5),
+	-- the archive's star charts (task 27)
+	(36, 11, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Bramble.', 0.0, 0.0, 0.0),
+	(37, 12, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Kettle.', 0.0, 0.0, 0.0),
+	(38, 13, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Lumen.', 0.0, 0.0, 0.0),
+	(39, 14, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Quill.', 0.0, 0.0, 0.0),
+	(40, 15, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Sorrel.', 0.0, 0.0, 0.0),
+	(41, 16, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Tallow.', 0.0, 0.0, 0.0),
+	(42, 17, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Umber.', 0.0, 0.0, 0.0),
+	(43, 18, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Wicker.', 0.0, 0.0, 0.0),
+	(44, 19, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Yarrow.', 0.0, 0.0, 0.0),
+	(45, 20, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Zephyr.', 0.0, 0.0, 0.0),
+	(46, 21, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Gossamer.', 0.0, 0.0, 0.0),
+	(47, 22, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Marrow.', 0.0, 0.0, 0.0),
 	-- sector two (unlocked by key 275)
 	(28, 9, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Ire Rock.', 0.0, 0.0, 0.0),
 	(29, 9, 2, 0, 200, 48, 0, 0, 0, 0, 0, 2, 0, 0, 'Salvage scrap on Ire Rock.', 1.0, 0.0, 0.0),
@@ -401,6 +441,18 @@ INSERT INTO unlockonetomany (requirement_id, reward_id) VALUES
 	(27, 33),
 	(27, 34),
 	(27, 35),
+	(27, 36),
+	(27, 37),
+	(27, 38),
+	(27, 39),
+	(27, 40),
+	(27, 41),
+	(27, 42),
+	(27, 43),
+	(27, 44),
+	(27, 45),
+	(27, 46),
+	(27, 47),
 	(275, 28),
 	(275, 29),
 	(276, 30),
@@ -417,6 +469,18 @@ INSERT INTO unlockroutes (task_id, reward_id) VALUES
 	(14, 69),
 	(17, 35),
 	(19, 40),
+	(27, 41),
+	(27, 42),
+	(27, 43),
+	(27, 44),
+	(27, 45),
+	(27, 46),
+	(27, 47),
+	(27, 48),
+	(27, 49),
+	(27, 50),
+	(27, 51),
+	(27, 52),
 	(275, 100),
 	(276, 200);
 

@@ -262,4 +262,24 @@ public class StoryTests
         Assert.NotNull(GamePlayer.FindObject("Title Ilustration foreground/Exploration"));
         Assert.Null(GamePlayer.FindObject("Title Ilustration foreground/Technology"));
     }
+
+    [Fact]
+    public void WithTheArchivesTwelvePlanetsFoundAndAllSeventeenRevealedTheDaysEndStartsSectorTwo()
+    {
+        // Minato's archive (task 27) found Bramble to Marrow; the loaded save has every planet visited.
+        Play.PastTutorial(null, 14, 17, 19, 27);
+        NewPlanet[] travellable = PlanetBuilder.GetTravellablePlanets();
+        Assert.Equal(17, travellable.Length);
+        Assert.All(travellable, planet => Assert.False(planet.IsShrouded));
+        Assert.Equal(1, DatabaseManager.Instance.SectorNumber);
+
+        Play.Do("tap NEXT-pending");
+        Play.Frames(10);
+        Play.Do("tap NEXT-pending");
+        Play.Frames(60);
+
+        Assert.Equal(2, DatabaseManager.Instance.SectorNumber);
+        Assert.StartsWith("You have been granted access to the second sector.", ((EventTDialogue)GameManager.Instance.CurrentEvent).GetMessages[0].text);
+        Assert.True(PlanetBuilder.GetPlanet(PlanetID.Ire_Rock).IsTravellable);
+    }
 }
