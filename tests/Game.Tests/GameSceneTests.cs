@@ -8,20 +8,15 @@ public class GameSceneTests
     /// <summary>Tapped once to select it, and again to enter its view.</summary>
     private static void _EnterPlanet(PlanetID id)
     {
-        _Tap(GamePlayer.ScreenPoint(_Planet(id)));
+        _Tap(GamePlayer.ScreenPoint(Play.Planet(id)));
         Play.Frames(30);
-        _Tap(GamePlayer.ScreenPoint(_Planet(id)));
+        _Tap(GamePlayer.ScreenPoint(Play.Planet(id)));
         Play.Frames(120);
     }
 
     private static void _Tap(Vector2 point)
     {
         Play.Do("tap " + point.x.ToString(CultureInfo.InvariantCulture) + " " + point.y.ToString(CultureInfo.InvariantCulture));
-    }
-
-    private static GameObject _Planet(PlanetID id)
-    {
-        return GameManager.Instance.GetPlanetObj(PlanetBuilder.GetPlanet(id));
     }
 
     [Fact]
@@ -32,9 +27,9 @@ public class GameSceneTests
         Assert.IsType<GameScene>(SceneManager.Instance.CurrentScene);
         Assert.Equal(GameManager.GameView.Galaxy, GameManager.Instance.CurrentGameView);
         // The ship and Erth, at their places in the database: (140, 105) and (134, 100).
-        Assert.Equal("GameScene/World/Ship in SPAAAACE", GamePlayer.PathOf(_Planet(PlanetID.Ship)));
-        Assert.Equal(new Vector3(4000f, 500f, 0f), _Planet(PlanetID.Ship).transform.position);
-        Assert.Equal(new Vector3(3400f, 0f, 0f), _Planet(PlanetID.Erth).transform.position);
+        Assert.Equal("GameScene/World/Ship in SPAAAACE", GamePlayer.PathOf(Play.Planet(PlanetID.Ship)));
+        Assert.Equal(new Vector3(4000f, 500f, 0f), Play.Planet(PlanetID.Ship).transform.position);
+        Assert.Equal(new Vector3(3400f, 0f, 0f), Play.Planet(PlanetID.Erth).transform.position);
         Assert.Equal("GameScene/HUD Manager/HUD Root(Clone)", GamePlayer.PathOf(HUDManager.Instance.RootGameObject));
         Assert.Equal("Hey!", GamePlayer.FindObject("TutorialBigTest(Clone)/Textbox/Text").GetComponent<TextMesh>().text);
     }
@@ -54,8 +49,8 @@ public class GameSceneTests
 
         Assert.IsType<GameScene>(SceneManager.Instance.CurrentScene);
         Assert.False(TutorialManager.Instance.IsTutSeqActive);
-        Assert.Null(_Planet(PlanetID.Erth));
-        Assert.NotNull(_Planet(PlanetID.Prairie));
+        Assert.Null(Play.Planet(PlanetID.Erth));
+        Assert.NotNull(Play.Planet(PlanetID.Prairie));
         Assert.Equal(SoundManager.GameSoundName.BGSpaceView, SoundManager.Instance.CurBGM);
         Assert.Equal("Andromedur Galaxy", GamePlayer.FindObject("Toggle Button/Galaxy Text").GetComponent<TextMesh>().text);
     }
@@ -70,7 +65,7 @@ public class GameSceneTests
         Play.Frames(30);
         Assert.True(space.transform.position.x > 4500f);
 
-        GameObject prairie = _Planet(PlanetID.Prairie);
+        GameObject prairie = Play.Planet(PlanetID.Prairie);
         _Tap(GamePlayer.ScreenPoint(prairie));
         Play.Frames(10);
         Assert.Equal(PlanetID.Prairie, GameManager.Instance.SelectedPlanet.Planet.ID);

@@ -109,6 +109,18 @@ public static class Play
         Frames(120);
     }
 
+    /// <summary>The world object of that planet.</summary>
+    public static GameObject Planet(PlanetID id)
+    {
+        return GameManager.Instance.GetPlanetObj(PlanetBuilder.GetPlanet(id));
+    }
+
+    /// <summary>The text shown by the active object at that path.</summary>
+    public static string Text(string path)
+    {
+        return GamePlayer.FindObject(path).GetComponent<TextMesh>().text;
+    }
+
     public static void Frames(int count)
     {
         GamePlayer.Wait(count);

@@ -14,11 +14,6 @@ public class SaveTests
         return Path.Combine(Application.persistentDataPath, "SavedData", slot + "SaveData.bin");
     }
 
-    private static string _Text(string path)
-    {
-        return GamePlayer.FindObject(path).GetComponent<TextMesh>().text;
-    }
-
     /// <summary>The HUD's settings, then one of their buttons.</summary>
     private static void _Settings(string button)
     {
@@ -123,7 +118,7 @@ public class SaveTests
         DataManager.Instance.Save(1);
         Play.Do("tap Start Button");
         Play.Frames(60);
-        Assert.Equal("Load", _Text("SaveSlot1 Button/Text"));
+        Assert.Equal("Load", Play.Text("SaveSlot1 Button/Text"));
 
         Play.Do("tap Delete1 Button");
         Play.Frames(60);
@@ -136,7 +131,7 @@ public class SaveTests
         Play.Do("tap OK_button");
         Play.Frames(60);
         Assert.False(File.Exists(_SaveFile(1)));
-        Assert.Equal("New game", _Text("SaveSlot1 Button/Text"));
+        Assert.Equal("New game", Play.Text("SaveSlot1 Button/Text"));
         Assert.Null(GamePlayer.FindObject("Delete1 Button"));
     }
 
@@ -155,7 +150,7 @@ public class SaveTests
         _ThroughTheTitleTo("SaveSlot1 Button");
 
         NewHero tone = UnitBuilder.GetHero(HeroID.H000);
-        Assert.Equal("1", _Text("Next Button/Day Text"));
+        Assert.Equal("1", Play.Text("Next Button/Day Text"));
         Assert.Equal(new object[] { PlanetID.Prairie, 17, 1 }, new object[] { tone.CurrentLocation.ID, tone.CurrentTask.TaskID, tone.CurrentTask.DaysRemaining });
         Assert.Equal(120, GameManager.Instance.Inventory.Amount(ResourceID.Fuel));
         Assert.True(PlanetBuilder.GetPlanet(PlanetID.Feldgrau).IsShrouded);
@@ -169,10 +164,10 @@ public class SaveTests
         Play.Frames(120);
         Play.Do("tap Start Button");
         Play.Frames(60);
-        Assert.Equal("Load autosave - Slot 1", _Text("SaveSlotAuto Button/Text"));
+        Assert.Equal("Load autosave - Slot 1", Play.Text("SaveSlotAuto Button/Text"));
         Play.Do("tap SaveSlotAuto Button");
         Play.Frames(120);
-        Assert.Equal("0", _Text("Next Button/Day Text"));
+        Assert.Equal("0", Play.Text("Next Button/Day Text"));
         Assert.Equal(2, UnitBuilder.GetHero(HeroID.H000).CurrentTask.DaysRemaining);
     }
 

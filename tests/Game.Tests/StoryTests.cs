@@ -48,11 +48,6 @@ public class StoryTests
         }
     }
 
-    private static GameObject _Planet(PlanetID id)
-    {
-        return GameManager.Instance.GetPlanetObj(PlanetBuilder.GetPlanet(id));
-    }
-
     /// <summary>The planet tapped twice, into its view, from the galaxy (a double tap in space first, from a planet's view).</summary>
     private static void _Enter(PlanetID id, bool fromPlanet = true)
     {
@@ -63,7 +58,7 @@ public class StoryTests
         for (int i = 0; i < 2; ++i)
         {
             Play.Frames(60);
-            GamePlayer.Tap(GamePlayer.ScreenPoint(_Planet(id)));
+            GamePlayer.Tap(GamePlayer.ScreenPoint(Play.Planet(id)));
         }
         Play.Frames(120);
     }
@@ -78,7 +73,7 @@ public class StoryTests
     /// <summary>The hero dragged out of the unit list onto the planet, or onto its building of that name.</summary>
     private static void _Drag(HeroID hero, PlanetID id, string building = null)
     {
-        Play.DragHero(hero, building == null ? _Planet(id) : _Planet(id).transform.Find(building).gameObject);
+        Play.DragHero(hero, building == null ? Play.Planet(id) : Play.Planet(id).transform.Find(building).gameObject);
         Play.Frames(60);
     }
 
@@ -132,7 +127,7 @@ public class StoryTests
         _Drag(HeroID.H000, PlanetID.Smores, "combat");
         _Do("tap combatButtonTransform");
         _EndTurn();
-        _Do("tap " + GamePlayer.PathOf(_Planet(PlanetID.Smores)) + "/Unit New(Clone)");
+        _Do("tap " + GamePlayer.PathOf(Play.Planet(PlanetID.Smores)) + "/Unit New(Clone)");
         _Tap(4);
         for (int i = 0; i < 10 && GamePlayer.FindObject("Results(Clone)/OK_button") == null; ++i)
         {

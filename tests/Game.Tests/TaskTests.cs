@@ -10,17 +10,12 @@ using Xunit;
 /// </summary>
 public class TaskTests
 {
-    private static GameObject _Planet(PlanetID id)
-    {
-        return GameManager.Instance.GetPlanetObj(PlanetBuilder.GetPlanet(id));
-    }
-
     /// <summary>Tapped once to select it, and again to enter its view.</summary>
     private static void _Enter(PlanetID id)
     {
-        GamePlayer.Tap(GamePlayer.ScreenPoint(_Planet(id)));
+        GamePlayer.Tap(GamePlayer.ScreenPoint(Play.Planet(id)));
         Play.Frames(30);
-        GamePlayer.Tap(GamePlayer.ScreenPoint(_Planet(id)));
+        GamePlayer.Tap(GamePlayer.ScreenPoint(Play.Planet(id)));
         Play.Frames(120);
     }
 
@@ -48,11 +43,6 @@ public class TaskTests
         return HUDManager.Instance.GetErrorMsg.sprite;
     }
 
-    private static string _Text(string path)
-    {
-        return GamePlayer.FindObject(path).GetComponent<TextMesh>().text;
-    }
-
     private static NewHero Tone
     {
         get { return UnitBuilder.GetHero(HeroID.H000); }
@@ -63,14 +53,14 @@ public class TaskTests
     {
         Play.PastTutorial(toneData);
         _Enter(PlanetID.Vale);
-        Play.DragHero(HeroID.H000, _Planet(PlanetID.Vale).transform.Find("combat").gameObject);
+        Play.DragHero(HeroID.H000, Play.Planet(PlanetID.Vale).transform.Find("combat").gameObject);
         Assert.IsType<CombatListScene>(SceneManager.Instance.CurrentScene);
         _Tap("combatButtonTransform");
         Assert.IsType<NewCombat>(Tone.CurrentTask);
         _Days(days);
         _Tap("000_Earth(Clone)/Unit New(Clone)", 10);
         Assert.IsType<EventTCombat>(GameManager.Instance.CurrentEvent);
-        Assert.Equal("Pirate Scout", _Text("CombatInfo/Enemy/name"));
+        Assert.Equal("Pirate Scout", Play.Text("CombatInfo/Enemy/name"));
     }
 
     /// <summary>The frames pass until the fight's needle stands within the slice, then a tap anywhere strikes.</summary>
@@ -101,10 +91,10 @@ public class TaskTests
         GameManager.Instance.Inventory.AddItem(ItemBuilder.CreateInstance(ResourceID.Fuel, 100));
         PlanetBuilder.GetPlanet(PlanetID.Prairie).IsShrouded = true;
 
-        Play.DragHero(HeroID.H000, _Planet(PlanetID.Prairie));
+        Play.DragHero(HeroID.H000, Play.Planet(PlanetID.Prairie));
         Assert.IsType<TravelScene>(SceneManager.Instance.CurrentScene);
-        Assert.Equal("Travel to Prairie?", _Text("labelTransform"));
-        Assert.Equal("20", _Text("reqAmountTransfrom"));
+        Assert.Equal("Travel to Prairie?", Play.Text("labelTransform"));
+        Assert.Equal("20", Play.Text("reqAmountTransfrom"));
 
         _Tap("travelButtonTransform");
         Assert.Equal(80, GameManager.Instance.Inventory.Amount(ResourceID.Fuel));
@@ -122,7 +112,7 @@ public class TaskTests
     public void TravelIsRefusedWithoutTheFuelAndItsFuelComesBackWhenTheHeroIsDroppedHome()
     {
         Play.PastTutorial();
-        Play.DragHero(HeroID.H000, _Planet(PlanetID.Prairie));
+        Play.DragHero(HeroID.H000, Play.Planet(PlanetID.Prairie));
         _Tap("travelButtonTransform");
         Assert.Equal(ResourceLoader.GetResource(SpriteID.Error_InsufficientFuel), _Error());
         Assert.IsType<TravelScene>(SceneManager.Instance.CurrentScene);
@@ -130,14 +120,14 @@ public class TaskTests
 
         _Tap("cancelButtonTransform");
         GameManager.Instance.Inventory.AddItem(ItemBuilder.CreateInstance(ResourceID.Fuel, 30));
-        Play.DragHero(HeroID.H000, _Planet(PlanetID.Prairie));
+        Play.DragHero(HeroID.H000, Play.Planet(PlanetID.Prairie));
         _Tap("travelButtonTransform");
         Assert.Equal(10, GameManager.Instance.Inventory.Amount(ResourceID.Fuel));
 
-        Play.DragHero(HeroID.H000, _Planet(PlanetID.Ship));
+        Play.DragHero(HeroID.H000, Play.Planet(PlanetID.Ship));
         Assert.Equal(30, GameManager.Instance.Inventory.Amount(ResourceID.Fuel));
         Assert.Null(Tone.CurrentTask);
-        Assert.Equal("+ 20", _Text("FloatyText(Clone)/normText"));
+        Assert.Equal("+ 20", Play.Text("FloatyText(Clone)/normText"));
     }
 
     [Fact]
@@ -145,9 +135,9 @@ public class TaskTests
     {
         Play.PastTutorial("4,-1,0,-1,-1,0,0,40,30,30,1,");
         _Enter(PlanetID.Prairie);
-        Play.DragHero(HeroID.H000, _Planet(PlanetID.Prairie).transform.Find("gather").gameObject);
+        Play.DragHero(HeroID.H000, Play.Planet(PlanetID.Prairie).transform.Find("gather").gameObject);
         Assert.IsType<GatherScene>(SceneManager.Instance.CurrentScene);
-        Assert.Equal("TURNS: 2", _Text("turnsTextTransform"));
+        Assert.Equal("TURNS: 2", Play.Text("turnsTextTransform"));
 
         _Tap("gatherButtonTransform");
         Assert.IsType<NewGather>(Tone.CurrentTask);
@@ -160,12 +150,12 @@ public class TaskTests
         _Tap("000_Earth(Clone)/Unit New(Clone)");
         Assert.IsType<EventTTapTile>(GameManager.Instance.CurrentEvent);
         // Four taps, and one more for every 64 stamina; a fifth tap is refused.
-        Assert.Equal("TAPS LEFT :4", _Text("counter/text"));
+        Assert.Equal("TAPS LEFT :4", Play.Text("counter/text"));
         for (int i = 1; i <= 5; ++i)
         {
             _Tap("Tile" + i, 10);
         }
-        Assert.Equal("TAPS LEFT :0", _Text("counter/text"));
+        Assert.Equal("TAPS LEFT :0", Play.Text("counter/text"));
         Dictionary<string, int> pouch = new Dictionary<string, int>();
         foreach (Transform tile in GamePlayer.FindObject("Root(Clone)/Rewards").transform)
         {
@@ -188,7 +178,7 @@ public class TaskTests
         }
         Assert.Equal(pouch.Values.Sum(), found);
         Assert.Equal(42, Tone.STAMINA);
-        Assert.Equal("+ 2 STA", _Text("FloatyText(Clone)/normText"));
+        Assert.Equal("+ 2 STA", Play.Text("FloatyText(Clone)/normText"));
     }
 
     [Fact]
@@ -229,9 +219,9 @@ public class TaskTests
         Play.PastTutorial("4,-1,0,-1,-1,0,0,40,30,30,1,");
         GameManager.Instance.Inventory.AddItem(ItemBuilder.CreateInstance(ResourceID.Space__Cotton, 3));
         _Enter(PlanetID.Prairie);
-        Play.DragHero(HeroID.H000, _Planet(PlanetID.Prairie).transform.Find("recruit").gameObject);
+        Play.DragHero(HeroID.H000, Play.Planet(PlanetID.Prairie).transform.Find("recruit").gameObject);
         Assert.IsType<RecruitScene>(SceneManager.Instance.CurrentScene);
-        Assert.Equal("Recruit Fizz?", _Text("labelTransform"));
+        Assert.Equal("Recruit Fizz?", Play.Text("labelTransform"));
 
         _Tap("recruitButtonTransform");
         Assert.Equal(1, GameManager.Instance.Inventory.Amount(ResourceID.Space__Cotton));
@@ -250,7 +240,7 @@ public class TaskTests
     {
         Play.PastTutorial("4,-1,0,-1,-1,0,0,40,30,30,1,");
         _Enter(PlanetID.Prairie);
-        Play.DragHero(HeroID.H000, _Planet(PlanetID.Prairie).transform.Find("recruit").gameObject);
+        Play.DragHero(HeroID.H000, Play.Planet(PlanetID.Prairie).transform.Find("recruit").gameObject);
         _Tap("recruitButtonTransform");
         Assert.Equal(ResourceLoader.GetResource(SpriteID.Error_InsufficientRequirements), _Error());
 
@@ -273,7 +263,7 @@ public class TaskTests
             Play.PastTutorial(task[0] + ",-1,0,-1,-1,0,0,10,30,10,1,");
             PlanetID planet = (PlanetID)int.Parse(task[0]);
             _Enter(planet);
-            Play.DragHero(HeroID.H000, _Planet(planet).transform.Find(task[1]).gameObject);
+            Play.DragHero(HeroID.H000, Play.Planet(planet).transform.Find(task[1]).gameObject);
             _Tap(task[1] + "ButtonTransform");
             Assert.Equal(ResourceLoader.GetResource(SpriteID.Error_InsufficientRequirements), _Error());
             Assert.Null(Tone.CurrentTask);
