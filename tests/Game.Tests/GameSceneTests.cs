@@ -5,15 +5,6 @@ using Xunit;
 /// <summary>Job 2 (new game), job 6 (moving about the map) and job 16 (tapping a building), from the player's own set-up.</summary>
 public class GameSceneTests
 {
-    /// <summary>Tapped once to select it, and again to enter its view.</summary>
-    private static void _EnterPlanet(PlanetID id)
-    {
-        _Tap(GamePlayer.ScreenPoint(Play.Planet(id)));
-        Play.Frames(30);
-        _Tap(GamePlayer.ScreenPoint(Play.Planet(id)));
-        Play.Frames(120);
-    }
-
     private static void _Tap(Vector2 point)
     {
         Play.Do("tap " + point.x.ToString(CultureInfo.InvariantCulture) + " " + point.y.ToString(CultureInfo.InvariantCulture));
@@ -92,7 +83,7 @@ public class GameSceneTests
     {
         Play.PastTutorial();
 
-        _EnterPlanet(PlanetID.Ship);
+        Play.EnterPlanet(PlanetID.Ship);
 
         Assert.Equal(GameManager.GameView.Planet, GameManager.Instance.CurrentGameView);
         Assert.InRange(CameraManager.Instance.GameCamera.orthographicSize, 849f, 851f);
@@ -107,7 +98,7 @@ public class GameSceneTests
     {
         // Tone waits on Minato, whose four fights came with the archive (task 27).
         Play.PastTutorial("7,-1,0,-1,-1,-1,-1,40,30,30,1,", 14, 19, 27);
-        _EnterPlanet(PlanetID.Minato);
+        Play.EnterPlanet(PlanetID.Minato);
         Assert.Equal(PlanetID.Minato, GameManager.Instance.SelectedPlanet.Planet.ID);
 
         Play.Do("tap combat4");

@@ -115,6 +115,19 @@ public static class Play
         return GameManager.Instance.GetPlanetObj(PlanetBuilder.GetPlanet(id));
     }
 
+    /// <summary>The planet tapped once to select it and again to enter its view, as the player does.</summary>
+    public static GameObject EnterPlanet(PlanetID id)
+    {
+        GameObject planet = Planet(id);
+        for (int i = 0; i < 2; ++i)
+        {
+            Vector2 point = GamePlayer.ScreenPoint(planet);
+            Do("tap " + point.x.ToString("R", CultureInfo.InvariantCulture) + " " + point.y.ToString("R", CultureInfo.InvariantCulture));
+            Frames(i == 0 ? 30 : 120);
+        }
+        return planet;
+    }
+
     /// <summary>The text shown by the active object at that path.</summary>
     public static string Text(string path)
     {

@@ -10,15 +10,6 @@ using Xunit;
 /// </summary>
 public class TaskTests
 {
-    /// <summary>Tapped once to select it, and again to enter its view.</summary>
-    private static void _Enter(PlanetID id)
-    {
-        GamePlayer.Tap(GamePlayer.ScreenPoint(Play.Planet(id)));
-        Play.Frames(30);
-        GamePlayer.Tap(GamePlayer.ScreenPoint(Play.Planet(id)));
-        Play.Frames(120);
-    }
-
     private static void _Tap(string path, int frames = 60)
     {
         Assert.Equal("", Play.Do("tap " + path));
@@ -52,7 +43,7 @@ public class TaskTests
     private static void _Fight(string toneData, int days)
     {
         Play.PastTutorial(toneData);
-        _Enter(PlanetID.Vale);
+        Play.EnterPlanet(PlanetID.Vale);
         Play.DragHero(HeroID.H000, Play.Planet(PlanetID.Vale).transform.Find("combat").gameObject);
         Assert.IsType<CombatListScene>(SceneManager.Instance.CurrentScene);
         _Tap("combatButtonTransform");
@@ -134,7 +125,7 @@ public class TaskTests
     public void AGatherRunsItsDaysThenTheTapTileGameFillsThePouchAndTheInventory()
     {
         Play.PastTutorial("4,-1,0,-1,-1,0,0,40,30,30,1,");
-        _Enter(PlanetID.Prairie);
+        Play.EnterPlanet(PlanetID.Prairie);
         Play.DragHero(HeroID.H000, Play.Planet(PlanetID.Prairie).transform.Find("gather").gameObject);
         Assert.IsType<GatherScene>(SceneManager.Instance.CurrentScene);
         Assert.Equal("TURNS: 2", Play.Text("turnsTextTransform"));
@@ -218,7 +209,7 @@ public class TaskTests
     {
         Play.PastTutorial("4,-1,0,-1,-1,0,0,40,30,30,1,");
         GameManager.Instance.Inventory.AddItem(ItemBuilder.CreateInstance(ResourceID.Space__Cotton, 3));
-        _Enter(PlanetID.Prairie);
+        Play.EnterPlanet(PlanetID.Prairie);
         Play.DragHero(HeroID.H000, Play.Planet(PlanetID.Prairie).transform.Find("recruit").gameObject);
         Assert.IsType<RecruitScene>(SceneManager.Instance.CurrentScene);
         Assert.Equal("Recruit Fizz?", Play.Text("labelTransform"));
@@ -239,7 +230,7 @@ public class TaskTests
     public void ARecruitIsRefusedWithoutItsCottonAndWhenTheShipsBunksAreFull()
     {
         Play.PastTutorial("4,-1,0,-1,-1,0,0,40,30,30,1,");
-        _Enter(PlanetID.Prairie);
+        Play.EnterPlanet(PlanetID.Prairie);
         Play.DragHero(HeroID.H000, Play.Planet(PlanetID.Prairie).transform.Find("recruit").gameObject);
         _Tap("recruitButtonTransform");
         Assert.Equal(ResourceLoader.GetResource(SpriteID.Error_InsufficientRequirements), _Error());
@@ -262,7 +253,7 @@ public class TaskTests
         {
             Play.PastTutorial(task[0] + ",-1,0,-1,-1,0,0,10,30,10,1,");
             PlanetID planet = (PlanetID)int.Parse(task[0]);
-            _Enter(planet);
+            Play.EnterPlanet(planet);
             Play.DragHero(HeroID.H000, Play.Planet(planet).transform.Find(task[1]).gameObject);
             _Tap(task[1] + "ButtonTransform");
             Assert.Equal(ResourceLoader.GetResource(SpriteID.Error_InsufficientRequirements), _Error());

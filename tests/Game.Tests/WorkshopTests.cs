@@ -17,12 +17,7 @@ public class WorkshopTests
     /// <summary>The planet tapped twice, into its view; its building of that name.</summary>
     private static GameObject _Building(PlanetID id, string name)
     {
-        GameObject planet = GameManager.Instance.GetPlanetObj(PlanetBuilder.GetPlanet(id));
-        _Tap(planet);
-        Play.Frames(30);
-        _Tap(planet);
-        Play.Frames(120);
-        return planet.transform.Find(name).gameObject;
+        return Play.EnterPlanet(id).transform.Find(name).gameObject;
     }
 
     private static string _Text(string path)
