@@ -440,12 +440,18 @@ namespace UnityEngine
         {
             foreach (Delayed due in new List<Delayed>(s_destroys))
             {
-                if (due.time <= Time.time + Time.deltaTime * 0.5f)
+                if (_IsDue(due.time))
                 {
                     s_destroys.Remove(due);
                     DestroyNow(due.target);
                 }
             }
+        }
+
+        /// <summary>A time comes due in the frame that reaches it, to half a frame.</summary>
+        private static bool _IsDue(float time)
+        {
+            return time <= Time.time + Time.deltaTime * 0.5f;
         }
 
         internal static void DestroyNow(Object obj)
@@ -532,7 +538,7 @@ namespace UnityEngine
         {
             foreach (Delayed due in new List<Delayed>(s_invokes))
             {
-                if (due.time > Time.time + Time.deltaTime * 0.5f)
+                if (!_IsDue(due.time))
                 {
                     continue;
                 }
@@ -554,7 +560,7 @@ namespace UnityEngine
                     s_coroutines.Remove(coroutine);
                     continue;
                 }
-                if (coroutine.m_resumeTime <= Time.time + Time.deltaTime * 0.5f)
+                if (_IsDue(coroutine.m_resumeTime))
                 {
                     _Step(coroutine);
                 }
