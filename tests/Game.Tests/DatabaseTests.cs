@@ -6,7 +6,7 @@ using Xunit;
 public class DatabaseTests
 {
     [Fact]
-    public void TheStartFillsTheBuildersFromTheDatabase()
+    public void TheStartFillsTheBuildersAndTheTaskLookUpsFromTheDatabase()
     {
         Play.Title();
 
@@ -19,12 +19,6 @@ public class DatabaseTests
         DatabaseManager.RouteDB route = DatabaseManager.Instance.GetPossibleRoutes().Single(r => r.routeID == 1);
         Assert.Equal((PlanetID)1, route.second);
         Assert.Equal(2, route.distance);
-    }
-
-    [Fact]
-    public void ATasksRequirementsAndRewardsAreItsRows()
-    {
-        Play.Title();
 
         Requirements requirements = DatabaseManager.Instance.GetTaskNonStatRequirements(12);
         Rewards rewards = DatabaseManager.Instance.GetTaskNonStatRewards(3);

@@ -11,7 +11,7 @@ public class GameSceneTests
     }
 
     [Fact]
-    public void ANewGameOpensTheGalaxyWithTheHudAndTheTutorialsFirstStep()
+    public void ANewGameOpensTheGalaxyWithTheHudTheTutorialsFirstStepAndItsRouteToErth()
     {
         Play.NewGame();
 
@@ -23,13 +23,6 @@ public class GameSceneTests
         Assert.Equal(new Vector3(3400f, 0f, 0f), Play.Planet(PlanetID.Erth).transform.position);
         Assert.Equal("GameScene/HUD Manager/HUD Root(Clone)", GamePlayer.PathOf(HUDManager.Instance.RootGameObject));
         Assert.Equal("Hey!", GamePlayer.FindObject("TutorialBigTest(Clone)/Textbox/Text").GetComponent<TextMesh>().text);
-    }
-
-    [Fact]
-    public void ANewGameOpensTheTutorialsRouteFromTheShipToErth()
-    {
-        Play.NewGame();
-
         Assert.Equal(2, PlanetBuilder.GetPlanet(PlanetID.Ship).CheckRouteTo(PlanetBuilder.GetPlanet(PlanetID.Erth)));
     }
 

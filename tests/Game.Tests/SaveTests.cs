@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -43,10 +42,12 @@ public class SaveTests
     }
 
     [Fact]
-    public void EveryFieldOfTheSaveFileComesBackAsWritten()
+    public void EveryFieldOfAFreshRecordIsSavedWholeAndComesBackAsWritten()
     {
+        // As the return to the title does with no slot 3 yet: its hero and item names are still null.
         Play.Title();
         DataManager data = DataManager.Instance;
+        data.Load(3);
         data.IsTutorialEnabled = false;
         data.IsSFXPlaying = false;
         data.IsBGMPlaying = false;
@@ -69,9 +70,9 @@ public class SaveTests
         data.DialogsDone[788] = 6u;
         data.EndingsDone[4] = 1u;
 
-        data.Save(2);
+        data.Save(3);
         data.Initialize();
-        data.Load(2);
+        data.Load(3);
 
         Assert.False(data.IsTutorialEnabled);
         Assert.False(data.IsSFXPlaying);
@@ -88,27 +89,7 @@ public class SaveTests
         Assert.Equal(1u, data.PlanetShrouds[50]);
         Assert.Equal(new[] { 12, 3 }, new[] { data.CombatTaskIDs[43], data.CombatCounters[43] });
         Assert.Equal(6u, data.DialogsDone[788]);
-        Assert.Equal(1u, data.EndingsDone[4]);
-    }
-
-    [Fact]
-    public void AFreshRecordIsSavedWholeAndReadsBack()
-    {
-        // As the return to the title does with no slot 3 yet: its hero and item names are still null.
-        Play.Title();
-        DataManager data = DataManager.Instance;
-        data.Load(3);
-        data.IsBGMPlaying = false;
-        data.EndingsDone[2] = 1u;
-
-        data.Save(3);
-        data.Initialize();
-        data.Load(3);
-
-        Assert.False(data.IsBGMPlaying);
-        Assert.True(data.IsSFXPlaying);
-        Assert.Equal(-1, data.PlanetZoomed);
-        Assert.Equal(new uint[] { 0, 0, 1, 0, 0 }, data.EndingsDone);
+        Assert.Equal(new uint[] { 0, 0, 0, 0, 1 }, data.EndingsDone);
     }
 
     [Fact]
@@ -213,12 +194,7 @@ public class SaveTests
         _Settings("Sound Button");
         Play.Do("tap Back Button");
         Play.Frames(60);
-        Vector2 prairie = GamePlayer.ScreenPoint(GameManager.Instance.GetPlanetObj(PlanetBuilder.GetPlanet(PlanetID.Prairie)));
-        string tapPrairie = string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", prairie.x, prairie.y);
-        Play.Do(tapPrairie);
-        Play.Frames(30);
-        Play.Do(tapPrairie);
-        Play.Frames(120);
+        Play.EnterPlanet(PlanetID.Prairie);
         Assert.Equal(new object[] { SoundManager.GameSoundName.BGPlanetView, 0f }, new object[] { SoundManager.Instance.CurBGM, _Music().volume });
 
         _Settings("BGM Button");

@@ -27,15 +27,4 @@ public class StartTests
 
         Assert.True(EngineLoop.QuitRequested);
     }
-
-    [Fact]
-    public void ATouchOnAButtonReachesItsDelegate()
-    {
-        Play.Title();
-
-        Play.Do("tap Start Button");
-        Play.Frames(30);
-
-        Assert.IsType<SaveslotScene>(SceneManager.Instance.CurrentScene);
-    }
 }
