@@ -100,6 +100,9 @@ public class WorkshopTests
         Assert.Equal(1, GameManager.Instance.Inventory.Amount(ArmorID.Poofy_Mail));
         Assert.Equal(32, tone.KNOWLEDGE);
         Assert.Contains("Tone has finished the task SpecialAction on Planet Prairie", _Notices());
+        // Done once, the site's building leaves Prairie and frees its slot.
+        Assert.Equal(new[] { "Idle Area", "Gather", "Recruit" }, PlanetBuilder.GetPlanet(PlanetID.Prairie).Buildings.Select(b => b.Name));
+        Assert.Equal(3, PlanetBuilder.GetPlanet(PlanetID.Prairie).RemainingBuildingSlots);
     }
 
     [Fact]
