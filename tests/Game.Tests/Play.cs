@@ -3,8 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -128,10 +130,82 @@ public static class Play
         return planet;
     }
 
-    /// <summary>The text shown by the active object at that path.</summary>
+    /// <summary>The text shown by the active object at that path, its runs of spaces and line breaks made one space.</summary>
     public static string Text(string path)
     {
-        return GamePlayer.FindObject(path).GetComponent<TextMesh>().text;
+        return _Plain(GamePlayer.FindObject(path).GetComponent<TextMesh>().text);
+    }
+
+    private static string _Plain(string text)
+    {
+        return Regex.Replace(text, @"\s+", " ").Trim();
+    }
+
+    /// <summary>The entries of the open list (of a result pane, "Results(Clone)/..."), hidden or shown: each one's texts.</summary>
+    public static List<string[]> Entries(string list = "Slider Root/Panel/Panel Mover")
+    {
+        List<string[]> entries = new List<string[]>();
+        foreach (Transform entry in GamePlayer.FindObject(list).transform)
+        {
+            entries.Add(entry.GetComponentsInChildren<TextMesh>(true).Select(mesh => _Plain(mesh.text)).ToArray());
+        }
+        return entries;
+    }
+
+    /// <summary>The notices of the HUD's notification log ("Notifications_button"), newest first; the log closed again.</summary>
+    public static List<string> Notices()
+    {
+        Do("tap Notifications_button");
+        Frames(60);
+        List<string> notices = Entries().ConvertAll(entry => entry[1]);
+        Do("tap Close_button");
+        Frames(60);
+        return notices;
+    }
+
+    /// <summary>
+    /// The events shown until the game is back, gone through as the player does: OK on a result
+    /// pane, a tap anywhere on a dialogue. What each showed is returned.
+    /// </summary>
+    public static List<string> CloseEvents()
+    {
+        List<string> shown = new List<string>();
+        EventBase last = null;
+        for (int round = 0; round < 40; ++round)
+        {
+            for (int frame = 0; frame < 20; ++frame)
+            {
+                Frames(1);
+                EventBase current = GameManager.Instance.CurrentEvent;
+                if (current != null && current != last)
+                {
+                    shown.Add(_Shown(current));
+                }
+                last = current;
+            }
+            if (last == null)
+            {
+                break;
+            }
+            Assert.IsType<EventScene>(SceneManager.Instance.CurrentScene);
+            Do(GamePlayer.FindObject("OK_button") != null ? "tap OK_button" : "tap 640 400");
+        }
+        return shown;
+    }
+
+    /// <summary>A dialogue's first line, a result pane's entries (each its texts in a line, all in one), any other event's type.</summary>
+    private static string _Shown(EventBase shown)
+    {
+        EventTDialogue dialogue = shown as EventTDialogue;
+        if (dialogue == null)
+        {
+            return shown.GetType().Name;
+        }
+        if (!dialogue.IsResult())
+        {
+            return dialogue.GetMessages[0].text;
+        }
+        return string.Join("; ", Entries("Results(Clone)/Slider Root/Panel/Panel Mover").Select(entry => _Plain(string.Join(" ", entry))));
     }
 
     public static void Frames(int count)

@@ -7,23 +7,6 @@ using Xunit;
 /// <summary>Jobs 24 (credits), 25 (EULA, privacy), 27 (encyclopedia) and 28 (achievements), from the title screen.</summary>
 public class ScreensTests
 {
-    /// <summary>The entries of the open list, hidden or shown: each one's texts, a line each.</summary>
-    private static List<string[]> Entries()
-    {
-        List<string[]> entries = new List<string[]>();
-        Transform mover = GamePlayer.FindObject("Slider Root/Panel/Panel Mover").transform;
-        for (int i = 0; i < mover.childCount; ++i)
-        {
-            List<string> texts = new List<string>();
-            foreach (TextMesh mesh in mover.GetChild(i).GetComponentsInChildren<TextMesh>(true))
-            {
-                texts.Add(mesh.text.Replace("\n", " "));
-            }
-            entries.Add(texts.ToArray());
-        }
-        return entries;
-    }
-
     [Fact]
     public void CreditsScrollAndATapLeavesThem()
     {
@@ -88,11 +71,11 @@ public class ScreensTests
         {
             Play.Do("tap " + tabs[i]);
             Play.Frames(20);
-            List<string[]> entries = Entries();
+            List<string[]> entries = Play.Entries();
             Assert.Equal(firstTitles[i], entries[0][0]);
             Assert.All(entries, entry => Assert.False(string.IsNullOrEmpty(entry[1])));
         }
-        Assert.Equal("A different kind of dog.", Entries()[0][1]);
+        Assert.Equal("A different kind of dog.", Play.Entries()[0][1]);
         Assert.Equal("special_0000-dog-skull", GamePlayer.FindObject("Panel Mover").transform.GetChild(0).FindChild("Sprite").GetComponent<SpriteRenderer>().sprite.name);
 
         Play.Do("tap Planets_button");
@@ -128,16 +111,16 @@ public class ScreensTests
         Play.Do("tap Achievements Button");
         Play.Frames(60);
         Assert.IsType<AchievementScene>(SceneManager.Instance.CurrentScene);
-        Assert.Equal(8, Entries().Count);
-        Assert.Equal("Achievement 1", Entries()[0][0]);
+        Assert.Equal(8, Play.Entries().Count);
+        Assert.Equal("Achievement 1", Play.Entries()[0][0]);
 
         Play.Do("tap Endings_button");
         Play.Frames(20);
-        Assert.Equal(new[] { "Technology", "Exploration", "Domination", "Wealth", "Peace", "Mediocrity", "Defeat" }, Entries().ConvertAll(entry => entry[0]));
+        Assert.Equal(new[] { "Technology", "Exploration", "Domination", "Wealth", "Peace", "Mediocrity", "Defeat" }, Play.Entries().ConvertAll(entry => entry[0]));
 
         Play.Do("tap Other_button");
         Play.Frames(20);
-        Assert.Equal("Mary had a..", Entries()[0][0]);
+        Assert.Equal("Mary had a..", Play.Entries()[0][0]);
 
         Play.Do("tap Back Button");
         Play.Frames(30);

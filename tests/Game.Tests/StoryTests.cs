@@ -15,17 +15,7 @@ public class StoryTests
         }
         Play.Do(GamePlayer.FindObject("NEXT-pending") != null ? "tap NEXT-pending" : "tap NEXT-button");
         Play.Frames(60);
-        _Events();
-    }
-
-    /// <summary>Every dialogue and result pane shown tapped through.</summary>
-    private static void _Events()
-    {
-        for (int i = 0; i < 20 && SceneManager.Instance.CurrentScene is EventScene; ++i)
-        {
-            Play.Do(GamePlayer.FindObject("Results(Clone)/OK_button") != null ? "tap Results(Clone)/OK_button" : "tap 640 400");
-            Play.Frames(40);
-        }
+        Play.CloseEvents();
     }
 
     /// <summary>Taps on the screen, as on the tutorial's panes that a tap moves on.</summary>
@@ -48,19 +38,15 @@ public class StoryTests
         }
     }
 
-    /// <summary>The planet tapped twice, into its view, from the galaxy (a double tap in space first, from a planet's view).</summary>
+    /// <summary>The planet entered from the galaxy (a double tap in space first, from a planet's view).</summary>
     private static void _Enter(PlanetID id, bool fromPlanet = true)
     {
         if (fromPlanet)
         {
             _Galaxy();
         }
-        for (int i = 0; i < 2; ++i)
-        {
-            Play.Frames(60);
-            GamePlayer.Tap(GamePlayer.ScreenPoint(Play.Planet(id)));
-        }
-        Play.Frames(120);
+        Play.Frames(60);
+        Play.EnterPlanet(id);
     }
 
     private static void _Galaxy()
@@ -75,19 +61,6 @@ public class StoryTests
     {
         Play.DragHero(hero, building == null ? Play.Planet(id) : Play.Planet(id).transform.Find(building).gameObject);
         Play.Frames(60);
-    }
-
-    /// <summary>The notices of the HUD's log ("Notifications_button"), those scrolled out of sight too.</summary>
-    private static List<string> _Notices()
-    {
-        Play.Do("tap Notifications_button");
-        Play.Frames(60);
-        List<string> notices = new List<string>();
-        foreach (TextMesh mesh in GamePlayer.FindObject("NotificationScene").GetComponentsInChildren<TextMesh>(true))
-        {
-            notices.Add(mesh.text.Replace("\n", " "));
-        }
-        return notices;
     }
 
     [Fact]
@@ -113,7 +86,7 @@ public class StoryTests
         _Do("tap 000_Earth(Clone)/Unit New(Clone)");
         _Tap(4);
         _Do("tap Tile1", "tap Tile2", "tap Tile3", "tap Tile4");
-        _Events();
+        Play.CloseEvents();
         _Tap(1);
         // Off to Smores: its recruit (task 5) refuses, the fight (6) is won, the second recruit (7) brings Relish.
         _Galaxy();
@@ -133,7 +106,7 @@ public class StoryTests
         {
             _Tap(1);
         }
-        _Events();
+        Play.CloseEvents();
         _Drag(HeroID.H000, PlanetID.Smores, "recruit");
         _Do("tap recruitButtonTransform");
         _EndTurn();
@@ -204,7 +177,7 @@ public class StoryTests
         Assert.Contains(feldgrau.Buildings, b => b.Tasks.Length > 0 && b.Tasks[0].TaskID == 25);
         // The observatory's Complete dialogue (744) is the first page of the hyperdrive plans.
         Assert.True(GameManager.Instance.Inventory.Contains(SpecialID.Hyperdrive__Plans_Alpha));
-        List<string> notices = _Notices();
+        List<string> notices = Play.Notices();
         Assert.Contains("Planet Feldgrau has been found!", notices);
         Assert.Contains("SpecialAction has been unlocked on Planet Feldgrau", notices);
         Assert.Contains("A route between Prairie and Feldgrau has been unlocked!", notices);

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -22,11 +21,6 @@ public class TaskTests
         {
             _Tap("NEXT-button");
         }
-    }
-
-    private static List<string> _Notices()
-    {
-        return (List<string>)typeof(HUDManager).GetField("m_notifications", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(HUDManager.Instance);
     }
 
     private static Sprite _Error()
@@ -65,16 +59,6 @@ public class TaskTests
         _Tap("640 400");
     }
 
-    /// <summary>The event scene's dialogues tapped through and its result pane closed.</summary>
-    private static void _CloseEvents()
-    {
-        for (int i = 0; i < 10 && SceneManager.Instance.CurrentScene is EventScene; ++i)
-        {
-            _Tap(GamePlayer.FindObject("OK_button") != null ? "OK_button" : "640 400", 30);
-        }
-        Assert.IsType<GameScene>(SceneManager.Instance.CurrentScene);
-    }
-
     [Fact]
     public void AHeroDraggedOntoAPlanetTravelsThereForTenFuelADotAndUnshroudsIt()
     {
@@ -96,7 +80,7 @@ public class TaskTests
         Assert.Equal(PlanetID.Prairie, Tone.CurrentLocation.ID);
         Assert.Null(Tone.CurrentTask);
         Assert.False(PlanetBuilder.GetPlanet(PlanetID.Prairie).IsShrouded);
-        Assert.Contains("Tone arrived on Planet Prairie", _Notices());
+        Assert.Contains("Tone arrived on Planet Prairie", Play.Notices());
     }
 
     [Fact]
@@ -136,7 +120,7 @@ public class TaskTests
         Assert.Equal(1, Tone.CurrentTask.DaysRemaining);
         _Days(1);
         Assert.Equal(NewHero.HeroState.READY, Tone.CurrentState);
-        Assert.Contains("Tone has finished gathering resources on Planet Prairie", _Notices());
+        Assert.Contains("Tone has finished gathering resources on Planet Prairie", Play.Notices());
 
         _Tap("000_Earth(Clone)/Unit New(Clone)");
         Assert.IsType<EventTTapTile>(GameManager.Instance.CurrentEvent);
@@ -180,9 +164,10 @@ public class TaskTests
         // The scout's gauge is critical from 0.30 to 0.45.
         _Strike(0.32f, 0.40f);
         Assert.NotNull(GamePlayer.FindObject("Results(Clone)/OK_button"));
-        _CloseEvents();
+        Play.CloseEvents();
+        Assert.IsType<GameScene>(SceneManager.Instance.CurrentScene);
 
-        Assert.Contains("Tone has won against Pirate Scouts on Planet Vale", _Notices());
+        Assert.Contains("Tone has won against Pirate Scouts on Planet Vale", Play.Notices());
         Assert.Equal(502, Tone.ABILITY);
         // Three coins, and two to four more that the scout always drops.
         Assert.InRange(GameManager.Instance.Inventory.Amount(ResourceID.Copper_Coins), 5, 7);
@@ -198,7 +183,7 @@ public class TaskTests
         _Strike(0.9f, 1f);
 
         Assert.IsType<GameScene>(SceneManager.Instance.CurrentScene);
-        Assert.Contains("Tone has lost against Pirate Scout on Planet Vale", _Notices());
+        Assert.Contains("Tone has lost against Pirate Scout on Planet Vale", Play.Notices());
         Assert.Equal(30, Tone.ABILITY);
         Assert.Equal(0, GameManager.Instance.Inventory.Amount(ResourceID.Copper_Coins));
         Assert.Null(Tone.CurrentTask);
@@ -217,13 +202,14 @@ public class TaskTests
         _Tap("recruitButtonTransform");
         Assert.Equal(1, GameManager.Instance.Inventory.Amount(ResourceID.Space__Cotton));
         _Days(2);
-        _CloseEvents();
+        Play.CloseEvents();
+        Assert.IsType<GameScene>(SceneManager.Instance.CurrentScene);
 
         NewHero fizz = UnitBuilder.GetHero(HeroID.H002);
         Assert.Contains(fizz, UnitBuilder.GetUnlockedHeroList());
         Assert.Equal(PlanetID.Ship, fizz.CurrentLocation.ID);
         Assert.NotNull(GameUIManager.Instance.GrabIcon(HeroID.H002));
-        Assert.Contains("Fizz has joined the party!!! You can find Fizz at the Ship", _Notices());
+        Assert.Contains("Fizz has joined the party!!! You can find Fizz at the Ship", Play.Notices());
     }
 
     [Fact]

@@ -16,58 +16,6 @@ public class TurnTests
         get { return Path.Combine(Application.persistentDataPath, "SavedData", "0SaveData.bin"); }
     }
 
-    private static string _Text(string path)
-    {
-        return Regex.Replace(GamePlayer.FindObject(path).GetComponent<TextMesh>().text, @"\s+", " ").Trim();
-    }
-
-    /// <summary>
-    /// The events shown until the game is back, as the player goes through them: OK on a result
-    /// pane, a tap anywhere on a dialogue. A dialogue is named by its first line.
-    /// </summary>
-    private static List<string> _Events()
-    {
-        List<string> shown = new List<string>();
-        EventBase last = null;
-        for (int round = 0; round < 40; ++round)
-        {
-            for (int frame = 0; frame < 20; ++frame)
-            {
-                Play.Frames(1);
-                EventBase current = GameManager.Instance.CurrentEvent;
-                if (current != null && current != last)
-                {
-                    EventTDialogue dialogue = current as EventTDialogue;
-                    shown.Add(dialogue == null ? current.GetType().Name : dialogue.IsResult() ? "result pane" : dialogue.GetMessages[0].text);
-                }
-                last = current;
-            }
-            if (last == null)
-            {
-                break;
-            }
-            Assert.IsType<EventScene>(SceneManager.Instance.CurrentScene);
-            Play.Do(GamePlayer.FindObject("OK_button") != null ? "tap OK_button" : "tap 640 400");
-        }
-        return shown;
-    }
-
-    private static List<string[]> _Entries()
-    {
-        List<string[]> entries = new List<string[]>();
-        Transform mover = GamePlayer.FindObject("Slider Root/Panel/Panel Mover").transform;
-        for (int i = 0; i < mover.childCount; ++i)
-        {
-            List<string> texts = new List<string>();
-            foreach (TextMesh mesh in mover.GetChild(i).GetComponentsInChildren<TextMesh>(true))
-            {
-                texts.Add(Regex.Replace(mesh.text, @"\s+", " ").Trim());
-            }
-            entries.Add(texts.ToArray());
-        }
-        return entries;
-    }
-
     [Fact]
     public void TheNextButtonSavesEndsTheDayAndShowsTheEventsDueInOrder()
     {
@@ -77,17 +25,17 @@ public class TurnTests
         Assert.Equal(2, observatory.DaysRemaining);
 
         Play.Do("tap NEXT-button");
-        Assert.Equal(new[] { "EventITaskBegin", "EventITaskNextTurn" }, _Events());
-        Assert.Equal("1", _Text("Next Button/Day Text"));
+        Assert.Equal(new[] { "EventITaskBegin", "EventITaskNextTurn" }, Play.CloseEvents());
+        Assert.Equal("1", Play.Text("Next Button/Day Text"));
         Assert.Equal(1, observatory.DaysRemaining);
         Assert.True(File.Exists(_Autosave));
 
         Play.Do("tap NEXT-button");
-        Assert.Equal(new[] { "EventITaskNextTurn", "EventITaskComplete", "result pane",
+        Assert.Equal(new[] { "EventITaskNextTurn", "EventITaskComplete", "Items Acquired: Copper Coins 5 x; Items Acquired: Poofy Mail 1 x",
             "Tucked among the star charts: a page of hyperdrive plans, marked Alpha!", "EventITaskSuccess",
-            "A beacon is blinking on Feldgrau. Worth a look." }, _Events());
+            "A beacon is blinking on Feldgrau. Worth a look." }, Play.CloseEvents());
         Assert.IsType<GameScene>(SceneManager.Instance.CurrentScene);
-        Assert.Equal("2", _Text("Next Button/Day Text"));
+        Assert.Equal("2", Play.Text("Next Button/Day Text"));
         Assert.Null(tone.CurrentTask);
         Assert.Equal(5, GameManager.Instance.Inventory.Amount(ResourceID.Copper_Coins));
 
@@ -159,15 +107,15 @@ public class TurnTests
     {
         Play.PastTutorial(TONE_EXPLORING, 14);
         Play.Do("tap NEXT-button");
-        _Events();
+        Play.CloseEvents();
         Play.Do("tap NEXT-button");
-        _Events();
+        Play.CloseEvents();
 
         Play.Do("tap Notifications_button");
         Play.Frames(60);
 
         Assert.IsType<NotificationScene>(SceneManager.Instance.CurrentScene);
-        List<string[]> entries = _Entries();
+        List<string[]> entries = Play.Entries();
         Assert.Equal(new[] { "Day: 2", "A route between Prairie and Feldgrau has been unlocked!" }, entries[0]);
         Assert.Contains(entries, entry => entry[0] == "Day: 2" && entry[1] == "Planet Feldgrau has been found!");
         Assert.Equal(new[] { "Day: 0", "Planet Prairie has been found!" }, entries[entries.Count - 1]);
@@ -196,8 +144,8 @@ public class TurnTests
         Play.Frames(60);
         Assert.IsType<InventoryScene>(SceneManager.Instance.CurrentScene);
         // Four items a row, by name.
-        Assert.Equal(new[] { "Azurite", "1 pcs.", "Copper Coins", "5 pcs.", "Fuel", "30 pcs.", "Stardust", "7 pcs." }, _Entries()[0]);
-        Assert.Equal(new[] { "Weird Wood", "12 pcs." }, _Entries()[1]);
+        Assert.Equal(new[] { "Azurite", "1 pcs.", "Copper Coins", "5 pcs.", "Fuel", "30 pcs.", "Stardust", "7 pcs." }, Play.Entries()[0]);
+        Assert.Equal(new[] { "Weird Wood", "12 pcs." }, Play.Entries()[1]);
 
         string[] tabs = { "Equipment_button", "Tools_button", "Special_button" };
         string[][] rows = { new[] { "Poofy Mail", "2 pcs.", "Sticks For Chopping", "1 pcs." }, new[] { "Torch", "2 pcs." }, new[] { "Dog Skull" } };
@@ -205,7 +153,7 @@ public class TurnTests
         {
             Play.Do("tap " + tabs[i]);
             Play.Frames(20);
-            Assert.Equal(rows[i], _Entries()[0]);
+            Assert.Equal(rows[i], Play.Entries()[0]);
         }
 
         Play.Do("tap Resource_button");
@@ -213,9 +161,9 @@ public class TurnTests
         Play.Frames(20);
         Play.Do("tap Quantity");
         Play.Frames(20);
-        Assert.Equal("Qty.", _Text("Sort_button/Text"));
-        Assert.Equal(new[] { "Azurite", "1 pcs.", "Copper Coins", "5 pcs.", "Stardust", "7 pcs.", "Weird Wood", "12 pcs." }, _Entries()[0]);
-        Assert.Equal(new[] { "Fuel", "30 pcs." }, _Entries()[1]);
+        Assert.Equal("Qty.", Play.Text("Sort_button/Text"));
+        Assert.Equal(new[] { "Azurite", "1 pcs.", "Copper Coins", "5 pcs.", "Stardust", "7 pcs.", "Weird Wood", "12 pcs." }, Play.Entries()[0]);
+        Assert.Equal(new[] { "Fuel", "30 pcs." }, Play.Entries()[1]);
 
         Play.Do("tap Back Button");
         Play.Frames(60);
@@ -226,18 +174,18 @@ public class TurnTests
     public void SosRationsForSomeDaysAndGivesThirtyFuelADay()
     {
         Play.PastTutorial();
-        Assert.Equal("0", _Text("Fuel/Fuel Text"));
+        Assert.Equal("0", Play.Text("Fuel/Fuel Text"));
 
         Play.Do("tap SOS-Button");
         Play.Frames(60);
 
-        Match message = Regex.Match(_Text("Dialog(Clone)/Textbox/Text"), @"^After (\d) days of rationing, you have acquired (\d+) units of Fuel!$");
+        Match message = Regex.Match(Play.Text("Dialog(Clone)/Textbox/Text"), @"^After (\d) days of rationing, you have acquired (\d+) units of Fuel!$");
         Assert.True(message.Success);
         int days = int.Parse(message.Groups[1].Value);
         Assert.Equal(days * 30, int.Parse(message.Groups[2].Value));
-        _Events();
-        Assert.Equal(days.ToString(), _Text("Next Button/Day Text"));
-        Assert.Equal((days * 30).ToString(), _Text("Fuel/Fuel Text"));
+        Play.CloseEvents();
+        Assert.Equal(days.ToString(), Play.Text("Next Button/Day Text"));
+        Assert.Equal((days * 30).ToString(), Play.Text("Fuel/Fuel Text"));
         Assert.Equal(days * 30, GameManager.Instance.Inventory.Amount(ResourceID.Fuel));
     }
 
@@ -248,11 +196,7 @@ public class TurnTests
         Play.PastTutorial("4,-1,0,-1,-1,0,0,40,30,30,1,");
         Inventory inventory = GameManager.Instance.Inventory;
         inventory.AddItem(ItemBuilder.CreateInstance(ResourceID.Space__Cotton, 2));
-        GameObject prairie = GameManager.Instance.GetPlanetObj(PlanetBuilder.GetPlanet(PlanetID.Prairie));
-        GamePlayer.Tap(GamePlayer.ScreenPoint(prairie));
-        Play.Frames(30);
-        GamePlayer.Tap(GamePlayer.ScreenPoint(prairie));
-        Play.Frames(120);
+        GameObject prairie = Play.EnterPlanet(PlanetID.Prairie);
         Play.DragHero(HeroID.H000, prairie.transform.Find("recruit").gameObject);
         Play.Do("tap recruitButtonTransform");
         Play.Frames(60);

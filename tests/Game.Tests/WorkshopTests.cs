@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -20,58 +19,11 @@ public class WorkshopTests
         return Play.EnterPlanet(id).transform.Find(name).gameObject;
     }
 
-    private static string _Text(string path)
-    {
-        return Regex.Replace(GamePlayer.FindObject(path).GetComponent<TextMesh>().text, @"\s+", " ");
-    }
-
-    /// <summary>
-    /// The day ended with the HUD's Next button and its events gone through as the player does (OK
-    /// on a result pane, a tap on a dialogue); what they showed is returned, a dialogue by its first
-    /// line, a result pane by its entries.
-    /// </summary>
+    /// <summary>The day ended with the HUD's Next button; its events gone through, what they showed.</summary>
     private static List<string> _NextDay()
     {
-        List<string> shown = new List<string>();
         Play.Do("tap NEXT-button");
-        EventBase last = null;
-        for (Play.Frames(20); GameManager.Instance.CurrentEvent != null; Play.Frames(20))
-        {
-            EventTDialogue dialogue = (EventTDialogue)GameManager.Instance.CurrentEvent;
-            if (dialogue != last)
-            {
-                shown.Add(dialogue.IsResult() ? _ResultPane() : dialogue.GetMessages[0].text);
-            }
-            last = dialogue;
-            Play.Do(GamePlayer.FindObject("OK_button") != null ? "tap OK_button" : "tap 640 400");
-        }
-        return shown;
-    }
-
-    /// <summary>The result pane's entries, each its texts in a line, all in one.</summary>
-    private static string _ResultPane()
-    {
-        List<string> entries = new List<string>();
-        foreach (Transform entry in GamePlayer.FindObject("Results(Clone)/Slider Root/Panel/Panel Mover").transform)
-        {
-            entries.Add(string.Join(" ", entry.GetComponentsInChildren<TextMesh>(true).Select(text => text.text.Trim())));
-        }
-        return Regex.Replace(string.Join("; ", entries), @"\s+", " ");
-    }
-
-    /// <summary>The notices of the HUD's notification log, newest first.</summary>
-    private static List<string> _Notices()
-    {
-        Play.Do("tap Notifications_button");
-        Play.Frames(60);
-        List<string> notices = new List<string>();
-        foreach (Transform entry in GamePlayer.FindObject("Slider Root/Panel/Panel Mover").transform)
-        {
-            notices.Add(Regex.Replace(entry.GetComponentsInChildren<TextMesh>(true)[1].text, @"\s+", " "));
-        }
-        Play.Do("tap Close_button");
-        Play.Frames(60);
-        return notices;
+        return Play.CloseEvents();
     }
 
     private static void _AssertRefused(HUDManager.ErrorMessageType error)
@@ -87,8 +39,8 @@ public class WorkshopTests
 
         Play.DragHero(HeroID.H000, _Building(PlanetID.Prairie, "special"));
         Assert.IsType<SpecialScene>(SceneManager.Instance.CurrentScene);
-        Assert.Equal("TURNS: 2", _Text("turnsTextTransform"));
-        Assert.Equal("Poofy Mail", _Text("gatherableIconTransforms2/text"));
+        Assert.Equal("TURNS: 2", Play.Text("turnsTextTransform"));
+        Assert.Equal("Poofy Mail", Play.Text("gatherableIconTransforms2/text"));
         Play.Do("tap gatherButtonTransform");
         Play.Frames(60);
         Assert.IsType<GameScene>(SceneManager.Instance.CurrentScene);
@@ -99,7 +51,7 @@ public class WorkshopTests
         Assert.Equal(5, GameManager.Instance.Inventory.Amount(ResourceID.Copper_Coins));
         Assert.Equal(1, GameManager.Instance.Inventory.Amount(ArmorID.Poofy_Mail));
         Assert.Equal(32, tone.KNOWLEDGE);
-        Assert.Contains("Tone has finished the task SpecialAction on Planet Prairie", _Notices());
+        Assert.Contains("Tone has finished the task SpecialAction on Planet Prairie", Play.Notices());
         // Done once, the site's building leaves Prairie and frees its slot.
         Assert.Equal(new[] { "Idle Area", "Gather", "Recruit" }, PlanetBuilder.GetPlanet(PlanetID.Prairie).Buildings.Select(b => b.Name));
         Assert.Equal(3, PlanetBuilder.GetPlanet(PlanetID.Prairie).RemainingBuildingSlots);
@@ -135,15 +87,15 @@ public class WorkshopTests
             Play.Do("tap Trade - 20/root/selection/Toggle_border/" + button);
             Play.Frames(10);
         }
-        Assert.Equal("9", _Text("Trade - 20/root/selection/Toggle_border/count"));
-        Assert.Equal("75", _Text("Trade - 20/root/selection/getBorder/receiveCount"));
+        Assert.Equal("9", Play.Text("Trade - 20/root/selection/Toggle_border/count"));
+        Assert.Equal("75", Play.Text("Trade - 20/root/selection/getBorder/receiveCount"));
         Play.Do("tap tradeButtonTransform");
         Play.Frames(60);
         Assert.Equal(1, inventory.Amount(ResourceID.Copper_Coins));
 
-        Assert.Equal(new[] { "Items Acquired: Fuel 75 x" }, _NextDay());
+        Assert.Equal(new[] { "EventITaskBegin", "EventITaskNextTurn", "EventITaskComplete", "Items Acquired: Fuel 75 x", "EventITaskSuccess" }, _NextDay());
         Assert.Equal(75, inventory.Amount(ResourceID.Fuel));
-        Assert.Contains("Tone has finished trading with Mungo the Trader on Planet Vale", _Notices());
+        Assert.Contains("Tone has finished trading with Mungo the Trader on Planet Vale", Play.Notices());
     }
 
     [Fact]
@@ -166,8 +118,8 @@ public class WorkshopTests
             Play.Do("tap Trade - 20/root/selection/Toggle_border/up_button");
             Play.Frames(8);
         }
-        Assert.Equal("9975", _Text("Trade - 20/root/selection/getBorder/receiveCount"));
-        Assert.Equal("1197", _Text("Trade - 20/root/selection/Toggle_border/count"));
+        Assert.Equal("9975", Play.Text("Trade - 20/root/selection/getBorder/receiveCount"));
+        Assert.Equal("1197", Play.Text("Trade - 20/root/selection/Toggle_border/count"));
     }
 
     [Fact]
@@ -180,8 +132,8 @@ public class WorkshopTests
 
         Play.DragHero(HeroID.H000, _Building(PlanetID.Ship, "research"));
         Assert.IsType<ResearchScene>(SceneManager.Instance.CurrentScene);
-        Assert.Equal("Comfortable Living 1", _Text("nameTransform"));
-        Assert.Equal("3 Weird Wood", _Text("requirementTransform/Text"));
+        Assert.Equal("Comfortable Living 1", Play.Text("nameTransform"));
+        Assert.Equal("3 Weird Wood", Play.Text("requirementTransform/Text"));
         Play.Do("tap researchButtonTransform");
         Play.Frames(60);
         Assert.Equal(222, tone.CurrentTask.TaskID);
@@ -189,12 +141,12 @@ public class WorkshopTests
 
         _NextDay();
         // The tech researched, then the techs it opens to research.
-        Assert.Equal(new[] { "Comfortable Living 1; Comfortable Living 2 Tech Acquired:; Notes On Life Research Front Tech Acquired:",
-            "A new bunk is ready. There is room for one more crew member." }, _NextDay());
+        Assert.Equal(new[] { "EventITaskNextTurn", "EventITaskComplete", "Comfortable Living 1; Comfortable Living 2 Tech Acquired:; Notes On Life Research Front Tech Acquired:",
+            "A new bunk is ready. There is room for one more crew member.", "EventITaskSuccess" }, _NextDay());
         Assert.Equal(3, DatabaseManager.Instance.ShipSlots);
         Assert.Equal(new[] { 229, 225 }, PlanetBuilder.GetPlanet(PlanetID.Ship).Buildings.Single(b => b.Name == "Research Lab").Tasks.Select(t => t.TaskID));
         Assert.Contains(TaskBuilder.GetManufacturables(), task => task.Product.Name == "Rotproof__Board");
-        Assert.Contains("Tone has finished researching Comfortable Living 1", _Notices());
+        Assert.Contains("Tone has finished researching Comfortable Living 1", Play.Notices());
     }
 
     [Fact]
@@ -214,7 +166,8 @@ public class WorkshopTests
     {
         Play.PastTutorial("0,225,0,-1,-1,-1,-1,40,30,30,1,", 14, 222);
 
-        Assert.Equal(new[] { "Notes On Life Research Front; Items Acquired: Pouch of Salt Crystals 1 x" }, _NextDay());
+        Assert.Equal(new[] { "EventITaskBegin", "EventITaskNextTurn", "EventITaskComplete",
+            "Notes On Life Research Front; Items Acquired: Pouch of Salt Crystals 1 x", "EventITaskSuccess" }, _NextDay());
 
         Assert.Equal(42, UnitBuilder.GetHero(HeroID.H000).STAMINA);
         Assert.Equal(31, UnitBuilder.GetHero(HeroID.H002).STAMINA);
@@ -231,22 +184,22 @@ public class WorkshopTests
 
         Play.DragHero(HeroID.H000, _Building(PlanetID.Ship, "manufacture"));
         Assert.IsType<ManufactureScene>(SceneManager.Instance.CurrentScene);
-        Assert.Equal("Bronze Spork", _Text("nameTransform"));
+        Assert.Equal("Bronze Spork", Play.Text("nameTransform"));
         foreach (string button in new[] { "armorTabTransform", "countUpTransform", "countUpTransform", "countDownTransform" })
         {
             Play.Do("tap " + button);
             Play.Frames(10);
         }
-        Assert.Equal("Rotproof Board", _Text("nameTransform"));
-        Assert.Equal("2", _Text("amountTransform"));
+        Assert.Equal("Rotproof Board", Play.Text("nameTransform"));
+        Assert.Equal("2", Play.Text("amountTransform"));
         Play.Do("tap createButtonTransform");
         Play.Frames(60);
         Assert.Equal(0, inventory.Amount(ResourceID.Weird_Wood));
 
         _NextDay();
-        Assert.Equal(new[] { "Items Acquired: Rotproof Board 2 x" }, _NextDay());
+        Assert.Equal(new[] { "EventITaskNextTurn", "EventITaskComplete", "Items Acquired: Rotproof Board 2 x", "EventITaskSuccess" }, _NextDay());
         Assert.Equal(2, inventory.Amount(ArmorID.Rotproof__Board));
-        Assert.Contains("Tone has finished creating Rotproof Board", _Notices());
+        Assert.Contains("Tone has finished creating Rotproof Board", Play.Notices());
     }
 
     [Fact]
@@ -290,7 +243,7 @@ public class WorkshopTests
             Play.Do("tap " + tap);
             Play.Frames(20);
         }
-        Assert.Equal("Rotproof Board", _Text("armorNameTransform"));
+        Assert.Equal("Rotproof Board", Play.Text("armorNameTransform"));
         Play.Do("tap equipButtonTransform");
         Play.Frames(60);
         Assert.IsType<GameScene>(SceneManager.Instance.CurrentScene);
@@ -319,7 +272,7 @@ public class WorkshopTests
         Play.DragHero(HeroID.H000, _Building(PlanetID.Ship, "armory"));
         Play.Do("tap Bronze_Spork");
         Play.Frames(20);
-        Assert.Equal("Bread Knife", _Text("weaponNameTransform"));
+        Assert.Equal("Bread Knife", Play.Text("weaponNameTransform"));
         Play.Do("tap equipButtonTransform");
         Play.Frames(60);
 
@@ -336,15 +289,15 @@ public class WorkshopTests
         _Tap(_Building(PlanetID.Ship, "armory"));
         Play.Frames(60);
         Assert.IsType<ArmoryScene>(SceneManager.Instance.CurrentScene);
-        Assert.Equal("Units", _Text("selectLabelTransform"));
-        Assert.Equal(new[] { "Tone", "Bread Knife", "Plain Clothes" }, new[] { "Name", "weaponName", "armorName" }.Select(part => _Text("Panel Mover/Tone/root/" + part)));
+        Assert.Equal("Units", Play.Text("selectLabelTransform"));
+        Assert.Equal(new[] { "Tone", "Bread Knife", "Plain Clothes" }, new[] { "Name", "weaponName", "armorName" }.Select(part => Play.Text("Panel Mover/Tone/root/" + part)));
 
         Play.Do("tap weaponTabTransform");
         Play.Frames(20);
         Play.Do("tap Bronze_Spork");
         Play.Frames(20);
-        Assert.Equal("Bronze Spork", _Text("itemNameTransform"));
-        Assert.StartsWith("ATK: 18", _Text("specBoxTransform/Text"));
+        Assert.Equal("Bronze Spork", Play.Text("itemNameTransform"));
+        Assert.StartsWith("ATK: 18", Play.Text("specBoxTransform/Text"));
         Play.Do("tap equipButtonTransform");
         Play.Frames(60);
         Assert.IsType<ArmoryScene>(SceneManager.Instance.CurrentScene);
