@@ -62,6 +62,8 @@ public static class GamePlayer
     /// under the window's root. Each of the ship's idle spots has its bed's back and front, "bg"
     /// and "fg" (ShipProperties.IdleBgs and IdleFgs, which GameManager reads beside IdlePositions).
     /// A planet's label has an icon for each of its six building slots (PlanetTappable's task icons).
+    /// The fight's gauge runs from its BarStart to its BarEnd, 720 apart: EventTCombat lays its
+    /// twenty slices out from BarStart, each a twentieth of that, the first's middle 18 past it.
     /// </summary>
     private static void _ShapePrefabs()
     {
@@ -98,6 +100,10 @@ public static class GamePlayer
                 ((Transform)alt.GetValue(root.GetComponent(window.Value))).SetParent(root.Find("Alt Scroll Buttons"), false);
             }
         }
+
+        Transform gauge = Resources.Load<GameObject>("MiniGames/Combat/Prefabs/Root").transform.Find("CombatGauge");
+        gauge.Find("BarStart").localPosition = new Vector3(-360f, 0f, 0f);
+        gauge.Find("BarEnd").localPosition = new Vector3(360f, 0f, 0f);
     }
 
     /// <summary>

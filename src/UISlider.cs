@@ -5,6 +5,8 @@ using UnityEngine;
 /// the track (where the thumb sits in the prefab) to 0 at the bottom, Initialize's length below,
 /// and the thumb is kept at the place of its value. A UIPanelContainer linked to the slider
 /// scrolls its panels by the value and writes it back when the panels are dragged.
+/// The combat gauge's needle (Initialize without a length) runs instead from the gauge's BarStart
+/// (value 0) to its BarEnd (value 1), the ends its slices are laid out between.
 /// A scene hands the slider the finger that touches one of its scroll arrows (SetTouchID); while
 /// that finger is held, UpdateSlider moves the thumb towards it, so holding an arrow scrolls that
 /// way and sliding along the track drags the thumb.
@@ -26,6 +28,8 @@ public class UISlider : MonoBehaviour
 	private Vector3			m_topPosition;			// local position of the thumb at value 1
 	private float			m_position = 1.0f;
 	private int				m_touchID = NO_TOUCH;
+	private Transform		m_barStart;				// the gauge's ends, for a needle
+	private Transform		m_barEnd;
 	private ScrollingState	m_scrollDirection = ScrollingState.NONE;
 
 	/// <summary>
@@ -39,11 +43,12 @@ public class UISlider : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A slider that only holds its value: the owner places the thumb itself (the combat gauge).
+	/// The combat gauge's needle, placed at its value between its siblings BarStart and BarEnd.
 	/// </summary>
 	public void Initialize()
 	{
-		Initialize(0.0f);
+		m_barStart = transform.parent.Find("BarStart");
+		m_barEnd = transform.parent.Find("BarEnd");
 	}
 
 	/// <summary>
@@ -136,6 +141,11 @@ public class UISlider : MonoBehaviour
 
 	private void _PlaceThumb()
 	{
+		if (m_barStart != null)
+		{
+			transform.position = Vector3.Lerp(m_barStart.position, m_barEnd.position, m_position);
+			return;
+		}
 		if (m_length <= 0.0f)
 		{
 			return;
