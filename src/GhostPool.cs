@@ -7,7 +7,9 @@ public class GhostPool : SlotPool<Ghost>
 	public GhostPool(int capacity) : base(capacity) { }
 
 	/// <summary>
-	/// The ghost of the given hero, or null when the hero has none here.
+	/// The ghost of the given hero, or null when the hero has none here. A ghost is looked up only as
+	/// its reservation ends, its hero arriving (Replace) or its trip called off (Remove): it leaves
+	/// the pool, and its icon the map.
 	/// </summary>
 	public Ghost Get(NewHero hero)
 	{
@@ -20,6 +22,8 @@ public class GhostPool : SlotPool<Ghost>
 		{
 			if (ghost != null && ghost.ID == hero.ID)
 			{
+				Remove(ghost);
+				ResourceLib.SafeDestroy(ghost.Icon);
 				return ghost;
 			}
 		}
@@ -28,6 +32,6 @@ public class GhostPool : SlotPool<Ghost>
 
 	public bool Remove(NewHero hero)
 	{
-		return Remove(Get(hero));
+		return Get(hero) != null;
 	}
 }

@@ -261,4 +261,25 @@ public class TaskTests
             Assert.Null(Tone.CurrentTask);
         }
     }
+
+    [Fact]
+    public void ATripsGhostMarksItsPlanetUntilTheHeroArrivesOrTheTripIsCalledOff()
+    {
+        Play.PastTutorial();
+        GameManager.Instance.Inventory.AddItem(ItemBuilder.CreateInstance(ResourceID.Fuel, 100));
+        Play.DragHero(HeroID.H000, Play.Planet(PlanetID.Prairie));
+        _Tap("travelButtonTransform");
+        Assert.Equal(Play.Planet(PlanetID.Prairie).transform, GamePlayer.FindObject("Ghost of Tone").transform.parent);
+        _Days(1);
+        Assert.Equal(PlanetID.Prairie, Tone.CurrentLocation.ID);
+        Assert.Null(GamePlayer.FindObject("Ghost of Tone"));
+
+        // On to Vale, called off by dropping him back on Prairie before the day ends.
+        Play.DragHero(HeroID.H000, Play.Planet(PlanetID.Vale));
+        _Tap("travelButtonTransform");
+        Assert.Equal(Play.Planet(PlanetID.Vale).transform, GamePlayer.FindObject("Ghost of Tone").transform.parent);
+        Play.DragHero(HeroID.H000, Play.Planet(PlanetID.Prairie));
+        Assert.Null(Tone.CurrentTask);
+        Assert.Null(GamePlayer.FindObject("Ghost of Tone"));
+    }
 }
