@@ -13,13 +13,15 @@ public static class NewMapBuilder
 	/// <summary>
 	/// Makes the planet's object from its prefab, at its place on the chart, in galaxy-view state,
 	/// and registers it with GameManager under its NewPlanet. A planet that already has an object,
-	/// or that PlanetBuilder does not know, is left alone.
+	/// that PlanetBuilder does not know, or that PlanetBuilder.GetTravellablePlanets hides, is left
+	/// alone.
 	/// </summary>
 	public static void CreatePlanet(PlanetID id)
 	{
 		NewPlanet planet = PlanetBuilder.GetPlanet(id);
 		if (planet == null || GameManager.Instance == null) return;
 		if (GameManager.Instance.GetPlanetObj(planet) != null) return;
+		if (planet.IsTravellable && System.Array.IndexOf(PlanetBuilder.GetTravellablePlanets(), planet) < 0) return;
 
 		// The Ship has its own prefab and properties; every other planet uses its planet prefab.
 		bool isShip = (id == PlanetID.Ship);
