@@ -122,7 +122,9 @@ public class GameScene : Scene
 	/// planets the player can travel to are made from the slot's data, before the session unlocks
 	/// the rest. The game's UI links the planets and draws the routes, so it comes after them, and
 	/// the routes asked for before it existed are replayed once it does; the heroes' icons and the
-	/// saved zoom need it too.
+	/// saved zoom need it too. A saved game's session replays the tasks done, each unlock raising
+	/// its notice again, and the HUD lists the heroes before they are loaded: its HUD is made anew
+	/// once the heroes are, with no notice, before the zoom sets its view.
 	/// </summary>
 	private void _Initialize(bool isSectorOneStart)
 	{
@@ -157,6 +159,11 @@ public class GameScene : Scene
 		_CreateGameUIManager();
 		DatabaseManager.Instance.UnlockRoutes();
 		GameManager.Instance.LoadHeroes();
+		if (!isNewGame)
+		{
+			HUDManager.Instance.Initialize();
+			HUDManager.Instance.UpdateHUD();
+		}
 		GameManager.Instance.LoadZoom();
 
 		_StartTutorial(isNewGame);

@@ -118,7 +118,7 @@ public class TurnTests
         List<string[]> entries = Play.Entries();
         Assert.Equal(new[] { "Day: 2", "A route between Prairie and Feldgrau has been unlocked!" }, entries[0]);
         Assert.Contains(entries, entry => entry[0] == "Day: 2" && entry[1] == "Planet Feldgrau has been found!");
-        Assert.Equal(new[] { "Day: 0", "Planet Prairie has been found!" }, entries[entries.Count - 1]);
+        Assert.Equal(new[] { "Day: 2", "Tone has finished the task SpecialAction on Planet Prairie" }, entries[entries.Count - 1]);
 
         Play.Do("tap Close_button");
         Play.Frames(60);
