@@ -1,4 +1,6 @@
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -227,5 +229,21 @@ public class SaveTests
         Play.Frames(120);
         Assert.IsType<TitleScene>(SceneManager.Instance.CurrentScene);
         Assert.NotNull(GamePlayer.FindObject("Start Button"));
+    }
+
+    [Fact]
+    public void TheTutorialsEndLoadedFromTheTitleShowsItsMapAndHeroesAgainAndNoNoticeOfAnUnlock()
+    {
+        // Slot 1 as the tutorial's end saves it, with every task the tutorial does (the travels to
+        // Smores (4) and Nepturn (9) among them) and Tone's stamina grown to 41.
+        Play.PastTutorial("0,-1,0,-1,-1,0,0,41,32,31,1,", 2, 3, 4, 5, 6, 7, 9, 10, 12, 13, 11, 14);
+        string map = Play.Do("screen");
+        Assert.Equal("41", Play.Text("Panel Mover/H000/staTransform"));
+
+        // The map of sector one's start: the Ship, Prairie and Vale, and their three routes.
+        Assert.Equal(new[] { "Ship", "Prairie", "Vale" }, Regex.Matches(map, "^GameScene/World/.*/Label/Name .* \"(.*)\"$", RegexOptions.Multiline).Select(name => name.Groups[1].Value));
+        Assert.Equal(3, Regex.Matches(map, "/Lines/Line").Count);
+        Assert.DoesNotMatch("unlocked|found", map);
+        Assert.Empty(Play.Notices());
     }
 }
