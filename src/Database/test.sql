@@ -183,7 +183,7 @@ CREATE TABLE armors (
 
 -- Planets, in PlanetID order. Erth, Smores and Nepturn are the tutorial's; Prairie and Vale start
 -- sector one; Feldgrau and Minato are found in sector one; Ire Rock is sector two, Cedar three.
--- Bramble to Marrow are found when Minato's archive is searched (task 27): with them the Ship,
+-- Mush Mush to Canopy are found when Minato's archive is searched (task 27): with them the Ship,
 -- Prairie, Vale, Feldgrau and Minato make the 17 travellable planets that start sector two once
 -- all are revealed (GameManager._CheckChangeSector; the tutorial's three are not counted).
 -- World position is (x - 100, y - 100) * 100.
@@ -198,18 +198,18 @@ INSERT INTO planets (planet_id, name, x_coordinate, y_coordinate) VALUES
 	(8, 'Minato', 154, 97),
 	(9, 'Ire Rock', 160, 114),
 	(10, 'Cedar', 161, 95),
-	(11, 'Bramble', 159, 104),
-	(12, 'Kettle', 166, 106),
-	(13, 'Lumen', 158, 90),
-	(14, 'Quill', 165, 88),
-	(15, 'Sorrel', 171, 97),
-	(16, 'Tallow', 172, 112),
-	(17, 'Umber', 167, 120),
-	(18, 'Wicker', 158, 122),
-	(19, 'Yarrow', 150, 120),
-	(20, 'Zephyr', 142, 118),
-	(21, 'Gossamer', 148, 90),
-	(22, 'Marrow', 141, 93);
+	(11, 'Mush Mush', 159, 104),
+	(12, 'Aquarius', 166, 106),
+	(13, 'Pavilion', 158, 90),
+	(14, 'Wharf', 165, 88),
+	(15, 'Saccharas', 171, 97),
+	(16, 'Tinto', 172, 112),
+	(17, 'Howling', 167, 120),
+	(18, 'Inner Aeri', 158, 122),
+	(19, 'Mage', 150, 120),
+	(20, 'Mystrile', 142, 118),
+	(21, 'S Domain', 148, 90),
+	(22, 'Canopy', 141, 93);
 
 -- Routes: dotnumber is the distance (10 fuel and 10 effort per dot).
 INSERT INTO routes (route_id, planet1_id, planet2_id, dotnumber) VALUES
@@ -319,18 +319,18 @@ INSERT INTO tasks (task_id, location_id, tasktype_id, is_unlocked, effort, race_
 	(34, 8, 3, 0, 150, 48, 0, 0, 0, 0, 0, 0, 0, 1, 'Ground the scrap drones.', 0.5, 0.0, 0.5),
 	(35, 8, 3, 0, 200, 48, 0, 0, 0, 0, 0, 0, 0, 2, 'Face the archive''s old guardian.', 0.5, 0.0, 0.5),
 	-- the archive's star charts (task 27)
-	(36, 11, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Bramble.', 0.0, 0.0, 0.0),
-	(37, 12, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Kettle.', 0.0, 0.0, 0.0),
-	(38, 13, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Lumen.', 0.0, 0.0, 0.0),
-	(39, 14, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Quill.', 0.0, 0.0, 0.0),
-	(40, 15, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Sorrel.', 0.0, 0.0, 0.0),
-	(41, 16, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Tallow.', 0.0, 0.0, 0.0),
-	(42, 17, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Umber.', 0.0, 0.0, 0.0),
-	(43, 18, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Wicker.', 0.0, 0.0, 0.0),
-	(44, 19, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Yarrow.', 0.0, 0.0, 0.0),
-	(45, 20, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Zephyr.', 0.0, 0.0, 0.0),
-	(46, 21, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Gossamer.', 0.0, 0.0, 0.0),
-	(47, 22, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Marrow.', 0.0, 0.0, 0.0),
+	(36, 11, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Mush Mush.', 0.0, 0.0, 0.0),
+	(37, 12, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Aquarius.', 0.0, 0.0, 0.0),
+	(38, 13, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Pavilion.', 0.0, 0.0, 0.0),
+	(39, 14, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Wharf.', 0.0, 0.0, 0.0),
+	(40, 15, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Saccharas.', 0.0, 0.0, 0.0),
+	(41, 16, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Tinto.', 0.0, 0.0, 0.0),
+	(42, 17, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Howling.', 0.0, 0.0, 0.0),
+	(43, 18, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Inner Aeri.', 0.0, 0.0, 0.0),
+	(44, 19, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Mage.', 0.0, 0.0, 0.0),
+	(45, 20, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Mystrile.', 0.0, 0.0, 0.0),
+	(46, 21, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to S Domain.', 0.0, 0.0, 0.0),
+	(47, 22, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Canopy.', 0.0, 0.0, 0.0),
 	-- sector two (unlocked by key 275)
 	(28, 9, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Ire Rock.', 0.0, 0.0, 0.0),
 	(29, 9, 2, 0, 200, 48, 0, 0, 0, 0, 0, 2, 0, 0, 'Salvage scrap on Ire Rock.', 1.0, 0.0, 0.0),

@@ -234,7 +234,7 @@ public class StoryTests
     [Fact]
     public void WithTheArchivesTwelvePlanetsFoundAndAllSeventeenRevealedTheDaysEndStartsSectorTwo()
     {
-        // Minato's archive (task 27) found Bramble to Marrow; the loaded save has every planet visited.
+        // Minato's archive (task 27) found Mush Mush to Canopy; the loaded save has every planet visited.
         Play.PastTutorial(null, 14, 17, 19, 27);
         NewPlanet[] travellable = PlanetBuilder.GetTravellablePlanets();
         Assert.Equal(17, travellable.Length);
