@@ -186,6 +186,8 @@ CREATE TABLE armors (
 -- Mush Mush to Canopy are found when Minato's archive is searched (task 27): with them the Ship,
 -- Prairie, Vale, Feldgrau and Minato make the 17 travellable planets that start sector two once
 -- all are revealed (GameManager._CheckChangeSector; the tutorial's three are not counted).
+-- Rainforest to World End are found when sector two starts (key 275): with them and Ire Rock the
+-- travellable planets are the 35 that start sector three once all are revealed.
 -- World position is (x - 100, y - 100) * 100.
 INSERT INTO planets (planet_id, name, x_coordinate, y_coordinate) VALUES
 	(1, 'Ship', 140, 105),
@@ -209,7 +211,24 @@ INSERT INTO planets (planet_id, name, x_coordinate, y_coordinate) VALUES
 	(19, 'Mage', 150, 120),
 	(20, 'Mystrile', 142, 118),
 	(21, 'S Domain', 148, 90),
-	(22, 'Canopy', 141, 93);
+	(22, 'Canopy', 141, 93),
+	(23, 'Rainforest', 177, 104),
+	(24, 'Cadmum', 179, 114),
+	(25, 'Cemetery', 175, 123),
+	(26, 'Forsaken', 183, 121),
+	(27, 'N Xanadu', 185, 108),
+	(28, 'O Xanadu', 186, 97),
+	(29, 'Shrine', 178, 90),
+	(30, 'Outer Aeri', 172, 83),
+	(31, 'Rosa', 163, 80),
+	(32, 'SV Winds', 153, 83),
+	(33, 'RA Comet', 144, 84),
+	(34, 'Hildegarde', 134, 88),
+	(35, 'Adlehyde', 133, 113),
+	(36, 'Silwest', 135, 124),
+	(37, 'Tundra', 144, 127),
+	(38, 'Alistia', 156, 129),
+	(39, 'World End', 166, 129);
 
 -- Routes: dotnumber is the distance (10 fuel and 10 effort per dot).
 INSERT INTO routes (route_id, planet1_id, planet2_id, dotnumber) VALUES
@@ -234,7 +253,24 @@ INSERT INTO routes (route_id, planet1_id, planet2_id, dotnumber) VALUES
 	(49, 18, 19, 2),
 	(50, 5, 20, 3),
 	(51, 6, 21, 3),
-	(52, 1, 22, 3);
+	(52, 1, 22, 3),
+	(101, 12, 23, 3),
+	(102, 16, 24, 2),
+	(103, 17, 25, 3),
+	(104, 25, 26, 3),
+	(105, 23, 27, 3),
+	(106, 27, 28, 3),
+	(107, 15, 29, 3),
+	(108, 14, 30, 3),
+	(109, 14, 31, 3),
+	(110, 13, 32, 3),
+	(111, 21, 33, 2),
+	(112, 22, 34, 3),
+	(113, 20, 35, 3),
+	(114, 20, 36, 3),
+	(115, 19, 37, 3),
+	(116, 18, 38, 2),
+	(117, 17, 39, 3);
 
 -- Heroes, in HeroID order. Tone starts with the player; Relish joins in the tutorial; Fizz can
 -- join in sector one once the ship has a third bunk (task 222).
@@ -334,6 +370,23 @@ INSERT INTO tasks (task_id, location_id, tasktype_id, is_unlocked, effort, race_
 	-- sector two (unlocked by key 275)
 	(28, 9, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Ire Rock.', 0.0, 0.0, 0.0),
 	(29, 9, 2, 0, 200, 48, 0, 0, 0, 0, 0, 2, 0, 0, 'Salvage scrap on Ire Rock.', 1.0, 0.0, 0.0),
+	(48, 23, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Rainforest.', 0.0, 0.0, 0.0),
+	(49, 24, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Cadmum.', 0.0, 0.0, 0.0),
+	(50, 25, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Cemetery.', 0.0, 0.0, 0.0),
+	(51, 26, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Forsaken.', 0.0, 0.0, 0.0),
+	(52, 27, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to N Xanadu.', 0.0, 0.0, 0.0),
+	(53, 28, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to O Xanadu.', 0.0, 0.0, 0.0),
+	(54, 29, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Shrine.', 0.0, 0.0, 0.0),
+	(55, 30, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Outer Aeri.', 0.0, 0.0, 0.0),
+	(56, 31, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Rosa.', 0.0, 0.0, 0.0),
+	(57, 32, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to SV Winds.', 0.0, 0.0, 0.0),
+	(58, 33, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to RA Comet.', 0.0, 0.0, 0.0),
+	(59, 34, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Hildegarde.', 0.0, 0.0, 0.0),
+	(60, 35, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Adlehyde.', 0.0, 0.0, 0.0),
+	(61, 36, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Silwest.', 0.0, 0.0, 0.0),
+	(62, 37, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Tundra.', 0.0, 0.0, 0.0),
+	(63, 38, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Alistia.', 0.0, 0.0, 0.0),
+	(64, 39, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to World End.', 0.0, 0.0, 0.0),
 	-- sector three (unlocked by key 276)
 	(30, 10, 1, 0, 0, 48, 0, 0, 0, 0, 0, 0, 0, 0, 'Fly to Cedar.', 0.0, 0.0, 0.0),
 	(194, 10, 3, 0, 200, 48, 0, 0, 0, 0, 0, 0, 0, 3, 'Board the pirate flagship.', 0.5, 0.0, 0.5),
@@ -455,6 +508,23 @@ INSERT INTO unlockonetomany (requirement_id, reward_id) VALUES
 	(27, 47),
 	(275, 28),
 	(275, 29),
+	(275, 48),
+	(275, 49),
+	(275, 50),
+	(275, 51),
+	(275, 52),
+	(275, 53),
+	(275, 54),
+	(275, 55),
+	(275, 56),
+	(275, 57),
+	(275, 58),
+	(275, 59),
+	(275, 60),
+	(275, 61),
+	(275, 62),
+	(275, 63),
+	(275, 64),
 	(276, 30),
 	(276, 194),
 	(276, 31);
@@ -482,6 +552,23 @@ INSERT INTO unlockroutes (task_id, reward_id) VALUES
 	(27, 51),
 	(27, 52),
 	(275, 100),
+	(275, 101),
+	(275, 102),
+	(275, 103),
+	(275, 104),
+	(275, 105),
+	(275, 106),
+	(275, 107),
+	(275, 108),
+	(275, 109),
+	(275, 110),
+	(275, 111),
+	(275, 112),
+	(275, 113),
+	(275, 114),
+	(275, 115),
+	(275, 116),
+	(275, 117),
 	(276, 200);
 
 -- Dialogues. A series is the rows of one task and event, ordered by order_num; its first row's
