@@ -250,4 +250,84 @@ public class StoryTests
         Assert.StartsWith("You have been granted access to the second sector.", ((EventTDialogue)GameManager.Instance.CurrentEvent).GetMessages[0].text);
         Assert.True(PlanetBuilder.GetPlanet(PlanetID.Ire_Rock).IsTravellable);
     }
+
+    [Fact]
+    public void WithSectorTwosSeventeenPlanetsFoundAndAllThirtyFiveRevealedTheDaysEndStartsSectorThree()
+    {
+        // Sector two's key (275) found Rainforest to World End; the loaded save has every planet visited.
+        Play.PastTutorial(null, 14, 17, 19, 27, 275);
+        NewPlanet[] travellable = PlanetBuilder.GetTravellablePlanets();
+        Assert.Equal(35, travellable.Length);
+        Assert.All(travellable, planet => Assert.False(planet.IsShrouded));
+        // The map's names are the encyclopedia's.
+        Assert.All(travellable, planet => Assert.Equal(planet.ID.ToString().Replace("_", " "), planet.Name));
+        Assert.Equal(2, DatabaseManager.Instance.SectorNumber);
+
+        Play.Do("tap NEXT-pending");
+        Play.Frames(10);
+        Play.Do("tap NEXT-pending");
+        Play.Frames(60);
+
+        Assert.Equal(3, DatabaseManager.Instance.SectorNumber);
+        Assert.StartsWith("You have been granted access to the third sector.", ((EventTDialogue)GameManager.Instance.CurrentEvent).GetMessages[0].text);
+        NewPlanet cedar = PlanetBuilder.GetPlanet(PlanetID.Cedar);
+        Assert.True(cedar.IsTravellable);
+        Assert.Equal(3, PlanetBuilder.GetPlanet(PlanetID.Minato).CheckRouteTo(cedar));
+    }
+
+    /// <summary>Sector three loaded with Tone on Cedar, a Dragon Gem in hand, sent to its building of that name; his knowledge and ability end either task in a day, the captain's 300 HP in one critical strike.</summary>
+    private static void _OnCedar(string building, string button)
+    {
+        Play.PastTutorial("9,-1,0,-1,-1,-1,-1,40,2000,2000,1,", 14, 17, 19, 27, 275, 276);
+        Assert.Equal(3, DatabaseManager.Instance.SectorNumber);
+        GameManager.Instance.Inventory.AddItem(ItemBuilder.CreateInstance(ResourceID.Dragon_Gem, 1));
+        _Enter(PlanetID.Cedar, false);
+        _Drag(HeroID.H000, PlanetID.Cedar, building);
+        _Do("tap " + button);
+        _EndTurn();
+    }
+
+    /// <summary>The ending's screen shows that text and slot 3 records it; its OK leaves for the title, which shows that ending's art alone.</summary>
+    private static void _Ending(string text, uint[] endings, string art)
+    {
+        Assert.IsType<NotificationScene>(SceneManager.Instance.CurrentScene);
+        Assert.StartsWith(text, Play.Text("Small(Clone)/Text/Text"));
+        DataManager.Instance.Load(3);
+        Assert.Equal(endings, DataManager.Instance.EndingsDone);
+
+        Play.Do("tap OK_button");
+        Play.Frames(60);
+
+        Assert.IsType<TitleScene>(SceneManager.Instance.CurrentScene);
+        foreach (string ending in new[] { "Combat", "Technology", "Exploration" })
+        {
+            Assert.Equal(ending == art, GamePlayer.FindObject("Title Ilustration foreground/" + ending) != null);
+        }
+    }
+
+    [Fact]
+    public void ThePirateFlagshipBoardedAndItsCaptainBeatenEndsTheGameWithThePirateEnding()
+    {
+        _OnCedar("combat", "combatButtonTransform");
+        Play.Do("tap " + GamePlayer.PathOf(Play.Planet(PlanetID.Cedar)) + "/Unit New(Clone)");
+        Play.Frames(10);
+        // The captain's gauge is critical from 0.35 to 0.45.
+        UISlider needle = GamePlayer.FindObject("CombatGauge/Slider").GetComponent<UISlider>();
+        while (needle.PositionPercentage < 0.37f || needle.PositionPercentage > 0.43f)
+        {
+            Play.Frames(1);
+        }
+        Play.Do("tap 640 400");
+        Play.Frames(60);
+        Play.CloseEvents();
+
+        _Ending("Congratulations! You have successfully eliminated the threat of Pirates", new uint[] { 1, 0, 0, 0, 0 }, "Combat");
+    }
+
+    [Fact]
+    public void TheStarEngineAssembledWithADragonGemEndsTheGameWithTheTechnologyEnding()
+    {
+        _OnCedar("special", "gatherButtonTransform");
+        _Ending("Congratulations! Your service to science", new uint[] { 0, 1, 0, 0, 0 }, "Technology");
+    }
 }
