@@ -5,7 +5,7 @@ namespace UnityEngine
     {
         public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
 
-        public Vector3 center { get; set; }
+        internal Vector3 center { get; set; }
         public Vector3 extents { get; set; }
         public Vector3 size { get { return extents * 2f; } }
         public Vector3 min { get { return center - extents; } }

@@ -27,12 +27,6 @@ namespace UnityEngine
             set { m_gameObject.name = value; }
         }
 
-        public string tag
-        {
-            get { return m_gameObject.tag; }
-            set { m_gameObject.tag = value; }
-        }
-
         public Renderer renderer
         {
             get { return m_gameObject.renderer; }

@@ -13,7 +13,7 @@ namespace UnityEngine
             get { return 1f / 60f; }
         }
 
-        public static float time { get; private set; }
+        internal static float time { get; private set; }
 
         internal static void Advance()
         {
@@ -69,7 +69,7 @@ namespace UnityEngine
         }
 
         /// <summary>The player's package folder (the stand-in of the Android package).</summary>
-        public static string dataPath { get; set; } = AppContext.BaseDirectory.TrimEnd('/') + "/package";
+        public static string dataPath { get; } = AppContext.BaseDirectory.TrimEnd('/') + "/package";
 
         /// <summary>A writable folder, set by the player and by each test.</summary>
         public static string persistentDataPath
@@ -153,12 +153,6 @@ namespace UnityEngine
         public static void QueueKey(KeyCode key)
         {
             s_keys.Enqueue(key);
-        }
-
-        /// <summary>Frames of input still waiting to be seen.</summary>
-        public static int Pending
-        {
-            get { return s_touchFrames.Count + s_keys.Count; }
         }
 
         internal static void BeginFrame()

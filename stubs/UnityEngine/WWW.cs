@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         public readonly string url;
         public readonly byte[] bytes;
-        public readonly string error;
+        internal readonly string error;
 
         public WWW(string url)
         {
