@@ -1,13 +1,13 @@
-// A stand-in for the Unity engine: UnityEngine.Random over a System.Random with the fixed seed 0, so runs repeat.
+// A stand-in for the Unity engine: UnityEngine.Random over a System.Random seeded anew at each start, as the engine's is.
 namespace UnityEngine
 {
     public static class Random
     {
-        private static System.Random s_random = new System.Random(0);
+        private static System.Random s_random = new System.Random();
 
         internal static void Reset()
         {
-            s_random = new System.Random(0);
+            s_random = new System.Random();
         }
 
         // From 0 to 1, both ends included.
