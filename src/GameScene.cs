@@ -92,7 +92,7 @@ public class GameScene : Scene
 	/// Plays the music of the current view: the tutorial's during the tutorial, the ship's or a
 	/// planet's in the view of one, space music on the star chart. A track already playing goes
 	/// on undisturbed. These tracks are looping environment sounds, which StopBGM stops with the
-	/// title's music.
+	/// title's music; they start at the effects' volume, so the music switch sets theirs here.
 	/// </summary>
 	public void SetBGM()
 	{
@@ -108,7 +108,11 @@ public class GameScene : Scene
 		}
 
 		SoundManager.Instance.StopBGM();
-		SoundManager.Instance.PlayLoopSound(bgm, 0.0f);
+		InGameSoundObject track = SoundManager.Instance.PlayLoopSound(bgm, 0.0f);
+		if (track != null && track.GetComponent<AudioSource>() != null)
+		{
+			track.GetComponent<AudioSource>().volume = SoundManager.Instance.ToggleBGM ? SoundBase.BGM_MAX_VOLUME : 0f;
+		}
 		SoundManager.Instance.PrevBGM = SoundManager.Instance.CurBGM;
 		SoundManager.Instance.CurBGM = bgm;
 	}

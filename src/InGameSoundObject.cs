@@ -123,9 +123,10 @@ public class InGameSoundObject : MonoBehaviour
 				{
 					if ( !m_hasPlayed )
 					{
-						// Loops are the game's music: their volume, set by ToggleBGM, turns them
-						// off, so they start even when muted and are heard once music is on again.
-						m_audioSource.Play ();
+						if ( SoundManager.Instance.ToggleSFX )
+						{
+							m_audioSource.Play ();
+						}
 						m_audioSource.loop = true;
 						m_hasPlayed = true;
 					}

@@ -206,12 +206,11 @@ public class SoundBase : MonoBehaviour
 		{
 			GameObject newSoundObject = Instantiate(audioPrefab) as GameObject;
 			
-			// Environment sounds are the game's music: ToggleBGM and StopBGM reach them too.
 			if ( newSoundObject.GetComponent<AudioSource>() != null ) 
 			{
-				if ( SoundManager.Instance.ToggleBGM )
+				if ( SoundManager.Instance.ToggleSFX )
 				{
-					newSoundObject.GetComponent<AudioSource>().volume = BGM_INITIAL_VOLUME;
+					newSoundObject.GetComponent<AudioSource>().volume = SFX_INITIAL_VOLUME;
 				}
 				else
 				{
