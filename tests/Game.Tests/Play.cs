@@ -238,4 +238,26 @@ public static class Play
         Do("drag Panel Mover/" + hero + " " + to.x.ToString("R", CultureInfo.InvariantCulture) + " " + to.y.ToString("R", CultureInfo.InvariantCulture));
         Frames(30);
     }
+
+    /// <summary>
+    /// The frames pass until the fight's needle shows within that span of the screen's x (in four
+    /// sweeps at most), then a tap anywhere strikes.
+    /// </summary>
+    public static void Strike(float from, float to)
+    {
+        GameObject needle = GamePlayer.FindObject("CombatGauge/Slider");
+        for (int i = 0; i < 600 && (GamePlayer.ScreenPoint(needle).x < from || GamePlayer.ScreenPoint(needle).x > to); ++i)
+        {
+            Frames(1);
+        }
+        Assert.InRange(GamePlayer.ScreenPoint(needle).x, from, to);
+        Do("tap 640 400");
+        Frames(60);
+    }
+
+    /// <summary>The screen's x of the fight gauge's part of that name, the n-th where it has several (its slices).</summary>
+    public static float GaugeX(string part, int n = 0)
+    {
+        return EngineLoop.Objects.Where(go => go.activeInHierarchy && GamePlayer.PathOf(go).EndsWith("CombatGauge/" + part)).Select(go => GamePlayer.ScreenPoint(go).x).ElementAt(n);
+    }
 }

@@ -311,14 +311,9 @@ public class StoryTests
         _OnCedar("combat", "combatButtonTransform");
         Play.Do("tap " + GamePlayer.PathOf(Play.Planet(PlanetID.Cedar)) + "/Unit New(Clone)");
         Play.Frames(10);
-        // The captain's gauge is critical from 0.35 to 0.45.
-        UISlider needle = GamePlayer.FindObject("CombatGauge/Slider").GetComponent<UISlider>();
-        while (needle.PositionPercentage < 0.37f || needle.PositionPercentage > 0.43f)
-        {
-            Play.Frames(1);
-        }
-        Play.Do("tap 640 400");
-        Play.Frames(60);
+        // The captain's gauge is critical from 0.35 to 0.45, two slices: the needle shown between
+        // their middles.
+        Play.Strike(Play.GaugeX("CritBar(Clone)"), Play.GaugeX("CritBar(Clone)", 1));
         Play.CloseEvents();
 
         _Ending("Congratulations! You have successfully eliminated the threat of Pirates", new uint[] { 1, 0, 0, 0, 0 }, "Combat");

@@ -48,27 +48,6 @@ public class TaskTests
         Assert.Equal("Pirate Scout", Play.Text("CombatInfo/Enemy/name"));
     }
 
-    /// <summary>
-    /// The frames pass until the fight's needle shows within that span of the screen's x (in four
-    /// sweeps at most), then a tap anywhere strikes.
-    /// </summary>
-    private static void _Strike(float from, float to)
-    {
-        GameObject needle = GamePlayer.FindObject("CombatGauge/Slider");
-        for (int i = 0; i < 600 && (GamePlayer.ScreenPoint(needle).x < from || GamePlayer.ScreenPoint(needle).x > to); ++i)
-        {
-            Play.Frames(1);
-        }
-        Assert.InRange(GamePlayer.ScreenPoint(needle).x, from, to);
-        _Tap("640 400");
-    }
-
-    /// <summary>The screen's x of the fight gauge's part of that name, the n-th where it has several (its slices).</summary>
-    private static float _GaugeX(string part, int n = 0)
-    {
-        return EngineLoop.Objects.Where(go => go.activeInHierarchy && GamePlayer.PathOf(go).EndsWith("CombatGauge/" + part)).Select(go => GamePlayer.ScreenPoint(go).x).ElementAt(n);
-    }
-
     [Fact]
     public void AHeroDraggedOntoAPlanetTravelsThereForTenFuelADotAndUnshroudsIt()
     {
@@ -173,9 +152,9 @@ public class TaskTests
         _Fight("5,-1,0,-1,-1,0,0,40,30,500,1,", 1);
         // The scout's gauge is critical from 0.30 to 0.45, three slices of a twentieth: the needle
         // shown over the middle one.
-        float slice = (_GaugeX("BarEnd") - _GaugeX("BarStart")) / 20f;
-        float crit = _GaugeX("CritBar(Clone)", 1);
-        _Strike(crit - slice / 2f, crit + slice / 2f);
+        float slice = (Play.GaugeX("BarEnd") - Play.GaugeX("BarStart")) / 20f;
+        float crit = Play.GaugeX("CritBar(Clone)", 1);
+        Play.Strike(crit - slice / 2f, crit + slice / 2f);
         // A critical strike: 170 times 1.4.
         Assert.Equal("238", Play.Text("Enemy/damage"));
         Assert.NotNull(GamePlayer.FindObject("Results(Clone)/OK_button"));
@@ -195,7 +174,7 @@ public class TaskTests
         // One stamina gives Tone 5 HP, less than the scout's 16 damage; his fight takes two days.
         _Fight("5,-1,0,-1,-1,0,0,1,30,30,1,", 2);
         // The gauge misses from 0.85 to 1: the needle shown over its last tenth.
-        _Strike(_GaugeX("BarEnd") - (_GaugeX("BarEnd") - _GaugeX("BarStart")) / 10f, _GaugeX("BarEnd"));
+        Play.Strike(Play.GaugeX("BarEnd") - (Play.GaugeX("BarEnd") - Play.GaugeX("BarStart")) / 10f, Play.GaugeX("BarEnd"));
 
         Assert.IsType<GameScene>(SceneManager.Instance.CurrentScene);
         Assert.Contains("Tone has lost against Pirate Scout on Planet Vale", Play.Notices());
