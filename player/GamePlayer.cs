@@ -13,6 +13,7 @@ using UnityEngine;
 public static class GamePlayer
 {
     private const int DRAG_FRAMES = 12;
+    private const int TAP_FRAMES = 6;
 
     public static void Main(string[] args)
     {
@@ -254,12 +255,16 @@ public static class GamePlayer
         }
     }
 
-    /// <summary>A finger down at the point, then up, over the next frames.</summary>
+    /// <summary>A finger down at the point, held there a few frames as a finger is, then up.</summary>
     public static void Tap(Vector2 point)
     {
         Input.QueueTouches(_Touch(point, Vector2.zero, TouchPhase.Began));
+        for (int i = 1; i < TAP_FRAMES; ++i)
+        {
+            Input.QueueTouches(_Touch(point, Vector2.zero, TouchPhase.Stationary));
+        }
         Input.QueueTouches(_Touch(point, Vector2.zero, TouchPhase.Ended));
-        Wait(2);
+        Wait(TAP_FRAMES + 1);
     }
 
     /// <summary>A finger down at from, moved to to over several frames, then up.</summary>

@@ -212,4 +212,24 @@ public class TurnTests
         Assert.Equal(PlanetID.Prairie, tone.CurrentLocation.ID);
         Assert.Equal(2, inventory.Amount(ResourceID.Space__Cotton));
     }
+
+    [Fact]
+    public void AHeroDraggedJustAfterAHudWindowClosedTravelsAndTheCameraStays()
+    {
+        Play.PastTutorial();
+        GameManager.Instance.Inventory.AddItem(ItemBuilder.CreateInstance(ResourceID.Fuel, 100));
+        Play.Do("tap unitButtonTransform");
+        Play.Frames(20);
+        Play.Do("tap Settings_button");
+        Play.Frames(60);
+        Play.Do("tap Back Button");
+        Play.Frames(60);
+
+        Play.DragHero(HeroID.H000, Play.Planet(PlanetID.Prairie));
+        Play.Do("tap travelButtonTransform");
+        Play.Frames(60);
+
+        Assert.IsType<NewTravel>(UnitBuilder.GetHero(HeroID.H000).CurrentTask);
+        Assert.Equal(new Vector3(4500f, 700f, -40f), CameraManager.Instance.GameCamera.transform.position);
+    }
 }
