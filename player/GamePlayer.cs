@@ -8,7 +8,7 @@ using UnityEngine;
 /// <summary>
 /// The game's start: what the Unity scene file and player would do. It makes the scene's objects
 /// that the code looks up, runs the engine stand-in's frame loop and reads the player's commands:
-/// wait N, tap X Y, tap PATH, drag PATH X Y, escape, screen, quit.
+/// wait N, tap X Y, tap PATH, drag PATH X Y, pinch in, pinch out, escape, screen, quit.
 /// </summary>
 public static class GamePlayer
 {
@@ -231,6 +231,13 @@ public static class GamePlayer
                     return;
                 }
                 break;
+            case "pinch":
+                if (rest == "in" || rest == "out")
+                {
+                    Pinch(rest == "in");
+                    return;
+                }
+                break;
             case "escape":
                 Input.QueueKey(KeyCode.Escape);
                 Wait(1);
@@ -281,9 +288,26 @@ public static class GamePlayer
         Wait(DRAG_FRAMES + 3);
     }
 
-    private static Touch _Touch(Vector2 position, Vector2 delta, TouchPhase phase)
+    /// <summary>Two fingers down about the screen's middle, moved apart (in) or together (out) over several frames, then up.</summary>
+    public static void Pinch(bool apart)
+    {
+        Vector2 middle = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
+        Vector2 from = apart ? new Vector2(50f, 50f) : new Vector2(250f, 250f);
+        Vector2 step = (apart ? new Vector2(200f, 200f) : new Vector2(-200f, -200f)) * (1f / DRAG_FRAMES);
+        for (int i = 0; i <= DRAG_FRAMES + 1; ++i)
+        {
+            Vector2 offset = from + step * Math.Min(i, DRAG_FRAMES);
+            TouchPhase phase = i == 0 ? TouchPhase.Began : i > DRAG_FRAMES ? TouchPhase.Ended : TouchPhase.Moved;
+            Vector2 delta = phase == TouchPhase.Moved ? step : Vector2.zero;
+            Input.QueueTouches(_Touch(middle + offset, delta, phase), _Touch(middle - offset, delta * -1f, phase, 1));
+        }
+        Wait(DRAG_FRAMES + 2);
+    }
+
+    private static Touch _Touch(Vector2 position, Vector2 delta, TouchPhase phase, int finger = 0)
     {
         Touch touch = new Touch();
+        touch.fingerId = finger;
         touch.position = position;
         touch.deltaPosition = delta;
         touch.deltaTime = Time.deltaTime;

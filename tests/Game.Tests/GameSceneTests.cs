@@ -112,4 +112,22 @@ public class GameSceneTests
         Assert.True(PlanetInfoManager.IsActive());
         Assert.Equal("COMBAT", GamePlayer.FindObject("Planet Info/Task/Text").GetComponent<TextMesh>().text);
     }
+
+    [Fact]
+    public void TwoFingersPinchedApartZoomTheGalaxyInAndBroughtTogetherZoomItOut()
+    {
+        Play.PastTutorial();
+        Camera space = CameraManager.Instance.GameCamera;
+        float size = space.orthographicSize;
+
+        Play.Do("pinch in");
+        Play.Frames(10);
+        Assert.True(space.orthographicSize < size);
+
+        size = space.orthographicSize;
+        Play.Do("pinch out");
+        Play.Frames(10);
+        Assert.True(space.orthographicSize > size);
+        Assert.Equal(new Vector3(4500f, 700f, -40f), space.transform.position);
+    }
 }
