@@ -108,10 +108,11 @@ public static class GamePlayer
     }
 
     /// <summary>
-    /// The windows' lists (the task windows', the encyclopedia's, the achievements', the
-    /// inventory's and the notification log's) show only the entries inside their area's box,
-    /// which a blank part has of one unit, holding none: each area is given half the screen's
-    /// height, room for a few entries with their parts on the screen.
+    /// The windows' lists (the task windows', the combat list's, the encyclopedia's, the
+    /// achievements', the inventory's, the notification log's and the result pane's) show only
+    /// the entries inside their area's box, which a blank part has of one unit, holding none: each
+    /// area is given half the screen's height, room for a few entries with their parts on the
+    /// screen.
     /// </summary>
     private static void _ShapeLists()
     {
@@ -119,7 +120,11 @@ public static class GamePlayer
         {
             _ShapeList(Resources.Load<GameObject>(path).transform.Find("Center/Slider Root/Panel"));
         }
-        _ShapeList(Resources.Load<GameObject>("Notifications/Prefabs/Big").transform.Find("Slider Root/Panel"));
+        foreach (string path in new[] { "Notifications/Prefabs/Big", "Notifications/Prefabs/Results" })
+        {
+            _ShapeList(Resources.Load<GameObject>(path).transform.Find("Slider Root/Panel"));
+        }
+        _ShapeList(Resources.Load<GameObject>("Panels/Combat/Prefabs/Combat Root").GetComponent<CombatPanelProperties>().PanelTransform);
         foreach (string path in new[] { "Panels/Equip/Prefabs/Armory Root", "Panels/Equip/Prefabs/Equip Root" })
         {
             _ShapeList(Resources.Load<GameObject>(path).GetComponent<ArmoryPanelProperties>().PanelTransform);
