@@ -65,6 +65,8 @@ public static class GamePlayer
     /// A planet's label has an icon for each of its six building slots (PlanetTappable's task icons).
     /// The fight's gauge runs from its BarStart to its BarEnd, 720 apart: EventTCombat lays its
     /// twenty slices out from BarStart, each a twentieth of that, the first's middle 18 past it.
+    /// The save slots' autosave button starts hidden, shown by SaveslotScene only when an autosave
+    /// exists, and an empty slot's label reads the default that the scene keeps, "New game".
     /// </summary>
     private static void _ShapePrefabs()
     {
@@ -84,6 +86,11 @@ public static class GamePlayer
             }
             typeof(ShipProperties).GetField("m_idle" + char.ToUpper(part[0]) + part.Substring(1) + "s", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ship, parts);
         }
+
+        Transform slots = Resources.Load<GameObject>("SaveSlot/Prefabs/Root").transform;
+        slots.Find("SaveSlotAuto Button").gameObject.SetActive(false);
+        slots.Find("SaveSlot1 Button/Text").GetComponent<TextMesh>().text = "New game";
+        slots.Find("SaveSlot2 Button/Text").GetComponent<TextMesh>().text = "New game";
 
         SidePanelProperties list = Resources.Load<GameObject>("QuickInfo/Prefabs/unit_list").GetComponent<SidePanelProperties>();
         list.PanelTransform.SetParent(list.LeftTransform, false);
