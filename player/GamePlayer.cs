@@ -38,6 +38,7 @@ public static class GamePlayer
         _ShapePrefabs();
         _ShapeLists();
         _ShapeMiniGames();
+        _ShapeWorld();
 
         _MakeCamera("Main Camera", "MainCamera", new Vector3(0f, 0f, -10f), Screen.height * 0.5f);
         GameObject uiCamera = _MakeCamera("UI Camera", "UICamera", new Vector3(0f, 0f, -10f), Screen.height * 0.5f);
@@ -166,6 +167,62 @@ public static class GamePlayer
         for (int i = 1; i <= 4; ++i)
         {
             tapTile.Find("Rewards/Pouch" + i).name = "RewardTile";
+        }
+    }
+
+    private const string SHIP_PREFAB = "Ship/Prefabs/Ship";
+
+    /// <summary>The planet prefabs that the map makes (ResourceLoader.ObjectID), and the ship's.</summary>
+    private static readonly string[] s_worldPrefabs = { "Planet/Prefabs/Tutorial/000_Earth", "Planet/Prefabs/Tutorial/001_Mars", "Planet/Prefabs/Tutorial/002_Neptune", SHIP_PREFAB };
+
+    /// <summary>A planet's buildings (PlanetProperties' structs) and the ship's (ShipProperties'), the most used first.</summary>
+    private static readonly string[] s_planetBuildings = { "gather", "trade", "recruit", "combat", "special", "idle", "gather2", "combat2", "combat3", "combat4", "combat5", "special2", "special3", "special4", "special5" };
+    private static readonly string[] s_shipBuildings = { "research", "armory", "manufacture" };
+
+    /// <summary>
+    /// The buildings' spots around their planet, in world units: a ring at 300, then farther ones.
+    /// The spots that the database's buildings take keep clear of the neighbouring planets' boxes,
+    /// which the planet view also shows.
+    /// </summary>
+    private static readonly Vector2[] s_buildingSpots = { new Vector2(300f, 0f), new Vector2(300f, -300f), new Vector2(0f, -300f), new Vector2(0f, 300f), new Vector2(-300f, 300f), new Vector2(-300f, 0f), new Vector2(-300f, -300f), new Vector2(300f, 300f), new Vector2(0f, -600f), new Vector2(0f, 600f), new Vector2(-300f, -600f), new Vector2(300f, 600f), new Vector2(600f, -300f), new Vector2(300f, -600f), new Vector2(-300f, 600f) };
+
+    /// <summary>
+    /// The world's tappable objects get boxes that a finger hits at the view where they are
+    /// tapped. A planet and the ship are tapped in the galaxy view (ten world units a pixel): a box
+    /// of 360, under the 500 between the nearest planets. Their buildings are tapped in the planet
+    /// view (2.5 a pixel; the ship's view 2.125): a box of 200 each, at spots around the planet
+    /// outside its box, clear of each other and of the screen's left part that the unit list
+    /// covers. The ship's buildings are its lab, armory and factory and its beds' backs ("bg",
+    /// ShipProperties.IdleBgs), whose bed spots take the remaining spots.
+    /// </summary>
+    private static void _ShapeWorld()
+    {
+        foreach (string path in s_worldPrefabs)
+        {
+            Transform root = Resources.Load<GameObject>(path).transform;
+            root.GetComponent<BoxCollider2D>().size = new Vector2(360f, 360f);
+            List<Transform> spots = new List<Transform>(), boxes = new List<Transform>();
+            foreach (string name in path == SHIP_PREFAB ? s_shipBuildings : s_planetBuildings)
+            {
+                spots.Add(root.Find(name));
+                boxes.Add(root.Find(name));
+            }
+            if (path == SHIP_PREFAB)
+            {
+                ShipProperties ship = root.GetComponent<ShipProperties>();
+                for (int i = 0; i < ship.IdlePositions.Length; ++i)
+                {
+                    spots.Add(ship.IdlePositions[i]);
+                    boxes.Add(ship.IdleBgs[i].transform);
+                    ship.IdleBgs[i].transform.localPosition = Vector3.zero;
+                    ship.IdleFgs[i].transform.localPosition = Vector3.zero;
+                }
+            }
+            for (int i = 0; i < spots.Count; ++i)
+            {
+                spots[i].localPosition = s_buildingSpots[i];
+                boxes[i].GetComponent<BoxCollider2D>().size = new Vector2(200f, 200f);
+            }
         }
     }
 
