@@ -231,45 +231,42 @@ public class StoryTests
         Assert.Null(GamePlayer.FindObject("Title Ilustration foreground/Technology"));
     }
 
-    [Fact]
-    public void WithTheArchivesTwelvePlanetsFoundAndAllSeventeenRevealedTheDaysEndStartsSectorTwo()
+    /// <summary>
+    /// A save with the given tasks done, its travellable planets all visited, loaded in the sector
+    /// before: the day's end (Next twice, a hero idle) starts that sector with its dialogue.
+    /// </summary>
+    private static void _DaysEndStartsSector(int sector, string ordinal, int travellable, params int[] tasksDone)
     {
-        // Minato's archive (task 27) found Mush Mush to Canopy; the loaded save has every planet visited.
-        Play.PastTutorial(null, 14, 17, 19, 27);
-        NewPlanet[] travellable = PlanetBuilder.GetTravellablePlanets();
-        Assert.Equal(17, travellable.Length);
-        Assert.All(travellable, planet => Assert.False(planet.IsShrouded));
-        Assert.Equal(1, DatabaseManager.Instance.SectorNumber);
+        Play.PastTutorial(null, tasksDone);
+        NewPlanet[] planets = PlanetBuilder.GetTravellablePlanets();
+        Assert.Equal(travellable, planets.Length);
+        Assert.All(planets, planet => Assert.False(planet.IsShrouded));
+        // The map's names are the encyclopedia's.
+        Assert.All(planets, planet => Assert.Equal(planet.ID.ToString().Replace("_", " "), planet.Name));
+        Assert.Equal(sector - 1, DatabaseManager.Instance.SectorNumber);
 
         Play.Do("tap NEXT-pending");
         Play.Frames(10);
         Play.Do("tap NEXT-pending");
         Play.Frames(60);
 
-        Assert.Equal(2, DatabaseManager.Instance.SectorNumber);
-        Assert.StartsWith("You have been granted access to the second sector.", ((EventTDialogue)GameManager.Instance.CurrentEvent).GetMessages[0].text);
+        Assert.Equal(sector, DatabaseManager.Instance.SectorNumber);
+        Assert.StartsWith("You have been granted access to the " + ordinal + " sector.", ((EventTDialogue)GameManager.Instance.CurrentEvent).GetMessages[0].text);
+    }
+
+    [Fact]
+    public void WithTheArchivesTwelvePlanetsFoundAndAllSeventeenRevealedTheDaysEndStartsSectorTwo()
+    {
+        // Minato's archive (task 27) found Mush Mush to Canopy.
+        _DaysEndStartsSector(2, "second", 17, 14, 17, 19, 27);
         Assert.True(PlanetBuilder.GetPlanet(PlanetID.Ire_Rock).IsTravellable);
     }
 
     [Fact]
     public void WithSectorTwosSeventeenPlanetsFoundAndAllThirtyFiveRevealedTheDaysEndStartsSectorThree()
     {
-        // Sector two's key (275) found Rainforest to World End; the loaded save has every planet visited.
-        Play.PastTutorial(null, 14, 17, 19, 27, 275);
-        NewPlanet[] travellable = PlanetBuilder.GetTravellablePlanets();
-        Assert.Equal(35, travellable.Length);
-        Assert.All(travellable, planet => Assert.False(planet.IsShrouded));
-        // The map's names are the encyclopedia's.
-        Assert.All(travellable, planet => Assert.Equal(planet.ID.ToString().Replace("_", " "), planet.Name));
-        Assert.Equal(2, DatabaseManager.Instance.SectorNumber);
-
-        Play.Do("tap NEXT-pending");
-        Play.Frames(10);
-        Play.Do("tap NEXT-pending");
-        Play.Frames(60);
-
-        Assert.Equal(3, DatabaseManager.Instance.SectorNumber);
-        Assert.StartsWith("You have been granted access to the third sector.", ((EventTDialogue)GameManager.Instance.CurrentEvent).GetMessages[0].text);
+        // Sector two's key (275) found Rainforest to World End.
+        _DaysEndStartsSector(3, "third", 35, 14, 17, 19, 27, 275);
         NewPlanet cedar = PlanetBuilder.GetPlanet(PlanetID.Cedar);
         Assert.True(cedar.IsTravellable);
         Assert.Equal(3, PlanetBuilder.GetPlanet(PlanetID.Minato).CheckRouteTo(cedar));
