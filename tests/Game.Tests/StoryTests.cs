@@ -217,18 +217,7 @@ public class StoryTests
         _EndTurn();
         _EndTurn();
 
-        Assert.IsType<NotificationScene>(SceneManager.Instance.CurrentScene);
-        Assert.StartsWith("Congratulations! A new galaxy", GamePlayer.FindObject("Small(Clone)/Text/Text").GetComponent<TextMesh>().text.Replace("\n", " "));
-        data.Load(3);
-        Assert.Equal(new uint[] { 1, 0, 1, 0, 0 }, data.EndingsDone);
-
-        Play.Do("tap OK_button");
-        Play.Frames(60);
-
-        Assert.IsType<TitleScene>(SceneManager.Instance.CurrentScene);
-        Assert.NotNull(GamePlayer.FindObject("Title Ilustration foreground/Combat"));
-        Assert.NotNull(GamePlayer.FindObject("Title Ilustration foreground/Exploration"));
-        Assert.Null(GamePlayer.FindObject("Title Ilustration foreground/Technology"));
+        _Ending("Congratulations! A new galaxy", new uint[] { 1, 0, 1, 0, 0 }, "Combat", "Exploration");
     }
 
     /// <summary>
@@ -284,8 +273,8 @@ public class StoryTests
         _EndTurn();
     }
 
-    /// <summary>The ending's screen shows that text and slot 3 records it; its OK leaves for the title, which shows that ending's art alone.</summary>
-    private static void _Ending(string text, uint[] endings, string art)
+    /// <summary>The ending's screen shows that text and slot 3 records the endings; its OK leaves for the title, which shows those endings' art alone.</summary>
+    private static void _Ending(string text, uint[] endings, params string[] arts)
     {
         Assert.IsType<NotificationScene>(SceneManager.Instance.CurrentScene);
         Assert.StartsWith(text, Play.Text("Small(Clone)/Text/Text"));
@@ -298,7 +287,7 @@ public class StoryTests
         Assert.IsType<TitleScene>(SceneManager.Instance.CurrentScene);
         foreach (string ending in new[] { "Combat", "Technology", "Exploration" })
         {
-            Assert.Equal(ending == art, GamePlayer.FindObject("Title Ilustration foreground/" + ending) != null);
+            Assert.Equal(System.Array.IndexOf(arts, ending) >= 0, GamePlayer.FindObject("Title Ilustration foreground/" + ending) != null);
         }
     }
 
