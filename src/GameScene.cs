@@ -15,8 +15,9 @@ public class GameScene : Scene
 	private const string WORLD_NAME				= "World";
 
 	/// <summary>
-	/// Set in Awake, so a new GameScene is the instance as soon as it is made; disposing clears it
-	/// only if no newer GameScene has taken over.
+	/// Set in Awake, so a new GameScene is the instance as soon as it is made; cleared when its
+	/// object goes at the end of the frame it is disposed in, only if no newer GameScene has taken
+	/// over, as the rest of that frame's turn change still reaches it.
 	/// </summary>
 	private static GameScene	s_instance;
 
@@ -196,8 +197,19 @@ public class GameScene : Scene
 
 	private void _DisposeManager()
 	{
-		_ForEachOwnManager(manager => manager.DisposeManager());
+		// The animation manager goes with the scene's object at the end of the frame, as the other
+		// scenes' do: the rest of that frame's turn change still clears the idle heroes' from it.
+		_ForEachOwnManager(manager =>
+		{
+			if (manager != m_animManager)
+			{
+				manager.DisposeManager();
+			}
+		});
+	}
 
+	private void OnDestroy()
+	{
 		if (s_instance == this)
 		{
 			s_instance = null;

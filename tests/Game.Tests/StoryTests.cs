@@ -273,10 +273,11 @@ public class StoryTests
         _EndTurn();
     }
 
-    /// <summary>The ending's screen shows that text and slot 3 records the endings; its OK leaves for the title, which shows those endings' art alone.</summary>
+    /// <summary>The ending's screen shows that text, with no error logged on its way, and slot 3 records the endings; its OK leaves for the title, which shows those endings' art alone.</summary>
     private static void _Ending(string text, uint[] endings, params string[] arts)
     {
         Assert.IsType<NotificationScene>(SceneManager.Instance.CurrentScene);
+        Assert.Empty(Debug.Errors);
         Assert.StartsWith(text, Play.Text("Small(Clone)/Text/Text"));
         DataManager.Instance.Load(3);
         Assert.Equal(endings, DataManager.Instance.EndingsDone);
