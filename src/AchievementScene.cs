@@ -185,8 +185,8 @@ public class AchievementScene : Scene
 
 	private void _UpdateManager( float deltaTime )
 	{
-		// Input and scrolling are handled only while the opening animation is not yet done.
-		if ( _scaleAnim != null && _scaleAnim.IsOpeningDone )
+		// Input and scrolling are handled only once the opening animation is done.
+		if ( _scaleAnim != null && !_scaleAnim.IsOpeningDone )
 		{
 			return;
 		}
