@@ -206,7 +206,7 @@ public class AnimateClass
     }
 
     /// <summary>
-    /// The duration argument is not stored.
+    /// duration is kept twice, one copy counting down and one as the total for the tint ratio.
     /// </summary>
     public AnimateClass(SpriteRenderer renderer, Color colorTint, Behavior FadeTint, float duration)
     {
@@ -216,6 +216,8 @@ public class AnimateClass
 
         m_altColor = colorTint;
         m_behavior = FadeTint;
+        m_duration = duration;
+        m_durationReference = duration;
     }
 
     /// <summary>
@@ -631,7 +633,8 @@ public class AnimateClass
 
         // Reverses once y leaves origin ± bounce. It can overshoot by up to one step before
         // turning back. It never removes itself.
-        if (location.y > (m_origLocalPos.y + m_bounce) || location.y < (m_origLocalPos.y - m_bounce))
+        if ((location.y > (m_origLocalPos.y + m_bounce) && m_speed > 0.0f) ||
+            (location.y < (m_origLocalPos.y - m_bounce) && m_speed < 0.0f))
         {
             m_speed *= -1.0f;
         }
@@ -652,7 +655,7 @@ public class AnimateClass
             return;
         }
 
-        Vector3 pos = m_body.transform.position;
+        Vector3 pos = m_body.transform.localPosition;
         Vector3 localPos = Vector3.zero;
 
         if (localPos.y < 0.0f)
@@ -791,7 +794,7 @@ public class AnimateClass
             pos = m_body.transform.position;
             pos.y = 0.0f;
             m_body.transform.position = pos;
-            m_body.transform.position = m_targets[m_targets.Count - 1];
+            m_body.transform.localPosition = m_targets[m_targets.Count - 1];
         }
         else if (m_behavior == Behavior.FadeTint)
         {
