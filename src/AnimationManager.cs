@@ -82,6 +82,7 @@ public class AnimationManager : Manager
     private void _Initialize()
     {
         _NewInitialize();
+        m_hasInitialized = true;
 
         if (GameManager.Instance == null)
         {
