@@ -281,9 +281,9 @@ public class ArmoryScene : WindowedScene
 
     private void _UpdateManager(float deltaTime)
     {
-        // This returns on every frame once the opening animation is done, so panel scrolling, the
-        // Escape key and double-tap are handled only while it plays.
-        if (m_scaleAnim != null && m_scaleAnim.IsOpeningDone == true)
+        // This returns on every frame until the opening animation is done, so panel scrolling, the
+        // Escape key and double-tap are handled only after it plays.
+        if (m_scaleAnim != null && m_scaleAnim.IsOpeningDone == false)
         {
             return;
         }
@@ -345,11 +345,11 @@ public class ArmoryScene : WindowedScene
     }
 
     /// <summary>
-    /// This reports true only in the equip layout, because m_armoryRoot is not checked.
+    /// This reports true once either the equip or the armory layout has been loaded.
     /// </summary>
     private bool _HasInitialized()
     {
-        if (m_equipRoot == null)
+        if (m_equipRoot == null && m_armoryRoot == null)
         {
             return false;
         }
@@ -1744,7 +1744,7 @@ public class ArmoryScene : WindowedScene
     }
 
     /// <summary>
-    /// Also runs every frame during opening. The select label shows the tab enum name, and the
+    /// Also runs every frame once opening is done. The select label shows the tab enum name, and the
     /// Units tab is optional because the equip layout has none.
     /// </summary>
     private void _ChangeTabSprites()
