@@ -69,8 +69,8 @@ public class CameraManager : Manager
     /// </summary>
     private float[] m_spaceZoomRange = new float[] { 2000.0f, 14000.0f };
     /// <summary>
-    /// The minimum and maximum corners of the area the drag may move the camera to.
-    /// ComputeCameraPanRanges overwrites this with the bounding box of the planets.
+    /// The minimum and maximum corners of the planets' box, set by ComputeCameraPanRanges. In
+    /// sectors 0 and 1 the drag stays within its span, scaled with the zoom, about its centre.
     /// </summary>
     private Vector2[] m_spacePanRange = new Vector2[2] 
     { 
@@ -407,7 +407,7 @@ public class CameraManager : Manager
         /*
          * Range assignment
          */
-        Vector2[] range = new Vector2[2];
+        Vector2[] range = new Vector2[2] { m_spacePanRange[0], m_spacePanRange[1] };
         if (DatabaseManager.Instance != null)
         {
             float centerX = 0f, spanX = 0f, centerY = 0f, spanY = 0f, factor = 0f;
@@ -451,9 +451,9 @@ public class CameraManager : Manager
         }
 
         Vector3 pos = m_gameCamera.transform.position;
-        // The position is clamped to the planet bounding box in m_spacePanRange.
-        pos.x = Mathf.Clamp(pos.x + m_delta.x, m_spacePanRange[0].x, m_spacePanRange[1].x);
-        pos.y = Mathf.Clamp(pos.y + m_delta.y, m_spacePanRange[0].y, m_spacePanRange[1].y);
+        // The position is clamped to the sector- and zoom-dependent range computed above.
+        pos.x = Mathf.Clamp(pos.x + m_delta.x, range[0].x, range[1].x);
+        pos.y = Mathf.Clamp(pos.y + m_delta.y, range[0].y, range[1].y);
 
         m_gameCamera.transform.position = pos;
         m_isPanning = false;
@@ -542,8 +542,9 @@ public class CameraManager : Manager
 
     // Move the camera to a point
     public void MoveTo(Vector2 pos) {
-        // Only the target is stored. Nothing moves until a pan starts or _MoveToPoint runs.
+        // The target is stored and the camera jumps there at once.
         m_jumpTarget = pos;
+        _MoveToPoint();
     }
 
     // Move the camera to a point

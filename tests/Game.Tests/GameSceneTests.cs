@@ -72,6 +72,19 @@ public class GameSceneTests
     }
 
     [Fact]
+    public void ADragTakesTheCameraPastTheOutermostPlanetAsFarAsTheZoomAllows()
+    {
+        Play.PastTutorial();
+        Camera space = CameraManager.Instance.GameCamera;
+
+        // The planets' box spans 4000 to 4700; at the galaxy's size 4000 the drag may go four of
+        // its half-spans (1400) from its middle, 4350.
+        Play.Do("drag Ship in SPAAAACE 0 380");
+        Play.Frames(10);
+        Assert.Equal(5750f, space.transform.position.x);
+    }
+
+    [Fact]
     public void TheShipsViewHasItsLabFactoryAndArmory()
     {
         Play.PastTutorial();
