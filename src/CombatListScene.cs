@@ -159,12 +159,12 @@ public class CombatListScene : WindowedScene
     }
     
     /// <summary>
-    /// While the scale animation reports its opening as done, the whole update is skipped, so
+    /// Until the scale animation reports its opening as done, the whole update is skipped, so
     /// input, scrolling and child managers are all frozen for that time.
     /// </summary>
     private void _UpdateManager( float deltaTime )
     {
-        if(m_scaleAnim != null && m_scaleAnim.IsOpeningDone)
+        if(m_scaleAnim != null && !m_scaleAnim.IsOpeningDone)
             return;
         
         _UpdatePanel(deltaTime);
