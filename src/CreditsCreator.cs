@@ -262,11 +262,9 @@ public class CreditsCreator : MonoBehaviour
         m_lineIndex = _GetLineIndex(tempObj.transform.localPosition.y + memberPos, m_characterSize);
       }
 
-      if (i == (m_groupList.Count - 1))
-      {
-        // Only the final group is tracked. Its leaving the top of the screen ends the animation.
-        m_lastGroup = tempObj.transform;
-      }
+      // Each named group overwrites this, so only the final named group is tracked. Its leaving
+      // the top of the screen ends the animation.
+      m_lastGroup = tempObj.transform;
 
       m_lineIndex += 1;
     }
@@ -379,10 +377,9 @@ public class CreditsCreator : MonoBehaviour
 
       case CreditsAnimation.STAR_WARS:
         {
-          // The speed is applied twice here (here and inside _MoveUp), so this mode moves by speed
-          // squared per second.
-          _MoveUp(deltaTime * m_scrollingSpeed);
-          _MoveIn(deltaTime * m_scrollingSpeed * 0.55f);
+          // The speed is applied inside _MoveUp and _MoveIn.
+          _MoveUp(deltaTime);
+          _MoveIn(deltaTime * 0.55f);
         }
         break;
 
