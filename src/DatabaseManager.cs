@@ -1939,12 +1939,14 @@ public class DatabaseManager : Manager {
 			return -1;
 		}
 		finally {
-			reader.Close();
-			reader = null;
-			dbcmd.Dispose();
-			dbcmd = null;
-			dbCon.Close();
-			dbCon = null;
+			if(reader != null) {
+				reader.Close();
+				reader = null;
+				dbcmd.Dispose();
+				dbcmd = null;
+				dbCon.Close();
+				dbCon = null;
+			}
 		}
 
 		return count;
@@ -1998,10 +2000,12 @@ public class DatabaseManager : Manager {
 				return null;
 			}
 			finally {
-				reader1.Close();
-				reader1 = null;
-				dbcmd1.Dispose();
-				dbcmd1 = null;
+				if(reader1 != null) {
+					reader1.Close();
+					reader1 = null;
+					dbcmd1.Dispose();
+					dbcmd1 = null;
+				}
 			}
 
 			SqliteCommand dbcmd2 = new SqliteCommand(sqlQry, dbCon);
@@ -2054,12 +2058,14 @@ public class DatabaseManager : Manager {
 				return null;
 			}
 			finally {
-				reader2.Close();
-				reader2 = null;
-				dbcmd2.Dispose();
-				dbcmd2 = null;
-				dbCon.Close();
-				dbCon = null;
+				if(reader2 != null) {
+					reader2.Close();
+					reader2 = null;
+					dbcmd2.Dispose();
+					dbcmd2 = null;
+					dbCon.Close();
+					dbCon = null;
+				}
 			}
 		}
 		catch (SqliteException ex){
