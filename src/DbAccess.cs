@@ -390,9 +390,9 @@ public static class DbAccess
 			}
 			finally
 			{
-				readerCount.Close();
+				if (readerCount != null) readerCount.Close();
 				readerCount = null;
-				commandCount.Dispose();
+				if (commandCount != null) commandCount.Dispose();
 				commandCount = null;
 			}
 			
@@ -448,11 +448,11 @@ public static class DbAccess
 			}
 			finally
 			{
-				reader.Close();
+				if (reader != null) reader.Close();
 				reader = null;
-				command.Dispose();
+				if (command != null) command.Dispose();
 				command = null;
-				conn.Close();
+				if (conn != null) conn.Close();
 				conn = null;
 			}
 		}
@@ -555,9 +555,9 @@ public static class DbAccess
 				}
 				finally
 				{
-					readerCount.Close();
+					if (readerCount != null) readerCount.Close();
 					readerCount = null;
-					commandCount.Dispose();
+					if (commandCount != null) commandCount.Dispose();
 					commandCount = null;
 				}
 
@@ -609,11 +609,11 @@ public static class DbAccess
 				}
 				finally
 				{
-					reader.Close();
+					if (reader != null) reader.Close();
 					reader = null;
-					command.Dispose();
+					if (command != null) command.Dispose();
 					command = null;
-					conn.Close();
+					if (conn != null) conn.Close();
 					conn = null;
 				}
 			}
