@@ -1361,6 +1361,7 @@ public class DialogBuilder : MonoBehaviour
 
     private bool _OnOkButtonTap()
     {
+        GameObject tappedDialog = m_currentDialog;
         // The flag is set before the call so that the ClosePane below sees the delegate as already
         // called and does not run it a second time.
         if (m_tapDeleg != null && m_hasCalledDeleg == false)
@@ -1370,7 +1371,11 @@ public class DialogBuilder : MonoBehaviour
         }
 
 
-        ClosePane();
+        // Close only the pane that was tapped, not a pane the delegate opened in its place
+        if (m_currentDialog == tappedDialog)
+        {
+            ClosePane();
+        }
         return true;
     }
 
