@@ -161,9 +161,9 @@ public class EncyclopediaScene : Scene {
 
 	private void _UpdateManager(float deltaTime)
 	{
-		// Once the opening scale animation reports done, the rest of this update is skipped: no
+		// Until the opening scale animation reports done, the rest of this update is skipped: no
 		// Escape, slider or double-tap handling runs.
-		if(m_scaleAnim != null && m_scaleAnim.IsOpeningDone)
+		if(m_scaleAnim != null && !m_scaleAnim.IsOpeningDone)
 		{
 			return;
 		}
