@@ -165,6 +165,8 @@ public class EventTCombat : EventTap
 				if (m_task.AssignedHero == null)
 				{
 					SceneManager.Instance.ExitCurrentScene();
+					m_results					= true;
+					return;
 				}
 				
 				// The task is reset before the hero and the parameters are read from it.
@@ -515,7 +517,12 @@ public class EventTCombat : EventTap
 				{
 					for (int w = 0; w < m_task.EnemyParameters.weak.Length; ++w)
 					{
-						if (m_hero.EquippedWeapon.Element == m_task.EnemyParameters.weak[w])
+						if ((m_hero.EquippedWeapon.Element == m_task.EnemyParameters.weak[w] &&
+						     m_hero.EquippedWeapon.Element != Affinity.None) ||
+						    ((m_hero.EquippedWeapon.Element == Affinity.Jelly ||
+						      m_hero.EquippedWeapon.Element == Affinity.Kebab ||
+						      m_hero.EquippedWeapon.Element == Affinity.Myth) &&
+						     m_task.EnemyParameters.weak[w] == Affinity.Normal))
 						{
 							weak					= true;
 							break;
