@@ -499,7 +499,7 @@ namespace EvsaRo
 		private void _CalculatePositions()
 		{
 			// guard
-			if (m_gameObj == null && m_structure == null && m_hasStructure) {
+			if (m_gameObj == null || m_structure == null || !m_hasStructure) {
 				return;
 			}
 			
