@@ -98,12 +98,12 @@ namespace EvsaRo {
 
         #region Update Methods
         /// <summary>
-        /// Body width is the text width, then one BUFFER_SIZE, then the list width. For example, a
-        /// 50-wide text and an 80-wide list give 50 + 10 + 80 = 140.
+        /// Body width is one BUFFER_SIZE, the text width, then one BUFFER_SIZE, then the list width.
+        /// For example, a 50-wide text and an 80-wide list give 10 + 50 + 10 + 80 = 150.
         /// </summary>
         private void _UpdateBodyWidth() {
             if (m_textUI != null && m_itemList != null) {
-                float targetWidth = m_textUI.GetWidth() + BUFFER_SIZE + m_itemList.GetWidth();
+                float targetWidth = BUFFER_SIZE + m_textUI.GetWidth() + BUFFER_SIZE + m_itemList.GetWidth();
                 _SetBodyWidth(targetWidth, false);
             }
         }
@@ -152,7 +152,7 @@ namespace EvsaRo {
                 Vector3 iconScreenPosition = screenPosition;
                 float halfTextWidth = m_textUI.GetHalfWidth();
                 // The text's left edge sits BUFFER_SIZE inside the body's left edge. This inset is
-                // on top of the BUFFER_SIZE already counted in the body width.
+                // one of the two BUFFER_SIZE counted in the body width.
                 iconScreenPosition.x += (-halfBodyWidth + BUFFER_SIZE + halfTextWidth);
                 Vector3 iconWorldPosition = UIManager.Instance.UICamera.ScreenToWorldPoint(iconScreenPosition);
                 m_textUI.SetWorldPosition(iconWorldPosition);
