@@ -800,11 +800,13 @@ namespace EvsaRo
 		/// <summary>
 		/// Setting the timer to ANIM_DURATION lands the next update on the final-frame branch,
 		/// because any positive deltaTime pushes it past the limit. This only has an effect while
-		/// the panel is active.
+		/// the panel is active and an animation is running.
 		/// </summary>
 		public void SkipAnimation()
 		{
-			m_animTimer = ANIM_DURATION;
+			if (m_animTimer >= 0) {
+				m_animTimer = ANIM_DURATION;
+			}
 		}
 		
 		/// <summary>

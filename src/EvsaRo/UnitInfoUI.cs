@@ -548,7 +548,9 @@ namespace EvsaRo {
 		{
 			// Jumps straight to the final snap on the next Update; has no effect unless an
 			// animation is running, because the timer is then negative.
-			m_animTimer = ANIM_DURATION;
+			if (m_animTimer >= 0f) {
+				m_animTimer = ANIM_DURATION;
+			}
 		}
 
 		/// <summary>
