@@ -344,6 +344,8 @@ public class GameUIManager : Manager
 		{
 			ResourceLib.SafeDestroy(m_unitIcons[i].gameObject);
 		}
+		
+		m_unitIcons.Clear();
 	}
 	
 	private void _InitializeUnitIcons()
@@ -899,6 +901,8 @@ public class GameUIManager : Manager
 				Debug.LogError("Invalid task in ship!" + planet.Name + "! " + task.Name);
 			}
 		}
+		
+		if(parent == null) return;
 		
 		// The icon is raised TASK_ICON_HEIGHT above its structure, scaled by the aspect ratio.
 		Vector3 pos = parent.position;
