@@ -254,13 +254,11 @@ public class GatherScene : WindowedScene
 				Transform[] raceIconsTrans = m_props.RaceIconsTransforms;
 				if(raceIconsTrans != null)
 				{
-					// The loop is capped at four slots and at the number of icon transforms. It
-					// indexes GetCompatibleRaces()[i] without checking that array's length, so
-					// fewer than four compatible races combined with four or more slots would go
-					// out of range.
+					// The loop is capped at four slots, at the number of icon transforms and at the
+					// number of compatible races.
 					for(int i = 0; i < 4; ++i)
 					{
-						if(i < raceIconsTrans.Length)
+						if(i < raceIconsTrans.Length && i < m_currentTask.Requirements.races.GetCompatibleRaces().Length)
 						{
 							SpriteRenderer iconRenderer = raceIconsTrans[i].GetComponent<SpriteRenderer>();
 							if(iconRenderer != null)
@@ -408,12 +406,11 @@ public class GatherScene : WindowedScene
 	private void _UpdateManager( float deltaTime ) 
 	{
 		// HOT FIX: DISABLE SCENE WHILE OPENING
-		if (m_scaleAnim != null && m_scaleAnim.IsOpeningDone) 
+		if (m_scaleAnim != null && !m_scaleAnim.IsOpeningDone) 
 		{
-			// Per the hot-fix note above, this is meant to disable the scene while it opens. As
-			// written, the check returns once IsOpeningDone is true, so panel updates, Escape
-			// handling, child managers and the double-tap check run only while the opening
-			// animation has not finished, or when there is no scale animation at all.
+			// Per the hot-fix note above, this disables the scene while it opens. Panel updates,
+			// Escape handling, child managers and the double-tap check run once the opening
+			// animation has finished, or when there is no scale animation at all.
 			return;
 		}
 
@@ -612,15 +609,15 @@ public class GatherScene : WindowedScene
 
 			if (m_currentTask != null)
 			{
-				// With no item list, this returns early and skips both the text shader setup and
-				// slider visibility. It also skips the whole reward icon section.
-				if (m_currentTask.Requirements.items == null) { return; }
-
-				for (int i = 0; i < m_currentTask.Requirements.items.Length; ++i)
+				// With no item list, no requirement panels are added.
+				if (m_currentTask.Requirements.items != null)
 				{
-					// _CreatePanel returns null for null items or a missing prefab, and that null
-					// is passed to AddPanel as is.
-					m_reqPanelContainer.AddPanel(_CreatePanel(m_currentTask.Requirements.items[i]));
+					for (int i = 0; i < m_currentTask.Requirements.items.Length; ++i)
+					{
+						// _CreatePanel returns null for null items or a missing prefab, and that
+						// null is passed to AddPanel as is.
+						m_reqPanelContainer.AddPanel(_CreatePanel(m_currentTask.Requirements.items[i]));
+					}
 				}
 			}
 
