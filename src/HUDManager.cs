@@ -869,9 +869,9 @@ public class HUDManager : Manager
 			m_fuelWarning.gameObject.SetActive(true);
 			m_fuelText.color = Color.red;
 			
-			// In sector 0 the disabled SOS button replaces the working one, matching the sector
-			// check in _OnSOSButtonTapEnd.
-			if( (DatabaseManager.Instance != null &&
+			// In sector 0, or while SOS is disabled, the disabled SOS button replaces the working
+			// one, matching the sector check in _OnSOSButtonTapEnd.
+			if( !m_isSOSEnabled || (DatabaseManager.Instance != null &&
 			     DatabaseManager.Instance.SectorNumber == 0))
 			{
 				m_fuelSOS.SetActive(false);
@@ -2726,9 +2726,8 @@ public class HUDManager : Manager
 	{
 		foreach (UIPanel p in m_unitPanelCont.GetPanels())
 		{
-			// A direct cast throws on a panel that is not a HeroPanel, so these loops assume the
-			// container holds only hero panels. A null entry is skipped.
-			HeroPanel uPanel = (HeroPanel)p;
+			// Panels that are not a HeroPanel, and null entries, are skipped.
+			HeroPanel uPanel = p as HeroPanel;
 			if (uPanel == null)
 			{
 				continue;
@@ -2747,7 +2746,7 @@ public class HUDManager : Manager
 	{
 		foreach (UIPanel p in m_unitPanelCont.GetPanels())
 		{
-			HeroPanel uPanel = (HeroPanel)p;
+			HeroPanel uPanel = p as HeroPanel;
 			if (uPanel == null)
 			{
 				continue;
@@ -2769,7 +2768,7 @@ public class HUDManager : Manager
 
 		foreach (UIPanel p in m_unitPanelCont.GetPanels())
 		{
-			HeroPanel uPanel = (HeroPanel)p;
+			HeroPanel uPanel = p as HeroPanel;
 			if (uPanel == null)
 			{
 				continue;
