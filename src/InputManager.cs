@@ -18,10 +18,9 @@ public class InputManager : Manager
 	[SerializeField]
     private TouchState m_touchState = TouchState.None;
     /// <summary>
-    /// Starts at the enum's default value, so the first frame runs whichever branch matches that
-    /// value rather than a fresh "no touch" case.
+    /// Starts as Ended, so the first touch after startup is treated as a fresh touch down.
     /// </summary>
-    private TouchPhase m_curTouchPhase;
+    private TouchPhase m_curTouchPhase = TouchPhase.Ended;
     public delegate void InputDelegate(params object[] param);
     private InputDelegate m_onDownDelegate;
     private InputDelegate m_onPressDelegate;
