@@ -184,10 +184,10 @@ public class InventoryScene : WindowedScene {
     }
 
     private void _UpdateManager(float deltaTime) {
-        // While the scale animation reports opening done, the whole update returns here, so
+        // Until the scale animation reports opening done, the whole update returns here, so
         // escape, sort animation, panels, list managers and double tap are all skipped until that
-        // flag clears.
-        if (m_scaleAnim != null && m_scaleAnim.IsOpeningDone) {
+        // flag is set.
+        if (m_scaleAnim != null && !m_scaleAnim.IsOpeningDone) {
             return;
         }
 
