@@ -292,9 +292,9 @@ public class ManufactureScene : WindowedScene {
     }
 
     private void _UpdateManager(float deltaTime) {
-        // Per-frame work runs only while there is no scale animation or its opening has not yet
+        // Per-frame work runs only while there is no scale animation or its opening has
         // finished.
-        if(m_scaleAnim != null && m_scaleAnim.IsOpeningDone)
+        if(m_scaleAnim != null && !m_scaleAnim.IsOpeningDone)
             return;
 
         if(m_manufactureTasks != null && m_manufactureTasks.Count > 0) {
@@ -890,9 +890,9 @@ public class ManufactureScene : WindowedScene {
 
             _InitializeTexts(m_resPanelContainerEven.transform);
 
-            // The requirement list drives the main slider's visibility, so it decides that
-            // slider's state after each selection.
-            _SliderSetActive(m_resPanelContainerEven.IsPanelScrollable);
+            // The main slider's visibility follows the craftable list, so it is set again after
+            // each selection.
+            _SliderSetActive(m_panelContainer.IsPanelScrollable);
         }
     }
 
@@ -1539,18 +1539,6 @@ public class ManufactureScene : WindowedScene {
         }
         if(m_hero == null) {
             return;
-        }
-
-        // {TUTORIAL} Temp changed to ship.
-        NewPlanet curPlanet = PlanetBuilder.GetPlanet(PlanetID.Ship);
-        if(curPlanet != null && curPlanet.Buildings != null) {
-            for (int i = 0; i < curPlanet.Buildings.Length; i++) {
-                // Only the first building named "Factory" on the ship receives the task.
-                if (curPlanet.Buildings[i].Name == "Factory") {
-                    curPlanet.Buildings[i].AddTask(m_currentTask);
-                    break;
-                }
-            }
         }
 
         StatusData status = m_currentTask.CheckStatus(m_hero);

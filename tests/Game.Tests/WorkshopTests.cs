@@ -213,6 +213,8 @@ public class WorkshopTests
         Play.Frames(30);
         _AssertRefused(HUDManager.ErrorMessageType.INSUFFICIENT_REQUIREMENTS);
         Assert.IsType<ManufactureScene>(SceneManager.Instance.CurrentScene);
+        // The refused work is not put into the ship's factory.
+        Assert.Empty(PlanetBuilder.GetPlanet(PlanetID.Ship).Buildings.Single(b => b.Name == "Factory").Tasks);
 
         Play.Do("escape");
         Play.Frames(60);
