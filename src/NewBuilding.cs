@@ -71,10 +71,11 @@ public class NewBuilding : NewStructure {
 		if(!m_tasks.Remove(task))
 			return false;
 		
-		// The task has already left the pool when unassigning fails, yet false is returned and the
-		// building link remains.
-		if(!task.UnassignHero())
+		// The task goes back into the pool when unassigning fails, so it stays with this building.
+		if(!task.UnassignHero()) {
+			m_tasks.Add(task);
 			return false;
+		}
 		
 		typeof(NewTask).GetMethod("_SetBuilding", 
 			System.Reflection.BindingFlags.NonPublic | 
