@@ -90,8 +90,8 @@ public class NewGather : NewTask {
 		if(hitChance <= 0)
 			return false;
 		
-		// Flooring means a sum such as 1.9 still passes; only a total of 2 or more is refused.
-		if(UnityEngine.Mathf.FloorToInt(m_currentChance + (hitChance)) > MAX_CHANCE) {
+		// Any total above the maximum is refused; float rounding at exactly the maximum still passes.
+		if(m_currentChance + hitChance > MAX_CHANCE && !UnityEngine.Mathf.Approximately(m_currentChance + hitChance, MAX_CHANCE)) {
 			return false;
 		} // if
 		
