@@ -47,7 +47,7 @@ public static class NewMediator
         if (hero == null) { return false; }
 
         Weapon weapon = hero.EquippedWeapon;
-        _Unequip(hero, weapon);
+        if (weapon != null) { _Unequip(hero, weapon); }
 
         return true;
     }
@@ -56,7 +56,7 @@ public static class NewMediator
         if (hero == null) { return false; }
 
         Armor armor = hero.EquippedArmor;
-        _Unequip(hero, armor);
+        if (armor != null) { _Unequip(hero, armor); }
 
         return true;
     }
@@ -106,6 +106,8 @@ public static class NewMediator
         if (hero == null || task == null) { return false; }
 
         if (!task.IsUnlocked) { return false; }
+
+        UnassignTask(hero);
 
         // Travel tasks are kept at the origin's idle area and leave a ghost at the destination,
         // instead of moving the hero into a building.
@@ -251,8 +253,11 @@ public static class NewMediator
 		{
 			UnityEngine.Debug.Log("no place2");
 		}
-        // After unassigning, the hero returns to the idle area of the task's planet.
-        _SetLocation(hero, task.Building.Location.IdleArea);
+        else
+        {
+            // After unassigning, the hero returns to the idle area of the task's planet.
+            _SetLocation(hero, task.Building.Location.IdleArea);
+        }
 
         GameManager.Instance.RemoveTask(task);
     }
