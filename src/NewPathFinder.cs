@@ -37,7 +37,7 @@ public class NewPathFinder
             get
             {
                 // This is null when no path exists.
-                return path == null ? null : path.Last();
+                return path == null ? null : (path.Count == 0 ? origin : path.Last());
             }
         }
 
