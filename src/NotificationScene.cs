@@ -252,9 +252,9 @@ public class NotificationScene : Scene
 
 	void _UpdateManager ( float deltaTime )
 	{
-		// Once the opening animation reports done, this returns early, so the back key and panel
-		// scrolling are handled only while it is not done.
-		if ( m_scaleAnim != null && m_scaleAnim.IsOpeningDone ) {
+		// Until the opening animation reports done, this returns early, so the back key and panel
+		// scrolling are handled only once it is done.
+		if ( m_scaleAnim != null && !m_scaleAnim.IsOpeningDone ) {
 			return;
 		}
 		// THIS IS MORE OR LESS TEMPORARY
