@@ -242,9 +242,11 @@ public class PlanetTappable : Tappable {
 					continue;
 				}
 	
-				// iconIndex grows by at most one per building, so more buildings than icon slots
-				// would index past the array.
-				_SetTaskIcon(_GetTaskIcon(task), iconIndex++);
+				// iconIndex grows by at most one per building; buildings beyond the icon slots
+				// get no icon.
+				if(iconIndex < m_taskIcons.Length) {
+					_SetTaskIcon(_GetTaskIcon(task), iconIndex++);
+				}
 				break;
 			}
 			
