@@ -391,9 +391,9 @@ public class RecruitScene : WindowedScene
 
 	private void _UpdateManager(float deltaTime)
 	{
-		// Once the scale-up animation reports opening done, this returns before any panel update,
+		// Until the scale-up animation reports opening done, this returns before any panel update,
 		// Escape key, child manager update or double-tap check runs.
-		if(m_scaleAnim != null && m_scaleAnim.IsOpeningDone)
+		if(m_scaleAnim != null && !m_scaleAnim.IsOpeningDone)
 		{
 			return;
 		}
