@@ -190,7 +190,7 @@ public class ResearchScene : WindowedScene {
 	
 	private void _UpdateManager (float deltaTime) {
 		if (m_scaleAnim != null &&
-		    m_scaleAnim.IsOpeningDone){
+		    !m_scaleAnim.IsOpeningDone){
 			return;
 		}
 	
@@ -620,9 +620,9 @@ public class ResearchScene : WindowedScene {
 			
 			_InitializeTexts(m_resPanelContainerEven.transform);
 			
-			// The requirement list drives the main list slider's visibility, not a slider of its
-			// own.
-			_SliderSetActive(m_resPanelContainerEven.IsPanelScrollable);
+			// The main list slider's visibility follows the main tech list, not the requirement
+			// list.
+			_SliderSetActive(m_panelContainer.IsPanelScrollable);
 		}
 	}
 	
