@@ -131,8 +131,7 @@ public class RouteMaker
         }
 
         Debug.Log("NO SUCH COMBINATION EXISTS | " + origin.Name + ", " + destination.Name);
-        // Returns null when no route exists, and PathCollective iterates the result without
-        // checking it.
+        // Returns null when no route exists, and PathCollective then returns null as well.
         return null;
     }
 
@@ -149,6 +148,9 @@ public class RouteMaker
         // An empty path gives an empty list, not null.
         for (int i = 0; i < path.path.Count; i ++)
         {
+            if (GetRouteDots(i == 0 ? path.origin : path.path[i - 1], path.path[i]) == null)
+                return null;
+
             if(i == 0)
             {
                 foreach (Vector3 vector in GetRouteDots(path.origin, path.path[i]))
