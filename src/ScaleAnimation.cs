@@ -23,9 +23,9 @@ public class ScaleAnimation : MonoBehaviour
   {
     get
     {
-      // This returns true while the scale differs from the start scale, which includes the whole
-      // time the panel is still growing.
-      if (transform.localScale != m_startScale)
+      // This returns true once the scale matches the start scale, so it stays false while the
+      // panel is still growing, and again while it shrinks to close.
+      if (transform.localScale == m_startScale)
       {
         return true;
       }

@@ -254,7 +254,7 @@ public class TradeListScene : WindowedScene
         {
             m_scaleAnim = centerTransform.gameObject.AddComponent<ScaleAnimation> ();
             // Opening animation along X. Per-frame updates check it and skip the panel update,
-            // escape and double-tap handling while IsOpeningDone is true.
+            // escape and double-tap handling until IsOpeningDone is true.
             m_scaleAnim.StartScaleUpAnimation (ScaleAnimation.ScaleAxis.X);
         }
 
@@ -262,9 +262,9 @@ public class TradeListScene : WindowedScene
 
     private void _UpdateManager (float deltaTime)
     {
-        // While the opening animation reports done, the whole frame is skipped: no slider update,
+        // Until the opening animation reports done, the whole frame is skipped: no slider update,
         // escape key handling, sub-manager update or double-tap check.
-        if (m_scaleAnim != null && m_scaleAnim.IsOpeningDone)
+        if (m_scaleAnim != null && !m_scaleAnim.IsOpeningDone)
         {
             return;
         }

@@ -123,6 +123,20 @@ public class WorkshopTests
     }
 
     [Fact]
+    public void TheTradeListOnceOpenIsLeftByEscape()
+    {
+        Play.PastTutorial("5,-1,0,-1,-1,-1,-1,40,30,30,1,", 14);
+        Play.DragHero(HeroID.H000, _Building(PlanetID.Vale, "trade"));
+        Assert.IsType<TradeListScene>(SceneManager.Instance.CurrentScene);
+
+        Play.Frames(60);
+        Play.Do("escape");
+        Play.Frames(60);
+        Assert.IsType<GameScene>(SceneManager.Instance.CurrentScene);
+        Assert.Null(UnitBuilder.GetHero(HeroID.H000).CurrentTask);
+    }
+
+    [Fact]
     public void ResearchTakesItsItemsAndOnCompletionAddsABunkAndNewTasks()
     {
         Play.PastTutorial();
