@@ -265,7 +265,7 @@ public class SettingsScene : WindowedScene
     void _UpdateManager(float dt)
     {
         // Do not accept inputs while opening/closing
-        if (m_scaleAnim != null && m_scaleAnim.IsOpeningDone)
+        if (m_scaleAnim != null && !m_scaleAnim.IsOpeningDone)
         {
             return;
         }
