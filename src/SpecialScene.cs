@@ -394,10 +394,10 @@ public class SpecialScene : WindowedScene
 
     private void _UpdateManager(float deltaTime)
     {
-        // While the scale animation reports IsOpeningDone, this method returns right away, so no
+        // Until the scale animation reports IsOpeningDone, this method returns right away, so no
         // panel, Escape, sub-manager or double-tap handling runs that frame.
         if (m_scaleAnim != null &&
-             m_scaleAnim.IsOpeningDone == true)
+             m_scaleAnim.IsOpeningDone == false)
         {
             return;
         }
@@ -593,15 +593,14 @@ public class SpecialScene : WindowedScene
 
             if (m_currentTask != null)
             {
-                if (m_currentTask.Requirements.items == null)
+                if (m_currentTask.Requirements.items != null)
                 {
-                    // A null requirements item list returns from the whole method. The text setup,
-                    // the slider toggle and all reward slots are skipped in that case.
-                    return;
-                }
-                for (int i = 0; i < m_currentTask.Requirements.items.Length; i++)
-                {
-                    m_reqPanelContainer.AddPanel(_CreatePanel(m_currentTask.Requirements.items[i]));
+                    // A null requirements item list adds no panels. The text setup, the slider
+                    // toggle and the reward slots still run in that case.
+                    for (int i = 0; i < m_currentTask.Requirements.items.Length; i++)
+                    {
+                        m_reqPanelContainer.AddPanel(_CreatePanel(m_currentTask.Requirements.items[i]));
+                    }
                 }
             }
             _InitializeTexts(m_reqPanelContainer.transform);
