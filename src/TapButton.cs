@@ -196,7 +196,7 @@ public class TapButton : UIButton {
                     // The timer can overshoot the duration by one frame. Mathf.Lerp clamps its
                     // ratio, so the scale caps at 1.1.
                     m_tapAnimMultiplier = -1;
-                } else if (m_tapAnimTimer <= 0) {
+                } else if (m_tapAnimTimer <= 0 && m_tapAnimMultiplier < 0) {
                     m_tapAnimTimer = -1;
                     m_tapAnimMultiplier = 0;
                     _OnTapEnd();
