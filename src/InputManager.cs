@@ -716,8 +716,8 @@ public class InputManager : Manager
     private float m_prevPinchDistance = -1;
 
     /// <summary>
-    /// Editors and Windows use keys or the wheel; phones use two-finger distance. Other platforms
-    /// leave the pinch state unchanged.
+    /// Editors and desktop players use keys or the wheel; phones use two-finger distance. Other
+    /// platforms leave the pinch state unchanged.
     /// </summary>
     private void _DetectPinch()
     {
@@ -726,6 +726,7 @@ public class InputManager : Manager
             case RuntimePlatform.WindowsEditor:
 			case RuntimePlatform.OSXEditor:
             case RuntimePlatform.WindowsPlayer: 
+            case RuntimePlatform.OSXPlayer:
                 {
                     _DetectPCPinch();
                     }break;

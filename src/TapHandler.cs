@@ -56,6 +56,7 @@ public class TapHandler : MonoBehaviour
             case RuntimePlatform.WindowsPlayer:
             case RuntimePlatform.WindowsEditor:
             case RuntimePlatform.OSXEditor:
+            case RuntimePlatform.OSXPlayer:
                 {
                     s_touch.Reset();
                     s_oldPosition = Input.mousePosition;
@@ -72,6 +73,7 @@ public class TapHandler : MonoBehaviour
             case RuntimePlatform.WindowsPlayer:
             case RuntimePlatform.WindowsEditor:
             case RuntimePlatform.OSXEditor:
+            case RuntimePlatform.OSXPlayer:
                 {
                     // Cleared every frame, so TouchCount reports 1 only on frames that had a mouse
                     // press, hold or release.
@@ -195,6 +197,7 @@ public class TapHandler : MonoBehaviour
             case RuntimePlatform.WindowsPlayer:
             case RuntimePlatform.WindowsEditor:
             case RuntimePlatform.OSXEditor:
+            case RuntimePlatform.OSXPlayer:
                 {
                     return s_touch;
                 }
@@ -224,6 +227,7 @@ public class TapHandler : MonoBehaviour
                 case RuntimePlatform.WindowsPlayer:
                 case RuntimePlatform.WindowsEditor:
                 case RuntimePlatform.OSXEditor:
+                case RuntimePlatform.OSXPlayer:
                     {
                         if (s_isTapped)
                         {

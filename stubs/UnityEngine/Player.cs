@@ -53,6 +53,7 @@ namespace UnityEngine
     public enum RuntimePlatform
     {
         OSXEditor,
+        OSXPlayer,
         WindowsPlayer,
         WindowsEditor,
         IPhonePlayer,
