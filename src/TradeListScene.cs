@@ -767,8 +767,9 @@ public class TradeListScene : WindowedScene
     }
 
     /// <summary>
-    /// Selection handler. It resets the trade amount to 1, moves the selection highlight from the
-    /// previous panel to this one, and tints the panel and the trade button by affordability.
+    /// Selection handler. It resets the trade amount to 1 when another panel is picked, moves the
+    /// selection highlight from the previous panel to this one, and tints the panel and the trade
+    /// button by affordability.
     /// </summary>
     private void _OnPanelItemTap (GameObject objTapped, string text)
     {
@@ -783,9 +784,12 @@ public class TradeListScene : WindowedScene
         {
             m_currentTask = trade;
 
-            // Each selection starts from a quantity of 1, so an amount left over from an earlier
-            // selection is cleared.
-            m_currentTask.SetAmount (1);
+            // Each new selection starts from a quantity of 1, so an amount left over from an
+            // earlier selection is cleared.
+            if (m_prevObjTapped != objTapped)
+            {
+                m_currentTask.SetAmount (1);
+            }
             if (m_currentTask.ContainedTech == TechID.Size)
             {
                 if (m_currentTask.Rewards.items != null  && m_currentTask.Rewards.items.Length > 0  )

@@ -99,6 +99,25 @@ public class WorkshopTests
     }
 
     [Fact]
+    public void ATapOnThePickedTradeAgainKeepsItsQuantity()
+    {
+        Play.PastTutorial("5,-1,0,-1,-1,-1,-1,40,30,30,1,", 14);
+        Inventory inventory = GameManager.Instance.Inventory;
+        inventory.AddItem(ItemBuilder.CreateInstance(ResourceID.Copper_Coins, 10));
+
+        Play.DragHero(HeroID.H000, _Building(PlanetID.Vale, "trade"));
+        foreach (string tap in new[] { "Trade - 20/root/selection/Toggle_border/up_button", "Trade - 20/root/selection/Toggle_border/up_button", "Trade - 20" })
+        {
+            Play.Do("tap " + tap);
+            Play.Frames(10);
+        }
+        Assert.Equal("9", Play.Text("Trade - 20/root/selection/Toggle_border/count"));
+        Play.Do("tap tradeButtonTransform");
+        Play.Frames(60);
+        Assert.Equal(1, inventory.Amount(ResourceID.Copper_Coins));
+    }
+
+    [Fact]
     public void ATradeIsRefusedWhenItsRequirementTimesTheQuantityIsNotHeldAndStopsAt9999()
     {
         Play.PastTutorial("5,-1,0,-1,-1,-1,-1,40,30,30,1,", 14);
