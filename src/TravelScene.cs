@@ -501,7 +501,7 @@ public class TravelScene : WindowedScene
 	
 	void _UpdateManager(float deltaTime)
 	{
-		if(m_scaleAnim != null && m_scaleAnim.IsOpeningDone)
+		if(m_scaleAnim != null && !m_scaleAnim.IsOpeningDone)
 			return;
 		
 		// Panel, escape key, child managers and double tap are all handled in this order on each
