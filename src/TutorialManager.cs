@@ -3190,7 +3190,7 @@ public class TutorialManager : Manager
             CameraManager.Instance.SetPanEndDelegate( OnPanEndNepturn );
             CameraManager.Instance.PanTo( GameManager.Instance.GetPlanetObj( PlanetBuilder.GetPlanet( PlanetID.Nepturn ) ).transform.position );
             CameraManager.Instance.SetZoomEndDelegate( OnZoomEndNepturn );
-            GameManager.Instance.AddGoToPlanetViewDelegate( OnGoToPlanetView );
+            GameManager.Instance.AddGoToPlanetViewDelegate( OnGoToNepturnPlanetView );
         }
 
 
@@ -3211,10 +3211,10 @@ public class TutorialManager : Manager
         _PauseTutorial();
     }
 
-    private void OnGoToPlanetView()
+    private void OnGoToNepturnPlanetView( params object[] param )
     {
         _DeleteAllPointers();
-        GameManager.Instance.RemoveGoToPlanetViewDelegate( OnGoToPlanetView );
+        GameManager.Instance.RemoveGoToPlanetViewDelegate( OnGoToNepturnPlanetView );
     }
 
     /// <summary>

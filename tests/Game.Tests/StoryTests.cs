@@ -120,6 +120,9 @@ public class StoryTests
         _Drag(HeroID.H000, PlanetID.Nepturn, "special");
         _Do("tap gatherButtonTransform");
         _EndTurn();
+        // A look at Erth on the way leaves the step that sends the player to the ship as it is.
+        _Enter(PlanetID.Erth);
+        Assert.Contains("Head on over to the ship", Play.Text("TutorialBigTest(Clone)/Textbox/Text"));
         _Enter(PlanetID.Ship);
         _Drag(HeroID.H001, PlanetID.Ship, "research");
         _Tap(4);
