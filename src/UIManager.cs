@@ -188,6 +188,7 @@ public class UIManager : MonoBehaviour {
             fillerRoot.localScale = fillerScale;
             fillerRoot.parent = parent;
 
+            fillerScale = fillerRoot.localScale;
             fillerScale.x = 1.0f;
             fillerRoot.localScale = fillerScale;
         }
@@ -243,7 +244,7 @@ public class UIManager : MonoBehaviour {
         //add/remove the button from the exception list for reaction
         if (isActive) {
             if (m_activeButtons.Contains(button)) {
-                m_activeButtons.Add(button);
+                m_activeButtons.Remove(button);
             }
 
             if (m_activeButtons.Count == 0) {
