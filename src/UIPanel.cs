@@ -291,17 +291,21 @@ public class UIPanel : UIButton
 			m_panelText.anchor = tAnchor;
 			m_panelText.fontSize = fontSize;
 
-			// Only the anchored edges are set; an axis not covered by the anchor stays at 0 in
-			// world space, not at the panel's own position.
+			// The anchor picks the matching edge or centre of the panel on each axis; z stays at 0
+			// in world space, not at the panel's own position.
 			Vector3 pos = Vector3.zero;
 			if(tAnchor == TextAnchor.UpperLeft || tAnchor == TextAnchor.MiddleLeft || tAnchor == TextAnchor.LowerLeft)
 				pos.x = Left;
 			if(tAnchor == TextAnchor.UpperRight || tAnchor == TextAnchor.MiddleRight || tAnchor == TextAnchor.LowerRight)
 				pos.x = Right;
+			if(tAnchor == TextAnchor.UpperCenter || tAnchor == TextAnchor.MiddleCenter || tAnchor == TextAnchor.LowerCenter)
+				pos.x = Center.x;
 			if(tAnchor == TextAnchor.MiddleRight || tAnchor == TextAnchor.MiddleCenter || tAnchor == TextAnchor.MiddleLeft)
 				pos.y = Center.y;
 			if(tAnchor == TextAnchor.UpperCenter || tAnchor == TextAnchor.UpperLeft || tAnchor == TextAnchor.UpperRight)
 				pos.y = Top;
+			if(tAnchor == TextAnchor.LowerCenter || tAnchor == TextAnchor.LowerLeft || tAnchor == TextAnchor.LowerRight)
+				pos.y = Bottom;
 
 			textObj.transform.position = pos;
 
