@@ -384,13 +384,13 @@ public class UIPanelContainer : UIElement {
                         {
                             panelPos += m_panelList[i - 2].Bottom
                                 - OFFSET * m_isOffsetEnabled;
-                            m_possibleMovement = Mathf.Abs(Bottom - m_panelList[i - 2].Bottom) + OFFSET * m_isOffsetEnabled;
+                            m_possibleMovement = Mathf.Abs(Bottom - (panelPos - panel.Height * 0.5f)) + OFFSET * m_isOffsetEnabled;
                         }
                         else
                         {
                             // The panel right after a removed first panel takes the first panel's
-                            // centre, which only lines up when both have the same size.
-                            panelPos = m_panelList[0].transform.position.y;
+                            // top edge.
+                            panelPos += m_panelList[0].Top;
                         }
 
                         panel.transform.position = new Vector3(m_panelMover.position.x,
@@ -409,11 +409,11 @@ public class UIPanelContainer : UIElement {
                         {
                             panelXPos += m_panelList[i - 2].Right
                                 + OFFSET * m_isOffsetEnabled;
-                            m_possibleMovement = Mathf.Abs(Right - m_panelList[i - 2].Right) + OFFSET * m_isOffsetEnabled;
+                            m_possibleMovement = Mathf.Abs(Right - (panelXPos + panel.Width * 0.5f)) + OFFSET * m_isOffsetEnabled;
                         }
                         else
                         {
-                            panelXPos = m_panelList[0].transform.position.x;
+                            panelXPos += m_panelList[0].Left;
                         }
 
                         panel.transform.position = new Vector3(panelXPos,
@@ -503,13 +503,12 @@ public class UIPanelContainer : UIElement {
     }
     private void _MoveSlider()
     {
-        if(m_panelSlider != null)
+        if(m_panelSlider != null && m_possibleMovement > 0.0f)
         {
             //Move slider to updated position
             if(m_currentType == ContainerTypes.VERTICAL)
             {
-                // Divides by m_possibleMovement; if it is 0, for example after removing down to
-                // one panel, the result is not a number.
+                // Divides by m_possibleMovement, which is only done while it is above 0.
                 m_panelSlider.PositionPercentage = 1.0f -
                     Mathf.Abs(m_panelMover.position.y - m_panelMoverCoor) / m_possibleMovement;
             }
@@ -577,7 +576,7 @@ public class UIPanelContainer : UIElement {
                     {
                         if(m_initialTouch > worldPos.y)
                         {
-                            newPanelPos.y -= speed;
+                            newPanelPos.y -= Mathf.Min(speed, m_initialTouch - worldPos.y);
                             m_initialTouch -= speed;
 
                             //This means, panelMover goes above the touch, so that touch will be according to delta
@@ -595,7 +594,7 @@ public class UIPanelContainer : UIElement {
                         }
                         else if(m_initialTouch < worldPos.y)
                         {
-                            newPanelPos.y += speed;
+                            newPanelPos.y += Mathf.Min(speed, worldPos.y - m_initialTouch);
                             m_initialTouch += speed;
 
                             if(m_initialTouch > worldPos.y)
@@ -612,7 +611,7 @@ public class UIPanelContainer : UIElement {
                     {
                         if(m_initialTouch > worldPos.x)
                         {
-                            newPanelPos.x -= speed;
+                            newPanelPos.x -= Mathf.Min(speed, m_initialTouch - worldPos.x);
                             m_initialTouch -= speed;
                             //This means, panelMover goes above the touch, so that touch will be according to delta
                             if(m_initialTouch < worldPos.x)
@@ -626,7 +625,7 @@ public class UIPanelContainer : UIElement {
                         }
                         else if(m_initialTouch < worldPos.x)
                         {
-                            newPanelPos.x += speed;
+                            newPanelPos.x += Mathf.Min(speed, worldPos.x - m_initialTouch);
                             m_initialTouch += speed;
                             if(m_initialTouch > worldPos.x)
                             {

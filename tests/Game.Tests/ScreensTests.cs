@@ -91,6 +91,24 @@ public class ScreensTests
     }
 
     [Fact]
+    public void AnEncyclopediaListDraggedUpMovesAsFarAsTheFinger()
+    {
+        Play.Title();
+        Play.Do("tap Encyclopedia Button");
+        Play.Frames(60);
+        Play.Do("tap Planets_button");
+        Play.Frames(20);
+
+        Transform mover = GamePlayer.FindObject("Panel Mover").transform;
+        Vector2 from = GamePlayer.ScreenPoint(mover.parent.gameObject);
+        float y = mover.position.y;
+        Play.Do(FormattableString.Invariant($"drag Slider Root/Panel {from.x} {from.y + 60f}"));
+        Play.Frames(30);
+
+        Assert.Equal(y + 60f, mover.position.y, 2);
+    }
+
+    [Fact]
     public void TheHudsEncyclopediaLeavesBackToTheGame()
     {
         Play.PastTutorial();
