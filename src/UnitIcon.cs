@@ -74,7 +74,10 @@ public class UnitIcon : Draggable
                 // Progress counts elapsed days. For example, a task of 10 total days with 3
                 // remaining shows 7 of 10.
                 float progress = (total - (tempT.DaysRemaining));
-                m_progressBar.SetValue(progress, total);
+                if (m_progressBar != null)
+                {
+                    m_progressBar.SetValue(progress, total);
+                }
             }
             else
             {
