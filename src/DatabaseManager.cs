@@ -1502,16 +1502,16 @@ public class DatabaseManager : Manager {
 				int amount = (int)resultPerID [1];
 
 				if(itemID <= 28) { // resources
-					itemReqs.Add ((Item)ItemBuilder.CreateInstance ((ResourceID)(itemID-1), amount));
+					itemReqs.Add (ItemBuilder.CreateInstance ((ResourceID)(itemID-1), amount));
 				}
 				else if(itemID >= 29 && itemID <= 41) {
-					itemReqs.Add ((Item)ItemBuilder.CreateInstance ((ToolID)(itemID - 29), amount));
+					itemReqs.Add (ItemBuilder.CreateInstance ((ToolID)(itemID - 29), amount));
 				}
 				else if(itemID >= 54 && itemID <= 60) { // races required
 					reqs.races = new RaceTable (new RaceID[] { UnitBuilder.GetHero ((HeroID)(itemID - 53)).Race });
 				}
 				else if(itemID >= 61 && itemID <= 83) {
-					itemReqs.Add ((Item)ItemBuilder.CreateInstance ((SpecialID)(itemID - 61), amount));
+					itemReqs.Add (ItemBuilder.CreateInstance ((SpecialID)(itemID - 61), amount));
 				}
 			}
 		}
@@ -1550,36 +1550,36 @@ public class DatabaseManager : Manager {
 				int amount = (int)resultPerID [1];
 
 				if(itemID <= 28) { // resources
-					itemReqs.Add ((Item)ItemBuilder.CreateInstance ((ResourceID)(itemID-1), amount));
+					itemReqs.Add (ItemBuilder.CreateInstance ((ResourceID)(itemID-1), amount));
 				}
 				else if(itemID >= 29 && itemID <= 41) {
-					itemReqs.Add ((Item)ItemBuilder.CreateInstance ((ToolID)(itemID - 29), amount));
+					itemReqs.Add (ItemBuilder.CreateInstance ((ToolID)(itemID - 29), amount));
 				}
 				else if(itemID >= 42 && itemID <= 48) { // weapons
-					itemReqs.Add ((Item)ItemBuilder.CreateInstance ((WeaponID)(itemID - 40), amount));
+					itemReqs.Add (ItemBuilder.CreateInstance ((WeaponID)(itemID - 40), amount));
 				}
 				else if(itemID >= 49 && itemID <= 53) { // armors
 					if(itemID == 53)
-						itemReqs.Add ((Item)ItemBuilder.CreateInstance (ArmorID.Gold_Chainz, amount));
+						itemReqs.Add (ItemBuilder.CreateInstance (ArmorID.Gold_Chainz, amount));
 					else
-						itemReqs.Add ((Item)ItemBuilder.CreateInstance ((ArmorID)(itemID - 46), amount));
+						itemReqs.Add (ItemBuilder.CreateInstance ((ArmorID)(itemID - 46), amount));
 				}
 				else if(itemID >= 61 && itemID <= 83) { // special
-					itemReqs.Add ((Item)ItemBuilder.CreateInstance ((SpecialID)(itemID - 61), amount));
+					itemReqs.Add (ItemBuilder.CreateInstance ((SpecialID)(itemID - 61), amount));
 				}
 
 				// additional weapons and armors
 				if(itemID == 84) {
-					itemReqs.Add ((Item)ItemBuilder.CreateInstance (WeaponID.Sticks_For__Chopping, amount));
+					itemReqs.Add (ItemBuilder.CreateInstance (WeaponID.Sticks_For__Chopping, amount));
 				}
 				else if(itemID == 85) {
-					itemReqs.Add ((Item)ItemBuilder.CreateInstance (ArmorID.Poofy_Mail, amount));
+					itemReqs.Add (ItemBuilder.CreateInstance (ArmorID.Poofy_Mail, amount));
 				}
 				else if(itemID == 86) {
-					itemReqs.Add ((Item)ItemBuilder.CreateInstance (ArmorID.Pirate_Outfit, amount));
+					itemReqs.Add (ItemBuilder.CreateInstance (ArmorID.Pirate_Outfit, amount));
 				}
 				else if(itemID == 87) {
-					itemReqs.Add ((Item)ItemBuilder.CreateInstance (ArmorID.Evanescent, amount));
+					itemReqs.Add (ItemBuilder.CreateInstance (ArmorID.Evanescent, amount));
 				}
 			}
 		}
@@ -2025,12 +2025,12 @@ public class DatabaseManager : Manager {
 						// those casts.
 						switch(reader2.GetDataTypeName(j)){
 						case "INTEGER" :
-							if(reader2.IsDBNull(j)) array[count][j] = (int)0;
+							if(reader2.IsDBNull(j)) array[count][j] = 0;
 							else array[count][j] = reader2.GetInt32(j);
 							break;
 						case "REAL" :
 							if(reader2.IsDBNull(j)) array[count][j] = (float)0;
-							else array[count][j] = (float)reader2.GetFloat(j);
+							else array[count][j] = reader2.GetFloat(j);
 							break;
 						case "TEXT" :
 							if(reader2.IsDBNull(j)) array[count][j] = null;

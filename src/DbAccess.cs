@@ -421,7 +421,7 @@ public static class DbAccess
 								res [row] [k] = reader.GetInt32(k);
 								break;
 							case "REAL":
-								res [row] [k] = (float)reader.GetFloat(k);
+								res [row] [k] = reader.GetFloat(k);
 								break;
 							case "TEXT":
 								res [row] [k] = reader.GetString(k);
@@ -582,7 +582,7 @@ public static class DbAccess
 									res[row][k] = reader.GetInt32(k);
 									break;
 								case "REAL":
-									res[row][k] = (float)reader.GetFloat(k);
+									res[row][k] = reader.GetFloat(k);
 									break;
 								case "TEXT":
 									res[row][k] = reader.GetString(k);

@@ -264,7 +264,7 @@ public class GatherScene : WindowedScene
 							if(iconRenderer != null)
 							{
 								iconRenderer.sprite = ResourceLoader.GetResource(
-									ResourceLoader.GetIconSpriteID((RaceID)m_currentTask.Requirements.races.GetCompatibleRaces()[i]));
+									ResourceLoader.GetIconSpriteID(m_currentTask.Requirements.races.GetCompatibleRaces()[i]));
 							}
 						}
 					}

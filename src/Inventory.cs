@@ -216,7 +216,7 @@ public class Inventory : Table<int> {
 			for (int weaponId = 0; weaponId < (int)WeaponID.Size; ++weaponId) {
 				WeaponID	id = (WeaponID)weaponId;
 				if (Contains(id)) {
-					weapons.Add(ItemBuilder.CreateInstance(id, m_contents[_LocalID(id)]) as Weapon);
+					weapons.Add(ItemBuilder.CreateInstance(id, m_contents[_LocalID(id)]));
 				}
 			}
 			return weapons;
@@ -229,7 +229,7 @@ public class Inventory : Table<int> {
 			for (int armorId = 0; armorId < (int)ArmorID.Size; ++armorId) {
 				ArmorID	id = (ArmorID)armorId;
 				if (Contains(id)) {
-					armors.Add(ItemBuilder.CreateInstance(id, m_contents[_LocalID(id)]) as Armor);
+					armors.Add(ItemBuilder.CreateInstance(id, m_contents[_LocalID(id)]));
 				}
 			}
 			return armors;

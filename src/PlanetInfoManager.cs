@@ -786,7 +786,7 @@ public class PlanetInfoManager
                     {
                         for (int i = 0; i < length; i++)
                         {
-                            RaceID id = (RaceID)races[i];
+                            RaceID id = races[i];
                             SpriteID iconSpriteID = ResourceLoader.GetIconSpriteID(id);
                             if (iconSpriteID != SpriteID.Size)
                             {

@@ -22,8 +22,7 @@ public class ResourceLib
 
         if (managerObj != null)
         {
-            Manager uiScene = (Manager)managerObj.AddComponent<T>();
-            return uiScene;
+            return managerObj.AddComponent<T>();
         }
 
         return null;
@@ -40,8 +39,7 @@ public class ResourceLib
 
         if (managerObj != null)
         {
-            Manager uiScene = (Manager)managerObj.AddComponent<T>();
-            return uiScene;
+            return managerObj.AddComponent<T>();
         }
 
         return null;
@@ -62,8 +60,7 @@ public class ResourceLib
 
         if (sceneObj != null)
         {
-            Scene scene = (Scene)sceneObj.AddComponent<T>();
-            return scene;
+            return sceneObj.AddComponent<T>();
         }
 
         return null;

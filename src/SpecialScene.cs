@@ -276,7 +276,7 @@ public class SpecialScene : WindowedScene
                                 SpriteRenderer raceIconRend = raceTrans[i].GetComponent<SpriteRenderer>();
                                 if (raceIconRend != null)
                                 {
-                                    raceIconRend.sprite = ResourceLoader.GetResource(ResourceLoader.GetIconSpriteID((RaceID)m_currentTask.Requirements.races.GetCompatibleRaces()[i]));
+                                    raceIconRend.sprite = ResourceLoader.GetResource(ResourceLoader.GetIconSpriteID(m_currentTask.Requirements.races.GetCompatibleRaces()[i]));
                                 }
                             }
                         }
@@ -1053,7 +1053,7 @@ public class SpecialScene : WindowedScene
         {
             // The hero is assigned before idle heroes and the display info are refreshed, so both
             // refreshes already see the new assignment.
-            m_hero.AssignTask((NewTask)m_currentTask, true);
+            m_hero.AssignTask(m_currentTask, true);
 			GameManager.Instance.UpdateIdleHeroes(GameManager.Instance.SelectedPlanetProperties);
             GameUIManager.Instance.UpdateDisplayInfo();
             if (SceneManager.Instance != null)
