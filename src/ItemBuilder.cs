@@ -39,8 +39,7 @@ public static class ItemBuilder
 
 	public static Resource[] GetInventoryResources()
 	{
-		Resource[] resources = null;
-		return resources;
+		return null;
 	}
 
 	/// <summary>
