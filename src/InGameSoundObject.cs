@@ -323,8 +323,7 @@ public class InGameSoundObject : MonoBehaviour
 			}
 			else
 			{
-				// Hard-coded to the same value as SoundBase.BGM_MAX_VOLUME.
-				GetComponent<AudioSource>().volume = 0.4f;
+				GetComponent<AudioSource>().volume = SoundBase.BGM_MAX_VOLUME;
 			}
 		}
 	}
