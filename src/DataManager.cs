@@ -4,7 +4,7 @@ using System.IO;
 public class DataManager : Manager
 {
     // ========================== MACROS ========================================
-    private const int ENC_CONST = 100;
+    private const int INVENTORY_SIZE = 100;
     // ========================== END MACROS ====================================
 
     #region SAVE DATA
@@ -73,9 +73,9 @@ public class DataManager : Manager
             tasksDone = new int[277];
             tasksToRemove = new int[277];
             // Item IDs and amounts are parallel arrays indexed together, so both take the same
-            // ENC_CONST length.
-            itemIDsOwned = new string[ENC_CONST];
-            itemAmountsOwned = new int[ENC_CONST];
+            // INVENTORY_SIZE length.
+            itemIDsOwned = new string[INVENTORY_SIZE];
+            itemAmountsOwned = new int[INVENTORY_SIZE];
 
             camPos = new Vector3(0,0,-40);
             // A value of -1 stands for no planet zoomed in; valid indices start at 0.
