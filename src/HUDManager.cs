@@ -36,7 +36,7 @@ public class HUDManager : Manager
 	/// The ticker timer is an angle whose sine is the text alpha. Once the timer passes this value
 	/// the next notification is shown and the sine starts again from zero.
 	/// </summary>
-	private const float RADIAN			= 3.1415927f;
+	private const float PI			= 3.1415927f;
 	/// <summary>
 	/// Slider percentage added or taken away each frame while a list arrow shows its pressed
 	/// sprite.
@@ -380,7 +380,7 @@ public class HUDManager : Manager
 				// update pass the threshold and show it, instead of waiting a full cycle.
 				if (m_notifications.Count == 1)
 				{
-					m_notifTimer = RADIAN;
+					m_notifTimer = PI;
 					m_notifAnimIndex = 0;
 				}
 			}
@@ -1923,7 +1923,7 @@ public class HUDManager : Manager
 	private bool _OnNextButtonTapEnd()
 	{
 		// Resets the notification animation as it will stop moving once we click it
-		m_notifTimer = RADIAN;
+		m_notifTimer = PI;
 		if (!m_isNextBtnEnabled)
 		{
 			return false;
@@ -2055,7 +2055,7 @@ public class HUDManager : Manager
 		m_notifTimer += (deltaTime * NOTIF_SPEED);
 
 		// If timer is greater than pi, reset it and move to the next notification
-		if (m_notifTimer > RADIAN)
+		if (m_notifTimer > PI)
 		{
 			// Change index if greater than number of messages or less than zero
 			if (m_notifAnimIndex >= m_notifications.Count)
@@ -2084,7 +2084,7 @@ public class HUDManager : Manager
 			}
 			
 			// Offset timer to be more accurate
-			m_notifTimer -= RADIAN;
+			m_notifTimer -= PI;
 
 			// Change notification one at a time
 			if (m_notifAnimText != null)
