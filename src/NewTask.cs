@@ -588,8 +588,8 @@ public class NewTask
 				// value means a surplus.
 				int invAmount = itemRequirement.Amount - GameManager.Instance.Inventory.Amount( itemRequirement );
 
-				// Items already claimed by the hero's current task are also counted against the
-				// stock.
+				// Items already claimed by the hero's current task come back when it leaves that
+				// task, so they lower the shortfall.
 				if ( hero.CurrentTask != null )
 				{
 					Item[] itemArr = hero.CurrentTask.Requirements.items;
