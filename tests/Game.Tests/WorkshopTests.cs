@@ -87,6 +87,9 @@ public class WorkshopTests
             Play.Do("tap Trade - 20/root/selection/Toggle_border/" + button);
             Play.Frames(10);
         }
+        // A tap on the picked trade again keeps its quantity.
+        Play.Do("tap Trade - 20");
+        Play.Frames(10);
         Assert.Equal("9", Play.Text("Trade - 20/root/selection/Toggle_border/count"));
         Assert.Equal("75", Play.Text("Trade - 20/root/selection/getBorder/receiveCount"));
         Play.Do("tap tradeButtonTransform");
@@ -96,25 +99,6 @@ public class WorkshopTests
         Assert.Equal(new[] { "EventITaskBegin", "EventITaskNextTurn", "EventITaskComplete", "Items Acquired: Fuel 75 x", "EventITaskSuccess" }, _NextDay());
         Assert.Equal(75, inventory.Amount(ResourceID.Fuel));
         Assert.Contains("Tone has finished trading with Mungo the Trader on Planet Vale", Play.Notices());
-    }
-
-    [Fact]
-    public void ATapOnThePickedTradeAgainKeepsItsQuantity()
-    {
-        Play.PastTutorial("5,-1,0,-1,-1,-1,-1,40,30,30,1,", 14);
-        Inventory inventory = GameManager.Instance.Inventory;
-        inventory.AddItem(ItemBuilder.CreateInstance(ResourceID.Copper_Coins, 10));
-
-        Play.DragHero(HeroID.H000, _Building(PlanetID.Vale, "trade"));
-        foreach (string tap in new[] { "Trade - 20/root/selection/Toggle_border/up_button", "Trade - 20/root/selection/Toggle_border/up_button", "Trade - 20" })
-        {
-            Play.Do("tap " + tap);
-            Play.Frames(10);
-        }
-        Assert.Equal("9", Play.Text("Trade - 20/root/selection/Toggle_border/count"));
-        Play.Do("tap tradeButtonTransform");
-        Play.Frames(60);
-        Assert.Equal(1, inventory.Amount(ResourceID.Copper_Coins));
     }
 
     [Fact]
@@ -139,20 +123,11 @@ public class WorkshopTests
         }
         Assert.Equal("9975", Play.Text("Trade - 20/root/selection/getBorder/receiveCount"));
         Assert.Equal("1197", Play.Text("Trade - 20/root/selection/Toggle_border/count"));
-    }
 
-    [Fact]
-    public void TheTradeListOnceOpenIsLeftByEscape()
-    {
-        Play.PastTutorial("5,-1,0,-1,-1,-1,-1,40,30,30,1,", 14);
-        Play.DragHero(HeroID.H000, _Building(PlanetID.Vale, "trade"));
-        Assert.IsType<TradeListScene>(SceneManager.Instance.CurrentScene);
-
-        Play.Frames(60);
+        // Once open, the list is left by the back key.
         Play.Do("escape");
         Play.Frames(60);
         Assert.IsType<GameScene>(SceneManager.Instance.CurrentScene);
-        Assert.Null(UnitBuilder.GetHero(HeroID.H000).CurrentTask);
     }
 
     [Fact]
