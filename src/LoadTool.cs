@@ -182,6 +182,7 @@ public class LoadTool
     #region GENERIC
 
     // Vectors
+    [System.Obsolete("Pass it with ref: a copy loses what is read.", true)]
     public static void Read(BinaryReader reader, UnityEngine.Vector2 toRead)
     {
         toRead.x = reader.ReadSingle();
@@ -192,6 +193,7 @@ public class LoadTool
         toRead.x = reader.ReadSingle();
         toRead.y = reader.ReadSingle();
     }
+    [System.Obsolete("Pass it with ref: a copy loses what is read.", true)]
     public static void Read(BinaryReader reader, UnityEngine.Vector3 toRead)
     {
         toRead.x = reader.ReadSingle();
@@ -204,6 +206,7 @@ public class LoadTool
         toRead.y = reader.ReadSingle();
         toRead.z = reader.ReadSingle();
     }
+    [System.Obsolete("Pass it with ref: a copy loses what is read.", true)]
     public static void Read(BinaryReader reader, UnityEngine.Vector4 toRead)
     {
         // Vector4 is read in w, x, y, z order, and the writer must use the same order.
@@ -220,9 +223,10 @@ public class LoadTool
         toRead.z = reader.ReadSingle();
     }
     /// <summary>
-    /// A by-value struct fills a copy, so the read data is lost to the caller. The ref overload
-    /// keeps it.
+    /// A by-value struct would fill a copy and lose the read data to the caller, so a call without
+    /// ref does not compile, as for the vectors above. The ref overload keeps it.
     /// </summary>
+    [System.Obsolete("Pass it with ref: a copy loses what is read.", true)]
     public static void ReadStruct<T>(BinaryReader reader, T toRead) where T : struct, ILoadTool
     {
         toRead.Read(reader);
